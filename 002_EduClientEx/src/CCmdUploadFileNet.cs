@@ -1,0 +1,145 @@
+using System;
+using System.IO;
+using System.Text;
+
+namespace EduClientEx
+{
+    /// <summary>
+    /// Uploads a pdf, Word or PowerPoint file as a multipart POST and registers the returned
+    /// document ID.
+    /// </summary>
+    public class CCmdUploadFileNet : ICmd
+    {
+        private String fileName;//包含文件路径的文件名
+        private const int max_file_size = 10 * 1024 * 1024;//10M
+
+        public CCmdUploadFileNet(String filename)
+        {
+            fileName = filename;
+        }
+
+        public override int ExeCmd()
+        {
+            if (!File.Exists(fileName))
+            {
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "上传课件不存在");
+                return -1;
+            }
+
+            FileInfo fileInfo = new FileInfo(fileName);
+            if (fileInfo.Length > max_file_size)
+            {
+                String strErr = "上传文件最大允许10MB";
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                return -1;
+            }
+
+            //截取出文件名称
+            int nFileNameLenth = fileName.Length - fileName.LastIndexOf('\\') - 1;
+            if (nFileNameLenth > 30)
+            {
+                String strErr = "上传文件名字太长:" + nFileNameLenth;
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                return -1;
+            }
+
+            //上传课件
+            if (upload() != 0)
+            {
+                String strErr = "上传课件失败, 文件名称:" + fileName;
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                return -1;
+            }
+
+            return 0;
+        }
+
+        private int upload()
+        {
+            String szBuf = "";                                        
+            //1、文件上转到web服务器
+            {
+                MsgUploadFileNet.Req req = new MsgUploadFileNet.Req();
+                // The IDs are sent through BASE64IDEncode, and the returned DocumentID is decoded
+                // with BASE64IDDecode.
+                req.AgentID = PubMethod.BASE64IDEncode(GlobalData.gblBootType == enuBootType.Net ? RoomInfo.AgentID : UserInfo.agentId);
+                req.RoomID = PubMethod.BASE64IDEncode(GlobalData.gblBootType == enuBootType.Net ? RoomInfo.RoomID : UserInfo.RoomId);
+                req.DocName = DocumentManager.getFileNameWithoutExt(fileName);
+                string ext = DocumentManager.getFileDotExt(fileName);
+                // The extension comparison is case-sensitive, so ".PDF" is rejected with -1.
+                if (ext == ".pdf")
+                {
+                    req.DocExt = 1;
+                }
+                else if (ext == ".doc" || ext == ".docx")
+                {
+                    req.DocExt = 2;
+                }
+                else if (ext == ".ppt" || ext == ".pptx")
+                {
+                    req.DocExt = 3;
+                }
+                else
+                {
+                    return -1;
+                }
+                
+                try
+                {
+                    FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                    // The int cast is enough because ExeCmd has already limited the size to 10 MB.
+                    int length = (int)fs.Length; 
+                    BinaryReader binReader = new BinaryReader(fs);
+                    byte[] bytes = new byte[length];
+                    binReader.Read(bytes, 0, length);
+                    // The bytes are decoded as UTF-8 text before sending.
+                    req.SendFile = Encoding.UTF8.GetString(bytes);
+                }catch(IOException)
+                {
+                    return -1;
+                }
+                string boundary = "";
+                string szResp = "";
+                MsgBodyPackAndParse.PackWebClientUploadFileNetReq(req, ref szBuf, ref boundary);
+                // The 600000 ms timeout equals 10 minutes.
+                int nRet = HttpProtocol.GetPostResponse(szBuf, boundary, ref szResp, 600000);//10min
+                if (nRet != 0)
+                {
+                    return -1;
+                }
+                
+                MsgUploadFileNet.Resp resp = null;
+                MsgBodyPackAndParse.ParseWebClientUploadFileNetResp(szResp, ref resp);
+                if (resp.status != 200)
+                {
+                    return -1;
+                }
+                DocumentManager.DocInfo docInfo = new DocumentManager.DocInfo();
+                docInfo.docID = PubMethod.BASE64IDDecode(resp.data.DocumentID);
+                // An empty decoded ID is treated as a failure and nothing is registered.
+                if(docInfo.docID == "")
+                {
+                    return -1;
+                }
+                docInfo.docName = DocumentManager.getFileNameWithExt(fileName);
+                if (req.DocExt == 1)
+                {
+                    docInfo.docType = "pdf";
+                }
+                else if (req.DocExt == 2)
+                {
+                    docInfo.docType = "word";
+                }
+                else if (req.DocExt == 3)
+                {
+                    docInfo.docType = "ppt";
+                }else if(req.DocExt == 4)
+                {
+                    docInfo.docType = "excel";
+                }
+                DocumentManager.Instance().Insert(docInfo);
+            }
+            return 0;
+        }
+    }
+}

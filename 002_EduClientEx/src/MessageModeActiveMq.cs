@@ -1,0 +1,155 @@
+using System;
+using Apache.NMS;
+using Apache.NMS.ActiveMQ;
+using Apache.NMS.ActiveMQ.Commands;
+using Newtonsoft.Json;
+using libGraphicBoardCtrl.Model;
+using EduClientEx.Helper;
+
+namespace EduClientEx
+{
+    /// <summary>
+    /// Sends and receives chat over an ActiveMQ topic. Every message has the form
+    /// "UserName$$$text".
+    /// </summary>
+    public class MessageModeActiveMq : IMessageMode
+    {
+        private IConnectionFactory Product_factory;
+        private IConnectionFactory Consumer_factory;
+        private IMessageConsumer consumer;
+        public event DelegateRecvMsg EventRecvMsg;
+        private string split = "$$$";
+        private string messageId;
+
+        public string clientId { get; set; }
+        public string brokerUri { get; set; }
+        public string UserName { get; set; }
+
+        public string TopicName { get; set; }
+        public MessageModeActiveMq() { }
+
+        public int InitConsumer()
+        {
+            try
+            {
+                // The consumer is created only once; later calls return 0 without reconnecting.
+                if (Consumer_factory == null)
+                {
+                    Consumer_factory = new ConnectionFactory(brokerUri);
+                    IConnection connection = Consumer_factory.CreateConnection();
+                    connection.ClientId = clientId;
+                    connection.Start();
+                    ISession session = connection.CreateSession();
+                    //消费者--持久订阅
+                    IDestination dest = new ActiveMQTopic(TopicName);
+                    // The durable subscription uses clientId as both the connection ID and the
+                    // subscription name, so the broker can hold messages while the client is
+                    // offline.
+                    consumer = session.CreateDurableConsumer((Apache.NMS.ITopic)dest, clientId, null, false);
+                    consumer.Listener += new MessageListener(consumer_Listener);
+                }
+                return 0;
+            }
+            catch
+            {
+                return -1;
+            }
+        }
+
+        public int InitProducer()
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(brokerUri))
+                {
+                    Product_factory = new ConnectionFactory(brokerUri);
+                    return 0;
+                }
+                else
+                {
+                    // Returns -2 when no broker URI is set, and -1 if creating the factory throws.
+                    return -2;
+                }
+            }
+            catch
+            {
+                return -1;
+            }
+        }
+
+        public int SendToMsg(EduClientEx.Helper.MessageInfo _msg)
+        {
+
+            if (Product_factory != null)
+            {
+                try
+                {
+                    // Each send opens and closes its own connection and session.
+                    using (IConnection connection = Product_factory.CreateConnection())
+                    {
+                        using (ISession session = connection.CreateSession())
+                        {
+                            IDestination dest = new ActiveMQTopic(TopicName);
+                            IMessageProducer producer = session.CreateProducer(dest);
+                            ITextMessage message = producer.CreateTextMessage();
+                            // Text after the first "$$$" is kept but is cut at any later "$$$"
+                            // when received.
+                            string strJson = UserName + split + _msg.msg;//在消息上加入用户名                 
+                            message.Text = strJson;
+                            //发送消息
+                            producer.Send(message, MsgDeliveryMode.NonPersistent,
+                                     MsgPriority.Normal, System.TimeSpan.MinValue);
+                            // The ID of the last sent message is kept so the listener can skip its
+                            // own echo.
+                            this.messageId = message.NMSMessageId;
+                            session.Close();
+                            connection.Close();
+                        }
+                    }
+                    return 0;
+                }
+                catch
+                {
+                    return -1;
+                }
+            }
+            else
+            {
+                return -1;
+            }
+        }
+
+        public void RealseResource()
+        {
+            // Only the consumer is closed.
+            consumer.Close();
+        }
+
+        private void consumer_Listener(IMessage message)
+        {
+            ITextMessage receiveStr = message as ITextMessage;
+            if (receiveStr == null || receiveStr.Text == null)
+            {
+                return;
+            }
+            EduClientEx.Helper.MessageInfo info = new EduClientEx.Helper.MessageInfo();
+            // Messages are delivered only after a send has set messageId and when the message is
+            // not the one just sent.
+            if (!receiveStr.NMSMessageId.Equals(messageId) && messageId != "")
+            {
+                // Empty pieces are removed, so a message with no name or no text has fewer than
+                // two parts and is dropped.
+                string[] strBuf = receiveStr.Text.Split(new string[] { split }, StringSplitOptions.RemoveEmptyEntries);
+                if (strBuf.Length < 2)
+                {
+                    return;
+                }
+                info.toname = "";
+                info.msg = strBuf[1];
+                info.time = DateTime.Now.ToString("T");
+                info.myname = strBuf[0];
+                EventRecvMsg(ref info);
+            }
+        }
+    }
+}

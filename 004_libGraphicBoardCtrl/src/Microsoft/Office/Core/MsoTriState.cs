@@ -1,0 +1,22 @@
+namespace Microsoft.Office.Core
+{
+    
+    
+    [System.Runtime.InteropServices.TypeIdentifierAttribute("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoTriState")]
+    public enum MsoTriState : int
+    {
+        
+        /// <summary>
+        /// Office uses -1 as true, as in VARIANT_BOOL, so 1 (msoCTrue) is not the usual true value.
+        /// </summary>
+        msoTrue = -1,
+        
+        msoFalse = 0,
+        
+        msoCTrue = 1,
+        
+        msoTriStateToggle = -3,
+        
+        msoTriStateMixed = -2,
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Drawing;
+
+namespace libGraphicBoardCtrl
+{
+    /// <summary>
+    /// Rectangle mark whose outline is drawn with its own pen; colour and size come from that pen,
+    /// so they cannot change after construction.
+    /// </summary>
+    public class ShapeRectangle : Shape
+    {
+        private Pen graphicPen;
+        public override Color ShapeColor
+        {
+            get { return graphicPen.Color; }
+        }
+        public override int ShapeSize
+        {
+            get
+            {
+                // The pen width is a float, and the cast truncates it; the constructor only ever
+                // sets whole widths, so nothing is lost here.
+                return (int)graphicPen.Width;
+            }
+        }
+
+        public ShapeRectangle(Color color,int lineWidth)
+        {
+            graphicPen = new Pen(color, (float)lineWidth);
+            type = enumShapeType.enumShapeRectangle;
+        }
+
+        public override void Drawing(Graphics graphic)
+        {
+            try
+            {
+                // A GDI+ failure while painting is swallowed, so one bad shape never stops the
+                // rest of the board from drawing.
+                graphic.DrawRectangle(graphicPen, realRect);
+                if (this.Selected)
+                {
+                    graphic.DrawRectangle(Shape.selectMarkPen, rectSelectBegin);
+                    graphic.DrawRectangle(Shape.selectMarkPen, rectSelectEnd);
+                }
+            }
+            catch (System.Exception)
+            { 
+            }
+        }
+        public override void SetPosition(Point ptBegin, Point ptEnd,Size imgSize,Size boardSize,Size metaRectSize)
+        {
+            this.ptBegin = ptBegin;
+            this.ptEnd = ptEnd;
+            // The board positions come from ConvertPositionRect, not straight from ptBegin and
+            // ptEnd as in ShapeText.
+            ConvertPositionRect(ref ptRealBegin, ref ptRealEnd);
+            // Width and height are End minus Begin, so they go negative if the end lies above or
+            // left of the begin.
+            realRect = new Rectangle(ptRealBegin, new Size(ptRealEnd.X-ptRealBegin.X,ptRealEnd.Y-ptRealBegin.Y));
+            PointF temp = Shape.InvalidPointF;
+            PointF temp2 = Shape.InvalidPointF;           
+            // The relative position is only replaced when the conversion succeeds; otherwise the
+            // last good value is kept.
+            if (Shape.Convert2ImgRelativePos(ptRealBegin,ref temp,imgSize,boardSize,metaRectSize))
+            {
+                ptRelativeBegin = temp;
+            }
+            if (Shape.Convert2ImgRelativePos(ptRealEnd, ref temp2, imgSize, boardSize, metaRectSize))
+            {
+                ptRelativeEnd = temp2;
+            }
+            if (Selected)
+            {
+                UpdateSelectedRect();
+            }
+        }
+        public override void SetPosition(PointF ptRelativeBegin,PointF ptRelativeEnd,Size imgSize,Size boardSize,Size metaRectSize)
+        {
+            Point temp = Shape.InvalidPoint;
+            Point temp2 = Shape.InvalidPoint;
+            // This is the reverse direction, rebuilding board pixels from image-relative points
+            // after a resize; the selection marks are not refreshed here.
+            if (Shape.Convert2BoardAbsolutePos(ptRelativeBegin, ref temp,imgSize,boardSize,metaRectSize))
+            {
+                ptRealBegin = temp;
+            }
+            if (Shape.Convert2BoardAbsolutePos(ptRelativeEnd, ref temp2, imgSize, boardSize, metaRectSize))
+            {
+                ptRealEnd = temp2;
+            }
+            realRect = new Rectangle(ptRealBegin, new Size(ptRealEnd.X - ptRealBegin.X, ptRealEnd.Y - ptRealBegin.Y));
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace wfPlayWndCtrl
+{
+    public partial class HoverPannelCenterRight : UserControl
+    {
+        private Boolean OCFlag;
+
+        public HoverPannelCenterRight()
+        {
+            InitializeComponent();
+            OCFlag = true;
+            pictureButtonFull.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMoveLeavePannelButton);
+            // Both buttons share one handler, so the host cannot tell which button the pointer
+            // left.
+            pictureButtonOC.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMoveLeavePannelButton);
+        }
+
+        public DelegatePannelBtnClick EventBtnClick;
+        public PictureButton.DelegateBtnMouseLeave EventMouseLeave = null;
+        private void OnMoveLeavePannelButton()
+        {
+            if (EventMouseLeave != null)
+            {
+                EventMouseLeave();
+            }
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            // Each resize replaces the 49 by 46 designer sizes with two 37-pixel buttons in a row,
+            // mirrored from the left panel: Full at x 0, OC at x 37.
+            pictureButtonFull.Size = new Size(37, 37);
+            pictureButtonOC.Size = new Size(37, 37);
+
+            pictureButtonFull.Location = new Point(0, 0);
+            pictureButtonOC.Location = new Point(37, 0);
+        }
+
+        private void pictureButtonFull_Click(object sender, EventArgs e)
+        {
+            if (EventBtnClick != null)
+            {
+                EventBtnClick(enumBttonType.FullButton, true);
+            }
+        }
+
+        private void pictureButtonOC_Click(object sender, EventArgs e)
+        {
+            // The state flips before the host is told, so the host gets the new value. Starting
+            // from true, the first click reports false.
+            OCFlag = !OCFlag;
+            if (EventBtnClick != null)
+            {
+                EventBtnClick(enumBttonType.PlayOCButton, OCFlag);
+            }
+        }
+
+        /// <summary>
+        /// Sets the state from the host without raising EventBtnClick. True loads the open images
+        /// and false the close images, read from the imgs folder under the application base
+        /// directory. Image.FromFile throws if a file is missing.
+        /// </summary>
+        public void update_img(Boolean flag)
+        {
+            OCFlag = flag;
+            if (OCFlag)
+            {
+                string normalImageFilename = AppDomain.CurrentDomain.BaseDirectory + @"imgs\\videoopen.png";
+                string mouseOffImageFilename = AppDomain.CurrentDomain.BaseDirectory + @"imgs\\videoopen_over.png";
+                pictureButtonOC.image = Image.FromFile(normalImageFilename);
+                pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
+            }
+            else
+            {
+                string normalImageFilename = AppDomain.CurrentDomain.BaseDirectory + @"imgs\\videoclose.png";
+                string mouseOffImageFilename = AppDomain.CurrentDomain.BaseDirectory + @"imgs\\videoclose_over.png";
+                pictureButtonOC.image = Image.FromFile(normalImageFilename);
+                pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
+            }
+        }
+    }
+}
