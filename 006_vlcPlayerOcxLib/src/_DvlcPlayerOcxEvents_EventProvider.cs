@@ -36,70 +36,74 @@ namespace vlcPlayerOcxLib {
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
-        public void add_DBClick(_DvlcPlayerOcxEvents_DBClickEventHandler handler) {
-            bool lockTaken = false;
-            try {
-                // lockTaken makes sure Exit runs only if Enter actually took the lock.
-                System.Threading.Monitor.Enter(this, ref lockTaken);
-                // Runs on the first subscription, or after the last one released the connection
-                // point.
-                if ((this.m_ConnectionPoint == null)) {
-                    this.Init();
+        public event _DvlcPlayerOcxEvents_DBClickEventHandler DBClick {
+            add {
+                _DvlcPlayerOcxEvents_DBClickEventHandler handler = value;
+                bool lockTaken = false;
+                try {
+                    // lockTaken makes sure Exit runs only if Enter actually took the lock.
+                    System.Threading.Monitor.Enter(this, ref lockTaken);
+                    // Runs on the first subscription, or after the last one released the connection
+                    // point.
+                    if ((this.m_ConnectionPoint == null)) {
+                        this.Init();
+                    }
+                    vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper tmpSinkHelper = new vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper();
+                    int tmpCookie = 0;
+                    this.m_ConnectionPoint.Advise(tmpSinkHelper, out tmpCookie);
+                    // The cookie is kept so remove_DBClick can Unadvise this exact sink.
+                    tmpSinkHelper.m_dwCookie = tmpCookie;
+                    tmpSinkHelper.m_DBClickDelegate = handler;
+                    this.m_aEventSinkHelpers.Add(tmpSinkHelper);
                 }
-                vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper tmpSinkHelper = new vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper();
-                int tmpCookie = 0;
-                this.m_ConnectionPoint.Advise(tmpSinkHelper, out tmpCookie);
-                // The cookie is kept so remove_DBClick can Unadvise this exact sink.
-                tmpSinkHelper.m_dwCookie = tmpCookie;
-                tmpSinkHelper.m_DBClickDelegate = handler;
-                this.m_aEventSinkHelpers.Add(tmpSinkHelper);
-            }
-            finally {
-                if (lockTaken) {
-                    System.Threading.Monitor.Exit(this);
-                }
-            }
-        }
-        
-        public void remove_DBClick(_DvlcPlayerOcxEvents_DBClickEventHandler handler) {
-            bool lockTaken = false;
-            try {
-                System.Threading.Monitor.Enter(this, ref lockTaken);
-                int numSinks;
-                // The list is null before the first add and after the last remove, so removing
-                // then does nothing.
-                if ((this.m_aEventSinkHelpers != null)) {
-                    numSinks = this.m_aEventSinkHelpers.Count;
-                    int index = 0;
-                    for (
-                    ; (index < numSinks); 
-                    index = (index + 1)) {
-                        vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper tmpSinkHelper = ((vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
-                        if (((tmpSinkHelper.m_DBClickDelegate != null) 
-                                    && (tmpSinkHelper.m_DBClickDelegate.Equals(handler) == true))) {
-                            // Only the first matching sink is removed. A handler added twice must
-                            // be removed twice. Every branch breaks right after RemoveAt because
-                            // the list has shifted and numSinks is stale.
-                            this.m_aEventSinkHelpers.RemoveAt(index);
-                            this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
-                            // numSinks is the count before RemoveAt, so a value above 1 means
-                            // other subscribers remain and the connection point must stay open.
-                            if ((numSinks > 1)) {
-                                break;
-                            }
-                            // The last subscriber has left: release the connection point and clear
-                            // both fields, so a later add_DBClick runs Init again.
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
-                            this.m_ConnectionPoint = null;
-                            this.m_aEventSinkHelpers = null;
-                            break;
-                        }
+                finally {
+                    if (lockTaken) {
+                        System.Threading.Monitor.Exit(this);
                     }
                 }
             }
-            finally {
-                if (lockTaken) {
-                    System.Threading.Monitor.Exit(this);
+        
+            remove {
+                _DvlcPlayerOcxEvents_DBClickEventHandler handler = value;
+                bool lockTaken = false;
+                try {
+                    System.Threading.Monitor.Enter(this, ref lockTaken);
+                    int numSinks;
+                    // The list is null before the first add and after the last remove, so removing
+                    // then does nothing.
+                    if ((this.m_aEventSinkHelpers != null)) {
+                        numSinks = this.m_aEventSinkHelpers.Count;
+                        int index = 0;
+                        for (
+                        ; (index < numSinks); 
+                        index = (index + 1)) {
+                            vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper tmpSinkHelper = ((vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
+                            if (((tmpSinkHelper.m_DBClickDelegate != null) 
+                                        && (tmpSinkHelper.m_DBClickDelegate.Equals(handler) == true))) {
+                                // Only the first matching sink is removed. A handler added twice must
+                                // be removed twice. Every branch breaks right after RemoveAt because
+                                // the list has shifted and numSinks is stale.
+                                this.m_aEventSinkHelpers.RemoveAt(index);
+                                this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
+                                // numSinks is the count before RemoveAt, so a value above 1 means
+                                // other subscribers remain and the connection point must stay open.
+                                if ((numSinks > 1)) {
+                                    break;
+                                }
+                                // The last subscriber has left: release the connection point and clear
+                                // both fields, so a later add_DBClick runs Init again.
+                                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                                this.m_ConnectionPoint = null;
+                                this.m_aEventSinkHelpers = null;
+                                break;
+                            }
+                        }
+                    }
+                }
+                finally {
+                    if (lockTaken) {
+                        System.Threading.Monitor.Exit(this);
+                    }
                 }
             }
         }
@@ -109,8 +113,43 @@ namespace vlcPlayerOcxLib {
             this.m_ConnectionPointContainer = ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(pContainer));
         }
         
+        /// <summary>
+        /// Unadvises every sink and releases the connection point; the finalizer and Dispose
+        /// both run it.
+        /// </summary>
+        private void Cleanup() {
+            bool lockTaken = false;
+            try {
+                System.Threading.Monitor.Enter(this, ref lockTaken);
+                if ((this.m_ConnectionPoint != null)) {
+                    int numSinks = this.m_aEventSinkHelpers.Count;
+                    int index = 0;
+                    for (
+                    ; (index < numSinks); 
+                    index = (index + 1)) {
+                        vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper tmpSinkHelper = ((vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
+                        this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+            catch (System.Exception ) {
+            }
+            finally {
+                if (lockTaken) {
+                    System.Threading.Monitor.Exit(this);
+                }
+            }
+        }
+        
+        ~_DvlcPlayerOcxEvents_EventProvider() {
+            this.Cleanup();
+        }
+        
         public void Dispose() {
-            this.Finalize();
+            this.Cleanup();
             System.GC.SuppressFinalize(this);
         }
     }

@@ -36,5 +36,7 @@ namespace vlcPlayerOcxLib {
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [System.Runtime.InteropServices.DispIdAttribute(2)]
         public virtual extern int StopPlayBack();
+        
+        public virtual extern event _DvlcPlayerOcxEvents_DBClickEventHandler DBClick;
     }
 }

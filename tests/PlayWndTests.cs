@@ -1,0 +1,4 @@
+using Xunit;
+public class PlayWndTests {
+  [Fact] public void Smoke() { var c = new wfPlayWndCtrl.PlayWndCtrl(); Assert.NotNull(c); }
+}
