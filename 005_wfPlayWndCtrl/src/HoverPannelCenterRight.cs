@@ -69,15 +69,15 @@ namespace wfPlayWndCtrl
             OCFlag = flag;
             if (OCFlag)
             {
-                string normalImageFilename = AppDomain.CurrentDomain.BaseDirectory + @"imgs\\videoopen.png";
-                string mouseOffImageFilename = AppDomain.CurrentDomain.BaseDirectory + @"imgs\\videoopen_over.png";
+                string normalImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen.png");
+                string mouseOffImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen_over.png");
                 pictureButtonOC.image = Image.FromFile(normalImageFilename);
                 pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
             }
             else
             {
-                string normalImageFilename = AppDomain.CurrentDomain.BaseDirectory + @"imgs\\videoclose.png";
-                string mouseOffImageFilename = AppDomain.CurrentDomain.BaseDirectory + @"imgs\\videoclose_over.png";
+                string normalImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoclose.png");
+                string mouseOffImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoclose_over.png");
                 pictureButtonOC.image = Image.FromFile(normalImageFilename);
                 pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
             }
