@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using static EduClientEx.libInterfaceClass;
 
 namespace EduClientEx
 {
@@ -215,7 +216,7 @@ namespace EduClientEx
                         {
                             courseInfo2.courseRealType = enuCourseType.courseSmallClass;
                         }
-                        stUserInfo item;
+                        stUserInfo item = default;
                         item.userId = item3.StudentID.ToString();
                         item.userName = item3.StudentName;
                         courseInfo2.ListStudentInfo.Add(item);

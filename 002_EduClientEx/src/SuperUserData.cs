@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using static EduClientEx.libInterfaceClass;
 
 
 
@@ -264,7 +265,7 @@ namespace EduClientEx
 
                 foreach (var user in course.Value.listStudents)
                 {
-                    stUserInfo datax;
+                    stUserInfo datax = default;
                     datax.userId = user.UserId;
                     datax.userName = user.UserName;
                     couresinfo.ListStudentInfo.Add(datax);

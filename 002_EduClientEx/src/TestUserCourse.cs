@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using static EduClientEx.libInterfaceClass;
 
 namespace EduClientEx
 {
@@ -43,12 +44,12 @@ namespace EduClientEx
             courseinfo.TeacherName = "老师";
             courseinfo.courseType = enuCourseType.courseOne2One;
             courseinfo.courseRealType = enuCourseType.courseOne2One;
-            if (UserInfo.userType == enuUserType.UserTypeTeacher)
+            if (UserInfo.userType == enuClientType.Teacher)
             {
                 courseinfo.TeacherId = UserInfo.userId;
                 courseinfo.IsTeacher = true;
                 courseinfo.ListStudentInfo = new List<stUserInfo>();
-                stUserInfo stuInfo;
+                stUserInfo stuInfo = default;
                 // The student id is the teacher id plus one; Convert.ToInt32 throws if userId is
                 // not numeric or does not fit in an int.
                 string stuid = Convert.ToInt32(courseinfo.TeacherId) + 1 + "";
@@ -63,7 +64,7 @@ namespace EduClientEx
                 courseinfo.TeacherId = Convert.ToInt32(courseinfo.TeacherId) - 1 + "";
                 courseinfo.IsTeacher = false;
                 courseinfo.ListStudentInfo = new List<stUserInfo>();
-                stUserInfo stuInfo;                
+                stUserInfo stuInfo = default;                
                 stuInfo.userId = UserInfo.userId;
                 stuInfo.userName = "学生";
                 courseinfo.ListStudentInfo.Add(stuInfo);
@@ -94,7 +95,7 @@ namespace EduClientEx
             courseinfo.TeacherName = "演示老师";
             courseinfo.courseType = enuCourseType.courseSmallClass;
             courseinfo.courseRealType = enuCourseType.courseSmallClass;
-            if (UserInfo.userType == enuUserType.UserTypeTeacher)
+            if (UserInfo.userType == enuClientType.Teacher)
             {
                 courseinfo.TeacherId = UserInfo.userId;
                 courseinfo.IsTeacher = true;
