@@ -13,7 +13,13 @@ namespace EduClientEx
         //登录时服务器时间和本地时间(UNIX秒)
         public static int gblWebSvrStartTm;
         public static int gblLocalStartTm;
-        public static ImageSource imgSrcLogo;
+        //机构logo; 字段用object, 加载本类时不需要WPF程序集
+        private static object logo;
+        public static ImageSource imgSrcLogo
+        {
+            get { return (ImageSource)logo; }
+            set { logo = value; }
+        }
         public static SuperUserDataTables superUserData;
         public static TestUserCourseBase testUserCourse;
 
