@@ -26,6 +26,11 @@ namespace EduClientEx
         public static string WebHost { get; set; }
 
         /// <summary>
+        /// 课件上传服务器域名
+        /// </summary>
+        public static string UploadHost { get; set; }
+
+        /// <summary>
         /// 用户登录账户
         /// </summary>
         public static string UserName { get; set; }
@@ -225,6 +230,19 @@ namespace EduClientEx
             else
             {
                 WebHost = xmlNodeWeb.InnerText;
+            }
+
+            XmlNode xmlNodeUpload = xmlNodeConfig.SelectSingleNode("UploadHost");
+            if (xmlNodeUpload == null)
+            {
+                xmlNodeUpload = xmlDoc.CreateElement("UploadHost");
+                UploadHost = "www.upload-host.example";
+                xmlNodeUpload.InnerText = UploadHost;
+                xmlNodeConfig.AppendChild(xmlNodeUpload);
+            }
+            else
+            {
+                UploadHost = xmlNodeUpload.InnerText;
             }
 
             XmlNode xmlNodeStreamType = xmlNodeConfig.SelectSingleNode("StreamType");

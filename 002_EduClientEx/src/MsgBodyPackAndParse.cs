@@ -226,7 +226,7 @@ namespace EduClientEx
         {
             //MIME - Type: application/x-www-form-urlencoded
             string raw = "http://";
-            raw += "www.upload-host.example";
+            raw += ConfigData.UploadHost;
             raw += "/index.php?c=UploadApiFile&a=uploadFile&agent_id=";
             raw += req.agent_id;
             raw += "&flag=1";
