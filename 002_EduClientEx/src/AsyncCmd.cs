@@ -40,9 +40,8 @@ namespace EduClientEx
             dicFiles = dicheadfiles;
             foreach (KeyValuePair<string,string> item in dicHeadUrl)
             {
-                // WebHost and the path are joined with no separator or scheme, so each value has
-                // to supply its own leading part.
-                string strUrl = ConfigData.WebHost;
+                // Each value is a path under WebHost, e.g. "/u/1.jpg".
+                string strUrl = "http://" + ConfigData.WebHost;
                 strUrl += item.Value;
                 dicHeadRealUrl.Add(item.Key, strUrl);
             }
