@@ -131,6 +131,11 @@ namespace EduClientEx
         public static int StreamType { get; set; }
 
         /// <summary>
+        /// 消息服务器地址 (课堂聊天, ActiveMQ)
+        /// </summary>
+        public static string BrokerUri { get; set; }
+
+        /// <summary>
         /// 读取配置文件
         /// </summary>
         public static void LoadConfigFile()
@@ -249,6 +254,19 @@ namespace EduClientEx
                 {
                     StreamType = 0;
                 }
+            }
+
+            XmlNode xmlNodeBrokerUri = xmlNodeConfig.SelectSingleNode("BrokerUri");
+            if (xmlNodeBrokerUri == null)
+            {
+                xmlNodeBrokerUri = xmlDoc.CreateElement("BrokerUri");
+                BrokerUri = "tcp://mq.school-video.example:61616";
+                xmlNodeBrokerUri.InnerText = BrokerUri;
+                xmlNodeConfig.AppendChild(xmlNodeBrokerUri);
+            }
+            else
+            {
+                BrokerUri = xmlNodeBrokerUri.InnerText;
             }
             // The file is always rewritten, even when nothing was added to it.
             xmlDoc.Save(path);

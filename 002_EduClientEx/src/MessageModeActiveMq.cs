@@ -3,8 +3,6 @@ using Apache.NMS;
 using Apache.NMS.ActiveMQ;
 using Apache.NMS.ActiveMQ.Commands;
 using Newtonsoft.Json;
-using libGraphicBoardCtrl.Model;
-using EduClientEx.Helper;
 
 namespace EduClientEx
 {
@@ -77,7 +75,7 @@ namespace EduClientEx
             }
         }
 
-        public int SendToMsg(EduClientEx.Helper.MessageInfo _msg)
+        public int SendToMsg(MessageInfo _msg)
         {
 
             if (Product_factory != null)
@@ -132,7 +130,7 @@ namespace EduClientEx
             {
                 return;
             }
-            EduClientEx.Helper.MessageInfo info = new EduClientEx.Helper.MessageInfo();
+            MessageInfo info = new MessageInfo();
             // Messages are delivered only after a send has set messageId and when the message is
             // not the one just sent.
             if (!receiveStr.NMSMessageId.Equals(messageId) && messageId != "")
