@@ -1,9 +1,10 @@
 // Stand-in for the Apache.NMS.ActiveMQ client (the NuGet package isn't served here): a connection is one
 // TCP connection to the broker stand-in in Broker.cs at the URI's host and port (e.g.
-// tcp://127.0.0.1:61616). Frames are written with BinaryWriter: 'S' topic, client id, subscription name
-// opens a durable subscription for the connection; 'P' topic, message id, text publishes; 'C' detaches
-// the connection's subscription. The broker sends back message id and text. Sends are asynchronous,
-// and delivery mode, priority, time to live, selector and noLocal are not kept.
+// tcp://127.0.0.1:61616). Frames are written with BinaryWriter: 'S' topic, client id, subscription
+// name opens a durable subscription for the connection, and the broker answers true; 'P' topic,
+// message id, text publishes; 'C' detaches the connection's subscription. The broker sends back message
+// id and text. Sends are asynchronous, and delivery mode, priority, time to live, selector and noLocal
+// are not kept.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +32,7 @@ namespace Apache.NMS.ActiveMQ
     internal class Connection : IConnection, ISession
     {
         private readonly TcpClient client;
+        private readonly BinaryReader reader;
         private readonly BinaryWriter writer;
         private Consumer consumer;
 
@@ -39,13 +41,13 @@ namespace Apache.NMS.ActiveMQ
         internal Connection(TcpClient client)
         {
             this.client = client;
+            reader = new BinaryReader(client.GetStream());
             writer = new BinaryWriter(client.GetStream());
         }
 
-        // Delivery to the consumer starts here, on a thread of the connection's own.
+        // Callers start the connection before they open its consumer, and delivery starts with that.
         public void Start()
         {
-            new Thread(Receive) { IsBackground = true }.Start();
         }
 
         // One session per connection is all the callers use, so the connection is its own session.
@@ -58,6 +60,9 @@ namespace Apache.NMS.ActiveMQ
         {
             consumer = new Consumer(this);
             Write('S', ((ActiveMQTopic)destination).TopicName, ClientId, name);
+            // The broker answers once the subscription is open; its messages follow on a thread of their own.
+            reader.ReadBoolean();
+            new Thread(Receive) { IsBackground = true }.Start();
             return consumer;
         }
 
@@ -83,7 +88,6 @@ namespace Apache.NMS.ActiveMQ
         {
             try
             {
-                BinaryReader reader = new BinaryReader(client.GetStream());
                 while (true)
                 {
                     TextMessage message = new TextMessage { NMSMessageId = Frame.ReadText(reader), Text = Frame.ReadText(reader) };

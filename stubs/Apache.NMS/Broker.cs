@@ -97,6 +97,8 @@ namespace Apache.NMS.StandIn
                             }
                             subscription.Client = writer;
                             opened.Add(subscription);
+                            writer.Write(true);
+                            writer.Flush();
                             while (subscription.Waiting.Count > 0 && Deliver(subscription, subscription.Waiting.Peek()))
                             {
                                 subscription.Waiting.Dequeue();
