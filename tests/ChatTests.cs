@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Concurrent;
+using System.Net;
+using Apache.NMS;
+using Apache.NMS.ActiveMQ;
+using Apache.NMS.ActiveMQ.Commands;
+using Apache.NMS.StandIn;
+using EduClientEx;
+using Xunit;
+
+// Part 002: the classroom chat through MessageModeActiveMq, against the broker stand-in on 127.0.0.1.
+public class ChatTests : IDisposable
+{
+    private readonly Broker broker = new Broker(IPAddress.Loopback, 0);
+
+    public void Dispose()
+    {
+        broker.Stop();
+    }
+
+    private MessageModeActiveMq Join(string userId, string name, BlockingCollection<MessageInfo> inbox)
+    {
+        MessageModeActiveMq mq = new MessageModeActiveMq();
+        mq.brokerUri = "tcp://127.0.0.1:" + broker.Port;
+        mq.TopicName = "room1";
+        mq.clientId = userId;
+        mq.UserName = name;
+        mq.EventRecvMsg += (ref MessageInfo info) => inbox.Add(info);
+        Assert.Equal(0, mq.InitProducer());
+        Assert.Equal(0, mq.InitConsumer());
+        return mq;
+    }
+
+    private static int Send(MessageModeActiveMq mq, string text)
+    {
+        return mq.SendToMsg(new MessageInfo { msg = text });
+    }
+
+    private static MessageInfo Next(BlockingCollection<MessageInfo> inbox)
+    {
+        MessageInfo info;
+        Assert.True(inbox.TryTake(out info, TimeSpan.FromSeconds(10)), "no message came");
+        return info;
+    }
+
+    [Fact]
+    public void MessageReachesAnotherClientOnTheTopic()
+    {
+        BlockingCollection<MessageInfo> teacherInbox = new BlockingCollection<MessageInfo>(), studentInbox = new BlockingCollection<MessageInfo>();
+        MessageModeActiveMq teacher = Join("t1", "Teacher Li", teacherInbox);
+        Join("s1", "Student Wang", studentInbox);
+
+        Assert.Equal(0, Send(teacher, "Open page 12"));
+
+        MessageInfo info = Next(studentInbox);
+        Assert.Equal("Teacher Li", info.myname);
+        Assert.Equal("Open page 12", info.msg);
+    }
+
+    // Messages come in order, so the sender's own message would come before the reply.
+    [Fact]
+    public void SenderDoesNotReceiveItsOwnMessage()
+    {
+        BlockingCollection<MessageInfo> teacherInbox = new BlockingCollection<MessageInfo>(), studentInbox = new BlockingCollection<MessageInfo>();
+        MessageModeActiveMq teacher = Join("t1", "Teacher Li", teacherInbox);
+        MessageModeActiveMq student = Join("s1", "Student Wang", studentInbox);
+
+        Send(teacher, "Any questions?");
+        Assert.Equal("Any questions?", Next(studentInbox).msg);
+        Send(student, "No");
+
+        Assert.Equal("No", Next(teacherInbox).msg);
+    }
+
+    [Fact]
+    public void MessageWithNoTextIsDropped()
+    {
+        BlockingCollection<MessageInfo> teacherInbox = new BlockingCollection<MessageInfo>(), studentInbox = new BlockingCollection<MessageInfo>();
+        MessageModeActiveMq teacher = Join("t1", "Teacher Li", teacherInbox);
+        Join("s1", "Student Wang", studentInbox);
+
+        // Each send has a connection of its own, so a plain subscriber waits for the first to pass.
+        IConnection watcher = new ConnectionFactory("tcp://127.0.0.1:" + broker.Port).CreateConnection();
+        watcher.ClientId = "watcher";
+        BlockingCollection<string> passed = new BlockingCollection<string>();
+        watcher.CreateSession().CreateDurableConsumer(new ActiveMQTopic("room1"), "watcher", null, false).Listener += message => passed.Add(((ITextMessage)message).Text);
+        Send(teacher, "");
+        string text;
+        Assert.True(passed.TryTake(out text, TimeSpan.FromSeconds(10)));
+        Assert.Equal("Teacher Li$$$", text);
+        Send(teacher, "Hello");
+
+        Assert.Equal("Hello", Next(studentInbox).msg);
+    }
+}
