@@ -173,5 +173,11 @@ namespace libGraphicBoardCtrl
 
         [DllImport("user32.dll", EntryPoint = "keybd_event")]
         public static extern void Keybd_Event(byte bVk, byte bScan, int dwFlags, int dwExtraInfo);
+
+        /// <summary>
+        /// 结束进程: ends the process behind the handle at once, with the given exit code.
+        /// </summary>
+        [DllImport("kernel32.dll")]
+        public static extern bool TerminateProcess(IntPtr hProcess, uint uExitCode);
     }
 }

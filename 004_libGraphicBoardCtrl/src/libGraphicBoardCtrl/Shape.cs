@@ -5,13 +5,6 @@ using System.Drawing;
 
 namespace libGraphicBoardCtrl
 {
-    public enum enumShapeType
-    {
-        enumShapeArrow = 1,
-        enumShapeLine = 2,
-        enumShapePoliyLine = 3
-    }
-
     /// <summary>
     /// Base of the board annotations. Each shape keeps its points in board pixels and in fractions
     /// (0..1) of the original image, so it can be re-placed when the display size changes.
