@@ -1,5 +1,6 @@
-// The WinForms parts as the program uses them: a video tile with its hover panel and the playback
-// window with its player (the VLC control's stand-in from stubs/). Prints what they report.
+// The WinForms parts as the program uses them: a video tile with its hover panel, the playback
+// window with its player (the VLC control's stand-in from stubs/) and the drawing board (BoardDemo).
+// Prints what they report.
 //   xvfb-run -a mono examples/EduClient.Example/bin/Debug/net48/EduClient.Example.exe <url> [seconds]
 // With a number of seconds the form closes by itself after that time.
 using System;
@@ -35,6 +36,7 @@ namespace EduClient.Example
             Button doubleClick = new Button { Bounds = new Rectangle(500, 305, 200, 25), Text = "Double-click the video" };
             doubleClick.Click += (sender, e) => player.DBClick();
             form.Controls.Add(doubleClick);
+            BoardDemo.Add(form, new Rectangle(0, 340, 1000, 300));
 
             form.Shown += (sender, e) =>
             {
