@@ -14,10 +14,7 @@ using System.Windows.Threading;
 
 using wfPlayWndCtrl;
 
-using graphboardlib;
-using CourseSvr;
-using LoginSvr;
-using libInterfaceClass;
+using static EduClientEx.libInterfaceClass;
 using Newtonsoft.Json;
 
 namespace EduClientEx
@@ -49,7 +46,7 @@ namespace EduClientEx
         public bool StuMutePressed;                                  //  当前学生是否麦禁言
         private bool TeaMutePressed;                                     // 学生禁言老师
 
-        public static enuMoveCenterState MoveState = enuMoveCenterState.enuMoveStateDefault; // 是否可以移动到中席
+        public static enuMoveCenterState MoveState = enuMoveCenterState.enuMoveStateIdel; // 是否可以移动到中席
 
         private DateTime ServerTime;                                // 服务器时间
 
@@ -328,30 +325,30 @@ namespace EduClientEx
             #endregion
 
             #region 关联左右播放窗口
-            this.leftHeadPlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelLeftHead;
-            this.rightHeadPlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelRightHead;
+            this.leftHeadPlayCtrl.OrginalPannel = enumCtrlPannelType.CenterPannel;
+            this.rightHeadPlayCtrl.OrginalPannel = enumCtrlPannelType.RCenterPannel;
 
             // A teacher's board and wide feeds get board-type panels. A student's feeds all reuse
             // the head panel, which presumably has none of the teacher's controls.
             if (UserInfo.userType == enuClientType.Teacher)
             {
-                this.leftBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelLeftBoard;
-                this.leftWidePlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelLeftBoard;
+                this.leftBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.LeftPannel;
+                this.leftWidePlayCtrl.OrginalPannel = enumCtrlPannelType.LeftPannel;
 
-                this.rightBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelRightBoard;
-                this.rightWidePlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelRightBoard;
+                this.rightBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.RightPannel;
+                this.rightWidePlayCtrl.OrginalPannel = enumCtrlPannelType.RightPannel;
 
             }
             else
             {
-                this.leftBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelLeftHead;
-                this.leftWidePlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelLeftHead;
+                this.leftBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.CenterPannel;
+                this.leftWidePlayCtrl.OrginalPannel = enumCtrlPannelType.CenterPannel;
 
-                this.rightBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelRightHead;
-                this.rightWidePlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelRightHead;
+                this.rightBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.RCenterPannel;
+                this.rightWidePlayCtrl.OrginalPannel = enumCtrlPannelType.RCenterPannel;
             }
 
-            InsertMediaPlayCtrl.OrginalPannel = enumCtrlPannelType.CtrlPannelLeftHead;
+            InsertMediaPlayCtrl.OrginalPannel = enumCtrlPannelType.CenterPannel;
 
             this.leftHeadPlayCtrl.ResetPannel();
             this.leftBoardPlayCtrl.ResetPannel();
@@ -407,7 +404,7 @@ namespace EduClientEx
             #endregion
 
             #region 关联文档事件
-            playDocGraphBoard.EventDocPageTurn = new DelegateDocPageTurn(OnEventBoardDocPageTurn);
+            playDocGraphBoard.EventDocPageTurn = new PlayDocGraphBoard.DelegateDocPageTurn(OnEventBoardDocPageTurn);
             #endregion
         }
 
@@ -520,7 +517,7 @@ namespace EduClientEx
             {
                 // In one-to-one courses the only student is the first entry. In other course types
                 // the student currently being answered is announced.
-                if (conRoomInfo.courseType == enuCourseType.courseOneToOne)
+                if (conRoomInfo.courseType == enuCourseType.courseOne2One)
                 {
                     // With no student listed yet, the local move still happens but nothing is
                     // announced.
@@ -536,7 +533,7 @@ namespace EduClientEx
             }
             else if (ctrl == leftWidePlayCtrl)
             {
-                if (conRoomInfo.courseType == enuCourseType.courseOneToOne)
+                if (conRoomInfo.courseType == enuCourseType.courseOne2One)
                 {
                     if (conRoomInfo.ListStudentInfo.Count > 0)
                     {
@@ -642,7 +639,7 @@ namespace EduClientEx
                 }
 
                 ctrl.IsMainPlay = true;
-                ctrl.UpdatePannel(enumCtrlPannelType.CtrlPannelLeftHead);
+                ctrl.UpdatePannel(enumCtrlPannelType.CenterPannel);
 
                 // 移动到中到
                 if (ctrl.IsFullScreen)
@@ -728,7 +725,7 @@ namespace EduClientEx
 
             if (precCtrl != null) // 原来有主播，则移到中席
             {
-                precCtrl.UpdatePannel(enumCtrlPannelType.CtrlPannelLeftHead);
+                precCtrl.UpdatePannel(enumCtrlPannelType.CenterPannel);
                 // 移动到中席
                 if (precCtrl.IsFullScreen)
                 {
@@ -1411,7 +1408,7 @@ namespace EduClientEx
 
         public void UpdateOnlineAndOffline(string userId, string userName, int online)
         {
-            if (conRoomInfo.courseType == enuCourseType.courseOneToOne)
+            if (conRoomInfo.courseType == enuCourseType.courseOne2One)
             {
                 string strName = userName == "" ? "对方" : userName;
                 // An online value of 0 means offline. Any other value is treated as online.
@@ -1651,7 +1648,7 @@ namespace EduClientEx
             libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, "主播切换");
             libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, "mainId: " + userId + " self: " + UserInfo.userId + " oldMainId: " + mainPlayId + " channelId: " + channelId);
             //一对一课程直接切换主播
-            if (conRoomInfo.courseType == enuCourseType.courseOneToOne)
+            if (conRoomInfo.courseType == enuCourseType.courseOne2One)
             {
                 if (userId == UserInfo.userId)
                 {
@@ -1976,7 +1973,7 @@ namespace EduClientEx
                 {
                     // One-to-one students can always draw. Small-class students draw only after
                     // being picked to answer.
-                    if(conRoomInfo.courseType==enuCourseType.courseOneToOne)
+                    if(conRoomInfo.courseType==enuCourseType.courseOne2One)
                     {
                         playDocGraphBoard.EnableGraphBar(true);
                     }
@@ -2480,15 +2477,15 @@ namespace EduClientEx
 
                 libInterfaceClass.DelayClass(conRoomInfo.CourseId, minute);
 
-                CourseSvr.MsgDelayCourseTime.Req req = new CourseSvr.MsgDelayCourseTime.Req();
+                MsgDelayCourseTime.Req req = new MsgDelayCourseTime.Req();
                 string url = "";
                 string response = "";
 
                 req.CouresId = ConRoomInfo.CourseId;
                 req.ExtraTime = minute*60;
-                CourseSvr.MsgBodyPackAndParse.PackExtendCourseTimeUrl(req, out url);
+                MsgBodyPackAndParse.PackExtendCourseTimeUrl(req, ref url);
 
-                int nRes = HttpProtocol.GetResponse(url, out response, 10000);
+                int nRes = HttpProtocol.GetResponse(url, ref response, 10000);
                 string msg = "";
 
 
@@ -2513,12 +2510,12 @@ namespace EduClientEx
                     return -1;
                 }
 
-                CourseSvr.MsgDelayCourseTime.Resp rsp = null;
-                CourseSvr.MsgBodyPackAndParse.ParserOverTimeClassResp(response, out rsp);
+                MsgDelayCourseTime.Resp rsp = null;
+                MsgBodyPackAndParse.ParserOverTimeClassResp(response, ref rsp);
 
-                if (rsp.status != (int)CourseSvr.enuCourseStatus.result_OK)
+                if (rsp.status != (int)enuCourseStatus.result_OK)
                 {
-                    CourseSvr.HttpProtocol.GetErrorMsg(rsp.status, out msg);
+                    HttpProtocol.GetErrorMsg(rsp.status, ref msg);
                     CommMessageBox.Show(msg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                 }
 
@@ -2623,7 +2620,7 @@ namespace EduClientEx
                 classTimeLength = PubMethod.ConvertDateTimeInt(conRoomInfo.EndTime) - PubMethod.ConvertDateTimeInt(conRoomInfo.BeginTime) + conRoomInfo.DelayLength;
                 // For an out-of-date course the full length is given again starting now. Example:
                 // 3000 seconds from now.
-                if (ConRoomInfo.Status == (int)CourseSvr.enuCourseStatus.course_OutDate)
+                if (ConRoomInfo.Status == (int)enuCourseStatus.course_OutDate)
                 {
                     endRealTime = PubMethod.ConvertToDateTime(PubMethod.ConvertDateTimeInt(ServerTime) + classTimeLength);
                     beginRealTime = ServerTime;
@@ -2681,7 +2678,7 @@ namespace EduClientEx
                 labelPeopleCount.Visibility = Visibility.Visible;
                 listStudentCtrl.Visibility = Visibility.Visible;
             }
-            else if (courseType == enuCourseType.courseOneToOne)
+            else if (courseType == enuCourseType.courseOne2One)
             {
                 imageLeftAD.Visibility = Visibility.Visible;
                 labelPeopleCount.Visibility = Visibility.Hidden;

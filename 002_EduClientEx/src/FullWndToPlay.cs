@@ -1,5 +1,4 @@
 using System;
-using EduClientEx.Controls;
 
 namespace EduClientEx
 {

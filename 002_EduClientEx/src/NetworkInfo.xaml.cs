@@ -1,4 +1,4 @@
-using libInterfaceClass;
+using static EduClientEx.libInterfaceClass;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -8,14 +8,10 @@ using System.Windows.Media;
 using GraphicBoardLib;
 using GraphicBoardLib.View;
 using libGraphicBoardCtrl;
-using libGraphicBoardCtrl.Shape;
+using static libGraphicBoardCtrl.Shape;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Threading;
-using EduClientEx.Helper;
-using LibCommClass.Output;
-using LibCommClass.Msg;
-using Interface.Library;
 
 namespace EduClientEx
 {
@@ -78,7 +74,7 @@ namespace EduClientEx
                 graphComboView.IsEnabled = false;
                 graphBoardView.HideBtn();
             }
-            else if(UserInfo.userType == enuClientType.Teather)
+            else if(UserInfo.userType == enuClientType.Teacher)
             {
                 IsDraw = true;
             }
@@ -97,7 +93,7 @@ namespace EduClientEx
             curClickIndex = clickIndex;
             DocumentManager.Instance().CurPageIndex = curPageIndex;
             //通知服务器,这里是老师播放文档页翻页消息
-            if (UserInfo.userType == enuClientType.Teather)
+            if (UserInfo.userType == enuClientType.Teacher)
             {
                 this.EventDocPageTurn(DocumentManager.Instance().CurDocId, pageAction, curPageIndex, clickIndex, H5State == null ? string.Empty : H5State);
             }
@@ -116,7 +112,7 @@ namespace EduClientEx
             curClickIndex = clickIndex;
             DocumentManager.Instance().CurPageIndex = curPageIndex;
             //通知服务器,这里是老师播放文档页翻页消息
-            if (UserInfo.userType == enuClientType.Teather)
+            if (UserInfo.userType == enuClientType.Teacher)
             {
                 // Sends the incoming pageIndex; it is equal to curPageIndex, which was just set
                 // above.
@@ -131,17 +127,17 @@ namespace EduClientEx
             // board's operation mode.
             switch (type)
             {
-                case enumShapeType.ShapeType_Line:
-                case enumShapeType.ShapeType_Rectangle:
-                case enumShapeType.ShapeType_Circle:
-                case enumShapeType.ShapeType_TangleText:
-                case enumShapeType.ShapeType_Polyline:
+                case enumShapeType.enumShapeLine:
+                case enumShapeType.enumShapeRectangle:
+                case enumShapeType.enumShapeArrow:
+                case enumShapeType.enumShapeText:
+                case enumShapeType.enumShapePoliyLine:
                     this.graphBoardView.GraphBoardWindow.SetShapeDrawStyle(type, color.R, color.G, color.B, shapeSize);
                     break;
-                case enumShapeType.ShapeType_Laser://激光笔
-                case enumShapeType.ShapeType_Clear://清除
-                case enumShapeType.ShapeType_Erase://擦除
-                case enumShapeType.ShapeType_Arrow:
+                case enumShapeType.enumShapeLaser://激光笔
+                case enumShapeType.enumShapeClear://清除
+                case enumShapeType.enumShapeErase://擦除
+                case enumShapeType.enumShapePick:
                     this.graphBoardView.GraphBoardWindow.SetShapeOptStyle(type);
                     break;
                 default:
@@ -159,7 +155,7 @@ namespace EduClientEx
             IntPtr param = IntPtr.Zero;
             libInterfaceClass.ShapeParamEx sp = new libInterfaceClass.ShapeParamEx();
 
-            if (shapeInfo.type == enumShapeType.ShapeType_Polyline)
+            if (shapeInfo.type == enumShapeType.enumShapePoliyLine)
             {        
                 //绘制参数
                 sp.countPoints = shapeInfo.listPoints.Count;
@@ -206,9 +202,9 @@ namespace EduClientEx
             IntPtr param = IntPtr.Zero;
             switch (shapeInfo.type)
             {
-                case enumShapeType.ShapeType_Line:
-                case enumShapeType.ShapeType_Rectangle:
-                case enumShapeType.ShapeType_Circle:
+                case enumShapeType.enumShapeLine:
+                case enumShapeType.enumShapeRectangle:
+                case enumShapeType.enumShapeArrow:
                     //绘制参数
                     libInterfaceClass.ShapeParam sp1 = new libInterfaceClass.ShapeParam();
                     sp1.fBeginX = shapeInfo.ptBegin.X;
@@ -224,7 +220,7 @@ namespace EduClientEx
                     string msg = String.Format("画图, 起点[{0},{1}], 终点[{2},{3}]", sp1.fBeginX, sp1.fBeginY, sp1.fEndX, sp1.fEndY);
                     libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, msg);
                     break;
-                case enumShapeType.ShapeType_TangleText:
+                case enumShapeType.enumShapeText:
                     //绘制参数
                     libInterfaceClass.ShapeTextParam st1 = new libInterfaceClass.ShapeTextParam();
                     st1.fBeginX = shapeInfo.ptBegin.X;
@@ -263,15 +259,15 @@ namespace EduClientEx
             // operation types are ignored.
             switch (shapeOpt.type)
             {
-                case enumShapeType.ShapeType_Erase:
+                case enumShapeType.enumShapeErase:
                     //通知服务器
                     libInterfaceClass.DocShapeErase(curPlayDocId, curPageIndex, shapeOpt.shapeId);
                     break;
-                case enumShapeType.ShapeType_Clear:
+                case enumShapeType.enumShapeClear:
                     //通知服务器
                     libInterfaceClass.DocShapeClear(curPlayDocId, curPageIndex);
                     break;
-                case enumShapeType.ShapeType_Laser:
+                case enumShapeType.enumShapeLaser:
                     //通知服务器
                     libInterfaceClass.DocLaserMove(curPlayDocId, curPageIndex, shapeOpt.ptLocation.X, shapeOpt.ptLocation.Y);
                     break;
@@ -398,7 +394,7 @@ namespace EduClientEx
                 libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, buf);
                 return -1;
             }
-            if (UserInfo.userType == enuClientType.Teather)
+            if (UserInfo.userType == enuClientType.Teacher)
             {
                 if (!bRedraw)
                 {
@@ -494,10 +490,10 @@ namespace EduClientEx
                     graphBar.IsEnabled = false;
                     this.IsDraw = false;
                     graphBar.UpdateGraphShapeState(null);
-                    graphBar.ShapeType = enumShapeType.ShapeType_Null;
+                    graphBar.ShapeType = enumShapeType.enumShapeNone;
                     // Disabling also moves the board to the Null shape type, so a tool chosen
                     // earlier can no longer draw.
-                    graphBoardView.GraphBoardWindow.SetShapeDrawStyle(enumShapeType.ShapeType_Null, 255, 0, 0, 20);
+                    graphBoardView.GraphBoardWindow.SetShapeDrawStyle(enumShapeType.enumShapeNone, 255, 0, 0, 20);
                 }
             });
         }

@@ -7,10 +7,6 @@ using System.Windows.Forms;
 using Size = System.Windows.Size;
 using Point = System.Windows.Point;
 using wfPlayWndCtrl;
-using AudioPlayCtrl;
-using LibCommClass.Output;
-using EduClientEx.Helper;
-using LogOutput;
 
 namespace EduClientEx
 {
@@ -28,7 +24,7 @@ namespace EduClientEx
         IntPtr m_hWnd;
         Grid orginalGrid = null;
 
-        public wfPlayWndCtrl.enumCtrlPannelType orginalPannel = wfPlayWndCtrl.enumCtrlPannelType.Pannel_Null;
+        public wfPlayWndCtrl.enumCtrlPannelType orginalPannel = wfPlayWndCtrl.enumCtrlPannelType.NonePannel;
 
         public bool IsFullScreen { get { return bFullScreen; } set { bFullScreen = value; } }
         public bool IsMainPlay { get { return bMainPlay; } set { bMainPlay = value; } }

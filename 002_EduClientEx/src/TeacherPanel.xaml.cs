@@ -1,4 +1,4 @@
-using libInterfaceClass;
+using static EduClientEx.libInterfaceClass;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -18,7 +18,7 @@ namespace EduClientEx
 
         private enumClassPlayingContent playContent = enumClassPlayingContent.PlayingRealVideo;
 
-        private enumInsertMediaType curInsertMediaType = enumInsertMediaType.NONE;
+        private enumInsertMediaType curInsertMediaType = enumInsertMediaType.None;
 
         private enumDocPlayState docPlayState = enumDocPlayState.enuDocPlayStoped;
 
@@ -65,6 +65,7 @@ namespace EduClientEx
         {
             InitializeComponent();
             InitPlatform();
+            playerCtr.setTeacherPanel(this);
         }
 
         private void btnClassOpt_Click(object sender, RoutedEventArgs e)
@@ -395,7 +396,7 @@ namespace EduClientEx
                 return;
             }
 
-            string filename = EduClientEx.Helper.OpenFileDialogHelper.OFDialog(new System.Windows.Forms.OpenFileDialog(), "PPT文档|*.ppt;*.pptx;|所有文件|*.*");
+            string filename = OpenFileDialogHelper.OFDialog(new System.Windows.Forms.OpenFileDialog(), "PPT文档|*.ppt;*.pptx;|所有文件|*.*");
             if (filename != null)
             {
                 Loading loading = new Loading();
@@ -425,6 +426,16 @@ namespace EduClientEx
                 }
 
                 CommMessageBox.Show("上传成功", MsgboxIcon.IconHint, MsgboxButton.ButtonOK);
+            }
+        }
+
+        // 本地媒体插播: 选择文件后由播放条播放
+        private void radiobtnMediaPlay_Click(object sender, RoutedEventArgs e)
+        {
+            string filename = OpenFileDialogHelper.OFDialog(new System.Windows.Forms.OpenFileDialog(), "媒体文件|*.mp3;*.mp4");
+            if (filename != null)
+            {
+                playerCtr.setMediaUrl(filename);
             }
         }
 

@@ -482,6 +482,39 @@ namespace EduClientEx
             enuCourseRest = 3
         }
 
+        //登录响应中的课程状态, 取值同enuCourseState
+        public enum enumClassState
+        {
+            enuClassOpen = 1,
+            enuClassRest = 3
+        }
+
+        //视频通道: 本端0-2, 对端3-5 (OCVideo)
+        public enum enumMemberPannelType
+        {
+            PannelTeacherHead = 0,
+            PannelTeacherBorad = 1,
+            PannelTeacherWide = 2,
+            PannelStudentHead = 3,
+            PannelStudentBorad = 4,
+            PannelStudentWide = 5,
+            PannelSingleVoice = 6
+        }
+
+        //开关: 视频 0显示 1隐藏 (MsgOCVideo.flag)
+        public enum enumSwitchType
+        {
+            VideoON = 0,
+            VideoOFF = 1,
+            VoiceON,
+            VoiceOFF
+        }
+
+        public enum enumVoiceChangeType
+        {
+            enuStuSetMicSelf = 0
+        }
+
         public enum enuInterfaceClassResult
         {
             enuInterfaceClassResultSuccess = 0,
@@ -717,7 +750,7 @@ namespace EduClientEx
         internal static extern int PauseRecord(int pauseFlag);
 
         [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_StartInsertMediaLocal")]
-        internal static extern int StartInsertMediaLocal(string url, enumInsertMediaType type);
+        internal static extern int StartInsertMediaLocal(string url, enumInsertMediaType type, int status = 0);
 
         [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_StopInsertMediaLocal")]
         internal static extern int StopInsertMediaLocal(string url, enumInsertMediaType type);
@@ -808,6 +841,36 @@ namespace EduClientEx
 
         [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_DocRecordNotify")]
         internal static extern int DocRecordNotify(string szCourseId);
+
+        //本地插播: 打开文件返回时长, 拖动到进度(0-1)
+        [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_OpenMediaFile")]
+        internal static extern int OpenMediaFile(string url);
+
+        [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_SetPlayerDrag")]
+        internal static extern void SetPlayerDrag(double pos);
+
+        //调试控制台
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate int CallbackConsole(IntPtr content, Int64 askSeq);
+
+        [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_ConsoleInit")]
+        internal static extern int ConsoleInit(CallbackConsole callback);
+
+        [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_ConsoleCommand")]
+        internal static extern int ConsoleCommand(string command, ref UInt64 buffer);
+
+        [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_ConsoleFree")]
+        internal static extern int ConsoleFree(UInt64 buffer);
+
+        [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_SaveDumpFile")]
+        internal static extern int SaveDumpFile(int type);
+
+        //网络加载窗口关闭回调
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        public delegate int CallbackCloseDlg();
+
+        [DllImport(cstLibInterfaceClassDLL, CallingConvention = CallingConvention.Cdecl, EntryPoint = "InterfaceClass_CloseLoadNet")]
+        internal static extern void CloseLoadNet(CallbackCloseDlg callback);
 
     };
 }

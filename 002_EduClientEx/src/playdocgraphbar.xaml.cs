@@ -33,7 +33,7 @@ namespace EduClientEx
         int fontSize;
         int lineWidth;
         int colorIndex;
-        libGraphicBoardCtrl.enumShapeType shapeType = libGraphicBoardCtrl.enumShapeType.NONE;
+        libGraphicBoardCtrl.enumShapeType shapeType = libGraphicBoardCtrl.enumShapeType.enumShapeNone;
         List<UserControl> listGraphCtrl = new List<UserControl>();
 
         public PlayDocGraphBar()
@@ -135,10 +135,10 @@ namespace EduClientEx
         {
             switch (type)
             {
-                case libGraphicBoardCtrl.enumShapeType.LINE:
-                case libGraphicBoardCtrl.enumShapeType.RECT:
-                case libGraphicBoardCtrl.enumShapeType.ARROW:
-                case libGraphicBoardCtrl.enumShapeType.POLY_LINE:
+                case libGraphicBoardCtrl.enumShapeType.enumShapeLine:
+                case libGraphicBoardCtrl.enumShapeType.enumShapeRectangle:
+                case libGraphicBoardCtrl.enumShapeType.enumShapeArrow:
+                case libGraphicBoardCtrl.enumShapeType.enumShapePoliyLine:
                     return true;
                 default:
                     return false;
@@ -150,7 +150,7 @@ namespace EduClientEx
         /// </summary>
         private bool IsTextStyleShape(libGraphicBoardCtrl.enumShapeType type)
         {
-            if (type == libGraphicBoardCtrl.enumShapeType.TEXT)
+            if (type == libGraphicBoardCtrl.enumShapeType.enumShapeText)
                 return true;
             else
                 return false;
@@ -184,7 +184,7 @@ namespace EduClientEx
                 if (fontSize != size)
                 {
                     fontSize = size;
-                    if (EventUpdateShapeStyle != null && shapeType == libGraphicBoardCtrl.enumShapeType.TEXT)
+                    if (EventUpdateShapeStyle != null && shapeType == libGraphicBoardCtrl.enumShapeType.enumShapeText)
                         EventUpdateShapeStyle(shapeType, colorIndex, fontSize);
                 }
             }
@@ -219,58 +219,58 @@ namespace EduClientEx
             // Each tool raises the event only when it differs from the current shapeType, so
             // reselecting the active tool is silent. Clear always raises it, so it can be
             // repeated.
-            libGraphicBoardCtrl.enumShapeType type = libGraphicBoardCtrl.enumShapeType.NONE;
+            libGraphicBoardCtrl.enumShapeType type = libGraphicBoardCtrl.enumShapeType.enumShapeNone;
             if (e.OriginalSource == btnGraphLaser)
             {
-                type = libGraphicBoardCtrl.enumShapeType.LASER;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapeLaser;
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, 0, 0);
             }
             else if (e.OriginalSource == btnGraphLine)
             {
-                type = libGraphicBoardCtrl.enumShapeType.LINE;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapeLine;
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, colorIndex, lineWidth);
             }
             else if (e.OriginalSource == btnGraphPoliyLine)
             {
-                type = libGraphicBoardCtrl.enumShapeType.POLY_LINE;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapePoliyLine;
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, colorIndex, lineWidth);
             }
             else if (e.OriginalSource == btnGraphRect)
             {
-                type = libGraphicBoardCtrl.enumShapeType.RECT;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapeRectangle;
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, colorIndex, lineWidth);
             }
             else if (e.OriginalSource == btnGraphArrow)
             {
-                type = libGraphicBoardCtrl.enumShapeType.ARROW;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapeArrow;
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, colorIndex, lineWidth);
             }
             else if (e.OriginalSource == btnGraphText)
             {
-                type = libGraphicBoardCtrl.enumShapeType.TEXT;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapeText;
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, colorIndex, fontSize);
             }
             else if (e.OriginalSource == btnGraphErase)
             {
-                type = libGraphicBoardCtrl.enumShapeType.ERASE;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapeErase;
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, 0, 0);
             }
             else if (e.OriginalSource == btnGraphClear)
             {
-                type = libGraphicBoardCtrl.enumShapeType.CLEAR;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapeClear;
                 if (EventUpdateShapeStyle != null)
                     EventUpdateShapeStyle(type, 0, 0);
             }
             else if (e.OriginalSource == btnGraphPick)
             {
-                type = libGraphicBoardCtrl.enumShapeType.PICK;
+                type = libGraphicBoardCtrl.enumShapeType.enumShapePick;
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, 0, 0);
             }

@@ -7,8 +7,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using libInterfaceClass;
-using libCommonSet;
+using static EduClientEx.libInterfaceClass;
 using System.Collections.ObjectModel;
 
 namespace EduClientEx
@@ -361,7 +360,7 @@ namespace EduClientEx
             CurInfo = info;
 
             // Hover updates are sent only while the list update state is Beginning or Finish.
-            if (UpdateState == enumUpdateStuListState.enuUpdateBeginning
+            if (UpdateState == enumUpdateStuListState.enuUpdateStart
                 || UpdateState == enumUpdateStuListState.enuUpdateFinish)
             {
                 ListChangeFun(info);
@@ -395,7 +394,7 @@ namespace EduClientEx
                 //取消解答
                 if (EvtUnLink != null)
                 {
-                    if (UpdateState == enumUpdateStuListState.enuUpdateBeginning
+                    if (UpdateState == enumUpdateStuListState.enuUpdateStart
                         || UpdateState == enumUpdateStuListState.enuUpdateFinish)
                     {
                         EvtUnLink(CurInfo.Id);

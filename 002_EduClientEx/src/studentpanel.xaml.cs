@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using libInterfaceClass;
+using static EduClientEx.libInterfaceClass;
 using System.Collections.Generic;
 using System.Windows.Media;
 
@@ -347,7 +347,7 @@ namespace EduClientEx
             // it unchanged.
             switch (courseType)
             {
-                case enuCourseType.course1V1:
+                case enuCourseType.courseOne2One:
                     {
                         btnHandOpt.Visibility = System.Windows.Visibility.Hidden;
                     }
