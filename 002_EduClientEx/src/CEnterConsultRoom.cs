@@ -1,6 +1,3 @@
-using EduClientEx.Views;
-using EduClientEx.Media;
-
 namespace EduClientEx
 {
     /// <summary>

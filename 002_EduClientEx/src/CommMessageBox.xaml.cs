@@ -227,4 +227,27 @@ namespace EduClientEx
             this.Close();
         }
     }
+
+    /// <summary>
+    /// 消息窗口图标
+    /// </summary>
+    public enum MsgboxIcon
+    {
+        IconNone,
+        IconHint,
+        IconWarning,
+        IconError,
+    }
+
+    /// <summary>
+    /// 消息窗口按钮
+    /// </summary>
+    public enum MsgboxButton
+    {
+        ButtonNone,
+        ButtonOK,
+        ButtonYesNo,
+        ButtonOKCancel,
+        ButtonAll,
+    }
 }

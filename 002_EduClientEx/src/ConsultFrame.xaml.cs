@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 
-using EduClientEx.Helper;
 
 namespace EduClientEx
 {
@@ -199,8 +198,8 @@ namespace EduClientEx
         /// </summary>
         public void SetTimer(int time)
         {
-            this.consultRoom.Time = Helper.PubMethod.ConvertToDateTime(time);
-            this.courseSchedule.Time = Helper.PubMethod.ConvertToDateTime(time);
+            this.consultRoom.Time = PubMethod.ConvertToDateTime(time);
+            this.courseSchedule.Time = PubMethod.ConvertToDateTime(time);
             this.m_timer=new TimerBaseOnServer(time);
             m_timer.timeEvent +=new TimerBaseOnServer.TimeEvent(consultRoom.OnTimeEvt);
             m_timer.timeEvent +=new TimerBaseOnServer.TimeEvent(courseSchedule.OnTimeEvt);
@@ -262,7 +261,7 @@ namespace EduClientEx
             this.courseSchedule.Close();
             this.consultRoom.Close();
 
-            FWindowHelper.TerminateProcess(System.Diagnostics.Process.GetCurrentProcess().Handle, 1);
+            libGraphicBoardCtrl.FWindowHelper.TerminateProcess(System.Diagnostics.Process.GetCurrentProcess().Handle, 1);
             return;
         }
 
@@ -284,7 +283,7 @@ namespace EduClientEx
                 Loading ld = new Loading();
 
                 CLeaveConsultRoom cmd = new CLeaveConsultRoom(this.consultRoom);
-                List<Cmd.ICmd> cmds = new List<Cmd.ICmd>();
+                List<ICmd> cmds = new List<ICmd>();
                 cmds.Add(cmd);
 
                 // The loading dialog is shown only when Start returns 1.
@@ -396,7 +395,7 @@ namespace EduClientEx
                 Loading ld = new Loading();
 
                 CLeaveConsultRoom cmd = new CLeaveConsultRoom(this.consultRoom);
-                List<Cmd.ICmd> cmds = new List<Cmd.ICmd>();
+                List<ICmd> cmds = new List<ICmd>();
                 cmds.Add(cmd);
 
                 if (1 == ld.Start(cmds, true))
@@ -431,9 +430,9 @@ namespace EduClientEx
                 string strPostCon = "";
                 string strRespCon = "";
                 //打包
-                Helper.MsgBodyPackAndParse.PackGetLiveListReq(req, out strPostCon);
+                MsgBodyPackAndParse.PackGetLiveListReq(req, ref strPostCon);
                 //获取应答
-                int nRet = Helper.HttpProtocol.GetResponse(strPostCon, out strRespCon, Helper.HttpProtocol.Timeout);
+                int nRet = HttpProtocol.GetResponse(strPostCon, ref strRespCon, HttpProtocol.Timeout);
                 // Any nonzero return from the HTTP call counts as failure.
                 if (nRet != 0 )
                 {
@@ -442,7 +441,7 @@ namespace EduClientEx
                 }
                 //解析应答
                 GetLiveList.Resp resp = new GetLiveList.Resp();
-                Helper.MsgBodyPackAndParse.ParserGetLiveListResp(strRespCon, out resp);
+                MsgBodyPackAndParse.ParserGetLiveListResp(strRespCon, ref resp);
                 if (200 != resp.status)
                 {
                     CommMessageBox.Show("当前没有直播", MsgboxIcon.IconHint, MsgboxButton.ButtonOK);
@@ -457,7 +456,7 @@ namespace EduClientEx
                 }
                 foreach (GetLiveList.LiveInfo info in resp.data)
                 {
-                    int now = Helper.PubMethod.ConvertDateTimeInt(DateTime.Now);
+                    int now = PubMethod.ConvertDateTimeInt(DateTime.Now);
                     // A live is listed from 1800 before its BeginTime up to and including its
                     // EndTime, on the ConvertDateTimeInt scale. For example, with BeginTime 10000
                     // and EndTime 13600, any now from 8200 to 13600 qualifies.
@@ -520,7 +519,7 @@ namespace EduClientEx
                 Loading ld = new Loading();
 
                 CLeaveConsultRoom cmd = new CLeaveConsultRoom(this.consultRoom);
-                List<Cmd.ICmd> cmds = new List<Cmd.ICmd>();
+                List<ICmd> cmds = new List<ICmd>();
                 cmds.Add(cmd);
 
                 if (1 == ld.Start(cmds, true))
@@ -575,7 +574,7 @@ namespace EduClientEx
         }
 
         //进入教室房间请求
-        private void OnEnterRoom(Helper.CourseInfo conRoomInfo)
+        private void OnEnterRoom(CourseInfo conRoomInfo)
         {
             //如果演示文档对话框已经打开则进行激活
             if (this.consultRoom.IsShowDlg == true)
@@ -586,8 +585,8 @@ namespace EduClientEx
 
             Loading ld = new Loading();
 
-            List<Cmd.ICmd> cmds = new List<Cmd.ICmd>();
-            Cmd.CCmdGetFileInfo getFileInfo = new Cmd.CCmdGetFileInfo();
+            List<ICmd> cmds = new List<ICmd>();
+            CCmdGetFileInfo getFileInfo = new CCmdGetFileInfo();
             cmds.Add(getFileInfo);
 
             // The file list is fetched first because the download loop below reads
@@ -597,17 +596,17 @@ namespace EduClientEx
                 ld.ShowDialog();
             }
 
-            Helper.DocumentManager.FilterAllFiles();
+            DocumentManager.FilterAllFiles();
             //处理下载
-            if (Helper.DocumentManager.Instance().ListDocs.Count > 0)
+            if (DocumentManager.Instance().ListDocs.Count > 0)
             {
-                foreach (Helper.DocumentManager.DocInfo doc in Helper.DocumentManager.Instance().ListDocs)
+                foreach (DocumentManager.DocInfo doc in DocumentManager.Instance().ListDocs)
                 {
                     // Only documents that are neither HTML5 nor HTML are downloaded, each one
                     // through its own modal dialog.
-                    if (doc.docType != Helper.DocumentManager.DocType.HTML5)
+                    if (doc.docType != DocumentManager.DocType.HTML5)
                     {
-                        if (doc.HtmlType != Helper.DocumentManager.DocType.HTML)
+                        if (doc.HtmlType != DocumentManager.DocType.HTML)
                         {
                             //下载文件
                             DownloadDoc dlg = new DownloadDoc(doc);
@@ -622,7 +621,7 @@ namespace EduClientEx
             //获取课程信息
             Loading getRoomStatusld = new Loading();
 
-            CmdGetRoomStatus getRoomStatus = new CmdGetRoomStatus(Helper.UserInfo.RoomId,Helper.UserInfo.userId);
+            CmdGetRoomStatus getRoomStatus = new CmdGetRoomStatus(UserInfo.RoomId,UserInfo.userId);
             cmds.Add(getRoomStatus);
 
             if (1 == getRoomStatusld.Start(cmds, true))
@@ -633,19 +632,19 @@ namespace EduClientEx
             //清理
             cmds.Clear();
             //通过返回的课程状态状态设置文档操作权限(自由模式下是否有教师)
-            if (Helper.UserInfo.userType == enuClientType.Student && Helper.UserInfo.RoomStatus.Equals("2"))
+            if (UserInfo.userType == enuClientType.Student && UserInfo.RoomStatus.Equals("2"))
             {
                 this.consultRoom.studentPanel.btnHandOpt.Visibility = Visibility.Hidden;
                 libInterfaceClass.SetRole(libInterfaceClass.UserRole.enumRoleAudience);
             }
-            else if(Helper.UserInfo.userType == enuClientType.Student && Helper.UserInfo.RoomStatus.Equals("1"))
+            else if(UserInfo.userType == enuClientType.Student && UserInfo.RoomStatus.Equals("1"))
             {
                 libInterfaceClass.SetRole(libInterfaceClass.UserRole.enumRoleLineMic);
             }
             else
             {
                 //如果是开始直播则把课程状态变成直播 为下一步流媒体登陆做准备
-                if (Helper.UserInfo.RoomStatus.Equals("2"))
+                if (UserInfo.RoomStatus.Equals("2"))
                 {
                     conRoomInfo.IsLive = 1;
                 }
@@ -694,25 +693,25 @@ namespace EduClientEx
 
                 //打包
                 string strPostCon = "";
-                Helper.MsgBodyPackAndParse.PackGetMemberInfoUrl(req, out strPostCon);
+                MsgBodyPackAndParse.PackGetMemberInfoUrl(req, ref strPostCon);
                 //获取应答
                 string strRespCon = "";
                 // Only a return of -2 is treated as a transport failure here. Other nonzero values
                 // still go on to parsing.
-                if (HttpProtocol.GetResponse(strPostCon, out strRespCon, HttpProtocol.Timeout) == -2)
+                if (HttpProtocol.GetResponse(strPostCon, ref strRespCon, HttpProtocol.Timeout) == -2)
                 {
                     libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "获取课程成员信息失败");
                     return headUrl;
                 }
                 //解析应答
-                Helper.MsgBodyPackAndParse.ParseGetMemberInfoResp(strRespCon, out resp);
+                MsgBodyPackAndParse.ParseGetMemberInfoResp(strRespCon, ref resp);
 
                 // A non-200 status is logged with its server message, and the result is an empty
                 // url.
                 if (resp.status != 200)
                 {
                     string strMsg = "";
-                    Helper.HttpProtocol.GetErrorMsg(resp.status, out strMsg);
+                    HttpProtocol.GetErrorMsg(resp.status, ref strMsg);
                     libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strMsg);
                 }
                 else
@@ -754,7 +753,7 @@ namespace EduClientEx
         private void DownloadHeadImg()
         {
             // In network boot, no head images are fetched.
-            if (Helper.GlobalData.gblBootType == enuBootType.Net)
+            if (GlobalData.gblBootType == enuBootType.Net)
             {
                 //网络启动暂不处理
                 return;
@@ -765,7 +764,7 @@ namespace EduClientEx
             //获取学员头像
             if (this.consultRoom.ConRoomInfo.ListStudentInfo != null)
             {
-                foreach (Helper.stUserInfo user in this.consultRoom.ConRoomInfo.ListStudentInfo)
+                foreach (libInterfaceClass.stUserInfo user in this.consultRoom.ConRoomInfo.ListStudentInfo)
                 {
                     string url = GetHeadUrlById(this.consultRoom.ConRoomInfo.CourseId, user.userId, 1);
                     // Duplicate user ids keep the first url found, so the teacher or the current
@@ -789,10 +788,10 @@ namespace EduClientEx
 
             // This passes the enum's underlying value. GetHeadUrlById treats 0 as teacher and
             // anything else as student.
-            string head = GetHeadUrlById(this.consultRoom.ConRoomInfo.CourseId, Helper.UserInfo.userId, (int)Helper.UserInfo.userType);
-            if (head != "" && !users.ContainsKey(Helper.UserInfo.userId))
+            string head = GetHeadUrlById(this.consultRoom.ConRoomInfo.CourseId, UserInfo.userId, (int)UserInfo.userType);
+            if (head != "" && !users.ContainsKey(UserInfo.userId))
             {
-                users.Add(Helper.UserInfo.userId, head);
+                users.Add(UserInfo.userId, head);
             }
 
             if (users.Count > 0)
@@ -801,8 +800,8 @@ namespace EduClientEx
 
                 // The downloaded files are written into the room's dicHeadFiles through the ref
                 // argument.
-                Cmd.CCmdLoadHead ctd = new Cmd.CCmdLoadHead(users, ref this.consultRoom.dicHeadFiles);
-                List<Cmd.ICmd> cmds = new List<Cmd.ICmd>();
+                CCmdLoadHead ctd = new CCmdLoadHead(users, ref this.consultRoom.dicHeadFiles);
+                List<ICmd> cmds = new List<ICmd>();
                 cmds.Add(ctd);
 
                 if (1 == ld.Start(cmds, true))
@@ -1294,7 +1293,7 @@ namespace EduClientEx
                 pData, typeof(libInterfaceClass.MsgGetDevIDResp));
 
             //保存到操作日志
-            OperationLog.GetInstance().AddMsg(OperationLogMsg.enuAction.DevOnline,this.consultRoom.ConRoomInfo.CourseId,Helper.UserInfo.userId, devIdResp.devId);
+            OperationLog.GetInstance().AddMsg(OperationLogMsg.enuAction.DevOnline,this.consultRoom.ConRoomInfo.CourseId,UserInfo.userId, devIdResp.devId);
             return;
         }
 
@@ -1303,7 +1302,7 @@ namespace EduClientEx
         private void MsgLoginOne2OneClassResp(libInterfaceClass.enuInterfaceClassResult result, IntPtr pData)
         {
             libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, "收到登录一对一教室的回复");
-            if (result != libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultSucceed)
+            if (result != libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultSuccess)
             {
                 //登入一对一流媒体服务器失败
                 if (result == libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultGetStreamerAddrFail)
@@ -1312,13 +1311,13 @@ namespace EduClientEx
                     // UIAssistThread instead of being shown directly from this callback. Result
                     // codes not checked here return silently.
                     this.consultRoom.CloseMedia();
-                    UIAssistThread.AddCmd(new Cmd.MessageBoxCmd(
+                    UIAssistThread.AddCmd(new MessageBoxCmd(
                         "登录一对一服务器超时", this, MsgboxIcon.IconError));
                 }
                 else if (result == libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultLoginStreamerForConsultFail)
                 {
                     this.consultRoom.CloseMedia();
-                    UIAssistThread.AddCmd(new Cmd.MessageBoxCmd(
+                    UIAssistThread.AddCmd(new MessageBoxCmd(
                         "登录一对一服务器失败", this, MsgboxIcon.IconError));
                 }
 
@@ -1335,7 +1334,7 @@ namespace EduClientEx
 
             // A teacher reopens the main stream only when the room already knows a main play id. A
             // student opens it whenever the server sent one.
-            if (Helper.UserInfo.userType == enuClientType.Teacher)
+            if (UserInfo.userType == enuClientType.Teacher)
             {
                 //如果有主播流媒体 就打开主播窗口
                 if (this.consultRoom.MainPlayId != "")
@@ -1370,7 +1369,7 @@ namespace EduClientEx
             // IsShowDlg being true makes the next OnEnterRoom switch back to this room instead of
             // logging in again.
             this.consultRoom.IsShowDlg = true;
-            OperationLog.GetInstance().AddMsg(OperationLogMsg.enuAction.EnterClassRoom,this.consultRoom.ConRoomInfo.CourseId, Helper.UserInfo.userId, "");
+            OperationLog.GetInstance().AddMsg(OperationLogMsg.enuAction.EnterClassRoom,this.consultRoom.ConRoomInfo.CourseId, UserInfo.userId, "");
 
             //因为文档窗口非独立窗口 必须是在教室创建后才可以显示
             libInterfaceClass.DocStateInfo docInfo = (libInterfaceClass.DocStateInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(
@@ -1394,26 +1393,26 @@ namespace EduClientEx
         private void MsgLoginSmallClassResp(libInterfaceClass.enuInterfaceClassResult result, IntPtr pData)
         {
             libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, "收到进入小班教室的回复");
-            if (result != libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultSucceed)
+            if (result != libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultSuccess)
             {
                 if (result == libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultConnectSvrFail)
                 {
                     // The three failure results each close the media before reporting. Any other
                     // failure returns without a message.
                     this.consultRoom.CloseMedia();
-                    UIAssistThread.AddCmd(new Cmd.MessageBoxCmd(
+                    UIAssistThread.AddCmd(new MessageBoxCmd(
                         "登录管理服务器超时", this, MsgboxIcon.IconError));
                 }
                 else if (result == libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultGetStreamerAddrFail)
                 {
                     this.consultRoom.CloseMedia();
-                    UIAssistThread.AddCmd(new Cmd.MessageBoxCmd(
+                    UIAssistThread.AddCmd(new MessageBoxCmd(
                         "获取流服务器地址超时", this, MsgboxIcon.IconError));
                 }
                 else if (result == libInterfaceClass.enuInterfaceClassResult.enuInterfaceClassResultLoginStreamerForConsultFail)
                 {
                     this.consultRoom.CloseMedia();
-                    UIAssistThread.AddCmd(new Cmd.MessageBoxCmd(
+                    UIAssistThread.AddCmd(new MessageBoxCmd(
                         "登录流服务器失败", this, MsgboxIcon.IconError));
                 }
                 return;
@@ -1440,7 +1439,7 @@ namespace EduClientEx
 
             // Only a teacher restores the answering session and its drawing indexes. CurStudentId
             // below is set for both roles, and it is empty when no one is being answered.
-            if (respMsg.counselId != "" && Helper.UserInfo.userType == enuClientType.Teacher)
+            if (respMsg.counselId != "" && UserInfo.userType == enuClientType.Teacher)
             {
                 this.consultRoom.playDocGraphBoard.CurShapeIndexTeacher = docInfo.shapeIndexTeacher;
                 this.consultRoom.playDocGraphBoard.CurShapeIndexStudent = docInfo.shapeIndexStudent;
@@ -1450,7 +1449,7 @@ namespace EduClientEx
             this.consultRoom.CurStudentId = respMsg.counselId;
 
             //初始化主播和解答流媒体级切换
-            if (Helper.UserInfo.userType == enuClientType.Student)
+            if (UserInfo.userType == enuClientType.Student)
             {
                 if (respMsg.mainVideoId != "")
                 {
@@ -1479,7 +1478,7 @@ namespace EduClientEx
 
             //教师端显示对话框 防止切换来回切换时series计算下次绘制索引发生变化
             this.consultRoom.IsShowDlg = true;
-            OperationLog.GetInstance().AddMsg(OperationLogMsg.enuAction.EnterClassRoom, this.consultRoom.ConRoomInfo.CourseId, Helper.UserInfo.userId, "");
+            OperationLog.GetInstance().AddMsg(OperationLogMsg.enuAction.EnterClassRoom, this.consultRoom.ConRoomInfo.CourseId, UserInfo.userId, "");
             /*因为文档窗口非独立窗口 必须是在教室创建后才可以显示*/
             this.consultRoom.UpdateDocState(docInfo);
             //插入媒体
@@ -1513,7 +1512,7 @@ namespace EduClientEx
                 // A nonzero result means the chosen student could not be answered. The click state
                 // below is still advanced in either case, so the list does not stay stuck in the
                 // operating state.
-                UIAssistThread.AddCmd(new Cmd.MessageBoxCmd(
+                UIAssistThread.AddCmd(new MessageBoxCmd(
                     "当前开始解答的对象已不在线！", this, MsgboxIcon.IconNone));
             }
 

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Forms.Integration;
 using wfPlayWndCtrl;
 using System.Windows.Threading;
-using PLCom;
 
 namespace EduClientEx
 {

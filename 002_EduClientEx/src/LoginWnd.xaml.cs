@@ -8,8 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using SYNOZA.MessageBox;
-using SYNOZA.Utility;
 
 namespace EduClientEx
 {
@@ -54,11 +52,11 @@ namespace EduClientEx
             ConfigData.UserId = UserInfo.userId;
 
             //除了做测试账号，如果是超级账号，必须按超级账号方式处理
-            GlobalData.superUserData = new SYNOZA.Utility.SuperUserDataTables(System.DateTime.Now);
+            GlobalData.superUserData = new SuperUserDataTables(System.DateTime.Now);
 
             //检查版本更新
             if ( RoomInfo.courseInfo.Version == "" || RoomInfo.courseInfo.Url == "" )
-                SYNOZA.MessageBox.CommMessageBox.ShowWhile("检测客户端更新失败", MsgboxIcon.IconWarning, 3);
+                CommMessageBox.ShowWhile("检测客户端更新失败", MsgboxIcon.IconWarning, 3);
             else
             {
                 CheckUpdate(RoomInfo.courseInfo.Version, RoomInfo.courseInfo.Url);
@@ -85,19 +83,19 @@ namespace EduClientEx
                 param = param.Substring(0, param.Length-1);
             }
 
-            string paramPlain = SYNOZA.Utility.PubMethod.BASE64IDDecode(param);
+            string paramPlain = PubMethod.BASE64IDDecode(param);
             string[] segs = paramPlain.Split(';');
             foreach ( string s in segs )
             {
                 string[] sub = s.Split('=');
                 if ( sub[0] == "AgentID" )
                 {
-                    RoomInfo.AgentID = SYNOZA.Utility.PubMethod.BASE64IDDecode(sub[1]);
+                    RoomInfo.AgentID = PubMethod.BASE64IDDecode(sub[1]);
                     continue;
                 }
                 if ( sub[0] == "RoomID" )
                 {
-                    RoomInfo.RoomID = SYNOZA.Utility.PubMethod.BASE64IDDecode(sub[1]);
+                    RoomInfo.RoomID = PubMethod.BASE64IDDecode(sub[1]);
                     continue;
                 }
                 if ( sub[0] == "UID" )
@@ -107,7 +105,7 @@ namespace EduClientEx
                 }
                 if ( sub[0] == "NickName" )
                 {
-                    RoomInfo.NickName = SYNOZA.Utility.PubMethod.UTF8_GB2312(sub[1]);
+                    RoomInfo.NickName = PubMethod.UTF8_GB2312(sub[1]);
                     continue;
                 }
                 if ( sub[0] == "UserRole" )
@@ -126,8 +124,8 @@ namespace EduClientEx
                 }
             }
 
-            SYNOZA.MessageBox.CommMessageBox.Show("AgentID:" + RoomInfo.AgentID + " RoomID:" + RoomInfo.RoomID + " UID: " + RoomInfo.UID + " NickName:" + RoomInfo.NickName + " UserRole:" + RoomInfo.UserRole.ToString(),
-                SYNOZA.MessageBox.MsgboxIcon.IconHint, SYNOZA.MessageBox.MsgboxButton.ButtonOK);
+            CommMessageBox.Show("AgentID:" + RoomInfo.AgentID + " RoomID:" + RoomInfo.RoomID + " UID: " + RoomInfo.UID + " NickName:" + RoomInfo.NickName + " UserRole:" + RoomInfo.UserRole.ToString(),
+                MsgboxIcon.IconHint, MsgboxButton.ButtonOK);
 
             //检查参数语法
             if ( RoomInfo.AgentID.Length == 0 || RoomInfo.AgentID == "" ||
@@ -135,7 +133,7 @@ namespace EduClientEx
                 RoomInfo.UID.Length == 0 || RoomInfo.UID == "" ||
                 RoomInfo.NickName.Length == 0 || RoomInfo.NickName == "")
             {
-                SYNOZA.MessageBox.CommMessageBox.Show("参数错误！", MsgboxIcon.IconHint, MsgboxButton.ButtonOK);
+                CommMessageBox.Show("参数错误！", MsgboxIcon.IconHint, MsgboxButton.ButtonOK);
                 return false;
             }
 
@@ -155,7 +153,7 @@ namespace EduClientEx
             {
                 MsgBodyPackAndParse.PackMsgGetRoomCourseReq(req, ref url);
 
-                int ret = SYNOZA.Utility.HttpProtocol.GetResponse(url, ref response, 10000);
+                int ret = HttpProtocol.GetResponse(url, ref response, 10000);
 
                 string szErrMsg = "";
                 switch ( ret )
@@ -164,15 +162,15 @@ namespace EduClientEx
                     break;
                 case -2:
                     szErrMsg = "登录服务器超时！";
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconWarning, MsgboxButton.ButtonOK);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconWarning, MsgboxButton.ButtonOK);
                     return false;
                 case -1:
                     szErrMsg = "无效的请求参数！";
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconWarning, MsgboxButton.ButtonOK);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconWarning, MsgboxButton.ButtonOK);
                     return false;
                 default:
                     szErrMsg = "请求课程信息失败！";
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconWarning, MsgboxButton.ButtonOK);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconWarning, MsgboxButton.ButtonOK);
                     return false;
                 }
 
@@ -181,8 +179,8 @@ namespace EduClientEx
 
                 if ( rep.status != 200 )
                 {
-                    SYNOZA.Utility.HttpProtocol.GetErrorMsg(rep.status, ref szErrMsg);
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                    HttpProtocol.GetErrorMsg(rep.status, ref szErrMsg);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                     return false;
                 }
 
@@ -208,8 +206,8 @@ namespace EduClientEx
             catch ( Exception expGetRoomCourseInfo )
             {
                 string strLog = "登录约课平台异常: " + expGetRoomCourseInfo.Message;
-                SYNOZA.Utility.libInterfaceClass.WriteLog(SYNOZA.Utility.libInterfaceClass.enuLogLevel.enuLogLevelError, strLog);
-                SYNOZA.MessageBox.CommMessageBox.Show("访问约课平台异常", MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strLog);
+                CommMessageBox.Show("访问约课平台异常", MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                 return false;
             }
 
@@ -223,7 +221,7 @@ namespace EduClientEx
             CourseInfo course = new CourseInfo();
             course.CourseId = RoomInfo.RoomID;
             course.CourseName = "课程回放";
-            course.BeginTime = SYNOZA.Utility.PubMethod.FromUnixTimeStamp(RoomInfo.courseInfo.BeginTime);
+            course.BeginTime = PubMethod.FromUnixTimeStamp(RoomInfo.courseInfo.BeginTime);
             course.EndTime = course.BeginTime + new TimeSpan(RoomInfo.courseInfo.Duration, 0, 0);
             course.CurIndex = 1;
             course.TotalNum = RoomInfo.courseInfo.TotalNum-1; //需求要，一期的课下标从0开始，但web从2开始
@@ -241,7 +239,7 @@ namespace EduClientEx
                 course.courseRealType = enuCourseType.courseShuangShi;//正常的双师课
             else
                 course.courseRealType = enuCourseType.courseSmallClass;//默认上报小班课
-            course.ListStudentInfo = new List<stUserInfo>();
+            course.ListStudentInfo = new List<libInterfaceClass.stUserInfo>();
             if ( course.IsTeacher == true )
             {
                 course.TeacherId = RoomInfo.UID;
@@ -249,7 +247,7 @@ namespace EduClientEx
             }
             else
             {
-                stUserInfo student;
+                libInterfaceClass.stUserInfo student = default;
                 student.userId = RoomInfo.UID;
                 student.userName = RoomInfo.NickName;
                 course.ListStudentInfo.Add(student);
@@ -287,7 +285,7 @@ namespace EduClientEx
         {
             if ( textBoxUserName.Text.Length == 0 || passwordBox.Password.Length == 0 )
             {
-                SYNOZA.MessageBox.CommMessageBox.Show("用户名密码不能为空", MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                CommMessageBox.Show("用户名密码不能为空", MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                 // To set focus on the next element within the focused element's container after the current one.
                 var fwdRequest = new TraversalRequest(FocusNavigationDirection.Next);
                 var elementWithFocus = Keyboard.FocusedElement as UIElement;
@@ -314,7 +312,7 @@ namespace EduClientEx
 
             //检查版本更新
             if ( updateVersion == "" || updateUrl == "" )
-                SYNOZA.MessageBox.CommMessageBox.ShowWhile("检测客户端更新失败", MsgboxIcon.IconWarning, 3);
+                CommMessageBox.ShowWhile("检测客户端更新失败", MsgboxIcon.IconWarning, 3);
             else
             {
                 CheckUpdate(updateVersion, updateUrl);
@@ -327,15 +325,15 @@ namespace EduClientEx
             UserInfo.userType = type;
 
             //确定超级用户否
-            GlobalData.superUserData = new SYNOZA.Utility.SuperUserDataTables(SYNOZA.Utility.PubMethod.FromUnixTimeStamp(nServerTm));
+            GlobalData.superUserData = new SuperUserDataTables(PubMethod.FromUnixTimeStamp(nServerTm));
             if ( GlobalData.superUserData.IsSuperUser(ConfigData.UserName) == true )
             {
                 //不允许请求全天课程描述
                 CourseInfo course = new CourseInfo();
-                if ( GlobalData.superUserData.GetCouresInfo(ConfigData.UserName, out course) )
+                if ( GlobalData.superUserData.GetCouresInfo(ConfigData.UserName, ref course) )
                 {
                     szUserId = GlobalData.superUserData.GetUserID(ConfigData.UserName);
-                    GlobalData.superUserData.GetUserType(ConfigData.UserName, out type);
+                    GlobalData.superUserData.GetUserType(ConfigData.UserName, ref type);
                     CourseList.InputCourse(course);
 
                     UserInfo.userType = type;
@@ -348,16 +346,16 @@ namespace EduClientEx
             {
                 //不允许请求全天课程描述
                 CourseInfo course = new CourseInfo();
-                GlobalData.testUserCourse = new SYNOZA.Utility.TestUserCourseOne2One(SYNOZA.Utility.PubMethod.FromUnixTimeStamp(nServerTm));
-                GlobalData.testUserCourse.GetCourseInfo(ConfigData.UserName, out course);
+                GlobalData.testUserCourse = new TestUserCourseOne2One(PubMethod.FromUnixTimeStamp(nServerTm));
+                GlobalData.testUserCourse.GetCourseInfo(ConfigData.UserName, ref course);
                 CourseList.InputCourse(course);
             }
             else if ( agentType == enuAgentType.TestAgentSmallClass )
             {
                 //不允许请求全天课程描述
                 CourseInfo course = new CourseInfo();
-                GlobalData.testUserCourse = new SYNOZA.Utility.TestUserCourseSamllClass(SYNOZA.Utility.PubMethod.FromUnixTimeStamp(nServerTm));
-                GlobalData.testUserCourse.GetCourseInfo(ConfigData.UserName, out course);
+                GlobalData.testUserCourse = new TestUserCourseSamllClass(PubMethod.FromUnixTimeStamp(nServerTm));
+                GlobalData.testUserCourse.GetCourseInfo(ConfigData.UserName, ref course);
                 CourseList.InputCourse(course);
             }
             else
@@ -413,7 +411,7 @@ namespace EduClientEx
             {
                 string url = "";
                 MsgBodyPackAndParse.PackLoginReqUrl(req, ref url);
-                int ret = SYNOZA.Utility.HttpProtocol.GetResponse(url, ref response, 10000);
+                int ret = HttpProtocol.GetResponse(url, ref response, 10000);
 
                 string szErrMsg = "";
                 switch ( ret )
@@ -422,18 +420,18 @@ namespace EduClientEx
                     break;
                 case -3:
                     szErrMsg = "用户名和密码不匹配！";
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                     return -1;
                 case -1:
                     szErrMsg = "URL为空！";
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                     return -1;
                 case -2:
                     szErrMsg = "登录失败,当前网络不可用,请检查您的网络设置！";
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                     return -1;
                 default:
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                     return -1;
                 }
 
@@ -442,15 +440,15 @@ namespace EduClientEx
 
                 if ( rep.status != 200 )
                 {
-                    SYNOZA.Utility.HttpProtocol.GetErrorMsg(rep.status, ref szErrMsg);
-                    SYNOZA.MessageBox.CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                    HttpProtocol.GetErrorMsg(rep.status, ref szErrMsg);
+                    CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                     return -1;
                 }
 
                 userId = rep.data.UserId;
                 sysTime = (int)rep.data.SvrTime;
                 GlobalData.gblWebSvrStartTm = sysTime;
-                GlobalData.gblLocalStartTm = SYNOZA.Utility.PubMethod.ConvertDateTimeInt(System.DateTime.Now);
+                GlobalData.gblLocalStartTm = PubMethod.ConvertDateTimeInt(System.DateTime.Now);
                 type = rep.data.Status == 1 ? enuClientType.Teacher : enuClientType.Student;
                 if ( rep.data.AgentType == 1 )
                     agentType = enuAgentType.CooperationAgent;
@@ -478,14 +476,14 @@ namespace EduClientEx
             catch ( Exception expLoginWeb )
             {
                 string strLog = "登录约课平台异常: " + expLoginWeb.Message;
-                SYNOZA.Utility.libInterfaceClass.WriteLog(SYNOZA.Utility.libInterfaceClass.enuLogLevel.enuLogLevelError, strLog);
-                SYNOZA.MessageBox.CommMessageBox.Show("访问约课平台异常", MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strLog);
+                CommMessageBox.Show("访问约课平台异常", MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                 return -1;
             }
 
             if ( UserInfo.agentId == null )
             {
-                SYNOZA.MessageBox.CommMessageBox.Show("登录失败，请检查所属机构信息！", MsgboxIcon.IconError, MsgboxButton.ButtonOK);
+                CommMessageBox.Show("登录失败，请检查所属机构信息！", MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                 return -1;
             }
 
@@ -494,13 +492,13 @@ namespace EduClientEx
 
         private void labelRegist_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            SYNOZA.Utility.PubMethod.OepenWebPage("http://" + ConfigData.WebHost +
+            PubMethod.OepenWebPage("http://" + ConfigData.WebHost +
                 "/index.php?c=Login&a=regoption");
         }
 
         private void labelForgetPassword_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            SYNOZA.Utility.PubMethod.OepenWebPage("http://" + ConfigData.WebHost +
+            PubMethod.OepenWebPage("http://" + ConfigData.WebHost +
                 "/index.php?c=Login&a=forgetpwd");
         }
 
@@ -653,7 +651,7 @@ namespace EduClientEx
             UpdateCheck.UpdateState state = UpdateCheck.CheckUpdate(updateVersion, out updateFilePackage);
             if ( state == UpdateCheck.UpdateState.enumUpdateDownload )
             {
-                if ( SYNOZA.MessageBox.CommMessageBox.Show("程序版本已更新，是否下载？", MsgboxIcon.IconNone, MsgboxButton.ButtonOKCancel) )
+                if ( CommMessageBox.Show("程序版本已更新，是否下载？", MsgboxIcon.IconNone, MsgboxButton.ButtonOKCancel) )
                 {
                     this.WindowState = WindowState.Minimized;
                     DownloadWindow updateWindow = new DownloadWindow(updateVersion, updateUrl, updateFilePackage);
@@ -663,7 +661,7 @@ namespace EduClientEx
             }
             else if ( state == UpdateCheck.UpdateState.enumUpdateLocal )
             {
-                if ( SYNOZA.MessageBox.CommMessageBox.Show("程序版本已更新，是否安装？", MsgboxIcon.IconNone, MsgboxButton.ButtonOKCancel) )
+                if ( CommMessageBox.Show("程序版本已更新，是否安装？", MsgboxIcon.IconNone, MsgboxButton.ButtonOKCancel) )
                 {
                     try
                     {
@@ -681,11 +679,11 @@ namespace EduClientEx
         {
             if ( nResult != 0 )
             {
-                SYNOZA.MessageBox.CommMessageBox.Show("程序版本下载异常", MsgboxIcon.IconError, MsgboxButton.ButtonOKCancel);
+                CommMessageBox.Show("程序版本下载异常", MsgboxIcon.IconError, MsgboxButton.ButtonOKCancel);
                 return;
             }
 
-            if ( SYNOZA.MessageBox.CommMessageBox.Show("程序版本已更新，是否安装?", MsgboxIcon.IconNone, MsgboxButton.ButtonOKCancel) )
+            if ( CommMessageBox.Show("程序版本已更新，是否安装?", MsgboxIcon.IconNone, MsgboxButton.ButtonOKCancel) )
             {
                 try
                 {
@@ -723,7 +721,7 @@ namespace EduClientEx
                 GlobalData.imgSrcLogo = new System.Windows.Media.Imaging.BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs\\defAgentLogo.png", UriKind.Absolute));
                 return;
             }
-            GlobalData.imgSrcLogo = SYNOZA.Utility.PubMethod.GetImageFromNet(GlobalData.HttpPrefix+ConfigData.WebHost + UserInfo.agentLogo);
+            GlobalData.imgSrcLogo = PubMethod.GetImageFromNet(GlobalData.HttpPrefix+ConfigData.WebHost + UserInfo.agentLogo);
             if ( GlobalData.imgSrcLogo == null )
                 GlobalData.imgSrcLogo = new System.Windows.Media.Imaging.BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs\\defAgentLogo.png", UriKind.Absolute));
         }

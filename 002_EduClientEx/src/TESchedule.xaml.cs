@@ -429,7 +429,7 @@ namespace EduClientEx
             // away.
             if (loading.Start(listCmd, true) == 1)
                 loading.ShowDialog();
-            if (loading.ExeResult != enuExeResult.Success)
+            if (loading.ExeResult != Loading.Result.success)
             {
                 CommMessageBox.Show(loading.ErrorMsg, MsgboxIcon.IconWarning, MsgboxButton.ButtonOK);
                 // On failure CourseList stays cleared, so the grid shows an empty week.

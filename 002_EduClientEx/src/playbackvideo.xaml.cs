@@ -50,7 +50,7 @@ namespace EduClientEx
         {
             // Closing is cancelled unless the user confirms. Playback is stopped only on the
             // confirmed path, so a refused close keeps the video running.
-            if (CommMessageBox.Show("确实要关闭回放？", MsgboxIcon.IconNone, MsgboxButton.YesNo))
+            if (CommMessageBox.Show("确实要关闭回放？", MsgboxIcon.IconNone, MsgboxButton.ButtonYesNo))
             {
                 playbackctl.StopPlay();
                 e.Cancel = false;
