@@ -105,6 +105,7 @@ namespace EduClientEx
 
     public enum RecordCourseState
     {
+        RecordCourseStateStop,
         RecordCourseStateRecording,
         RecordCourseStatePause,
     }
