@@ -141,6 +141,11 @@ namespace EduClientEx
         public static string BrokerUri { get; set; }
 
         /// <summary>
+        /// 网络状态检测的Ping地址 (课堂网络指示)
+        /// </summary>
+        public static string PingHost { get; set; }
+
+        /// <summary>
         /// 读取配置文件
         /// </summary>
         public static void LoadConfigFile()
@@ -285,6 +290,19 @@ namespace EduClientEx
             else
             {
                 BrokerUri = xmlNodeBrokerUri.InnerText;
+            }
+
+            XmlNode xmlNodePingHost = xmlNodeConfig.SelectSingleNode("PingHost");
+            if (xmlNodePingHost == null)
+            {
+                xmlNodePingHost = xmlDoc.CreateElement("PingHost");
+                PingHost = "127.0.0.1";
+                xmlNodePingHost.InnerText = PingHost;
+                xmlNodeConfig.AppendChild(xmlNodePingHost);
+            }
+            else
+            {
+                PingHost = xmlNodePingHost.InnerText;
             }
             // The file is always rewritten, even when nothing was added to it.
             xmlDoc.Save(path);

@@ -71,7 +71,7 @@ namespace EduClientEx
         AutoResetEvent waiter = new AutoResetEvent(false);
 
 
-        private string ipStr = "8.8.8.8";
+        private string ipStr = ConfigData.PingHost;
 
         /// <summary>
         /// The indexes are used by rating: 0 to 4 go from best to worst delay, and 5 is the offline
