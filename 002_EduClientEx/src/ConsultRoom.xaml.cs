@@ -406,6 +406,8 @@ namespace EduClientEx
             #region 关联文档事件
             playDocGraphBoard.EventDocPageTurn = new PlayDocGraphBoard.DelegateDocPageTurn(OnEventBoardDocPageTurn);
             #endregion
+
+            ConsoleInfo.Init();
         }
 
         /// <summary>
@@ -432,6 +434,15 @@ namespace EduClientEx
             {
                 stuMute.Visibility = System.Windows.Visibility.Hidden;
                 teaMute.Visibility = System.Windows.Visibility.Hidden;
+            }
+        }
+
+        // F12: 打开或关闭调试控制台
+        private void UserControl_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (e.Key == System.Windows.Input.Key.F12)
+            {
+                ConsoleInfo.ConsoleWndShowSwitch();
             }
         }
 
@@ -482,10 +493,6 @@ namespace EduClientEx
         //主播移动到中席事件处理
         private void OnMoveToCent(PlayVideoCtrl ctrl)
         {
-            // The state is marked as operating before the checks. An early return leaves it in
-            // that state, and only a completed switch sets it to operated.
-            MoveState = enuMoveCenterState.enuMoveStateOperating;
-
             // While a document is playing, the center seat belongs to the board, so no video may
             // be promoted.
             if (classState.GetCurPlayContent() == enumClassPlayingContent.PlayingDocument)
@@ -506,6 +513,10 @@ namespace EduClientEx
                 CommMessageBox.Show("正在视频插播，不能切换主播", MsgboxIcon.IconHint, MsgboxButton.ButtonOK);
                 return;
             }
+
+            // The state is marked as operating once the checks pass (a refused switch leaves it
+            // as it was), and a completed switch sets it to operated.
+            MoveState = enuMoveCenterState.enuMoveStateOperating;
 
             // The local move happens before the notify, so this client shows the new main feed
             // without waiting for the round trip.
@@ -2462,6 +2473,16 @@ namespace EduClientEx
             if (classState == null)
             {
                 return;
+            }
+            // 老师在距下课不足10分钟时(倒计时变红)可延长一次课程
+            if (!bExtendClassShowed && UserInfo.userType == enuClientType.Teacher && classState.GetClassState() == enuClassState.InClass
+                && endRealTime - ServerTime < new TimeSpan(0, 10, 0))
+            {
+                bExtendClassShowed = true;
+                if (CommMessageBox.Show("距下课不足10分钟，是否延长课程？", MsgboxIcon.IconNone, MsgboxButton.ButtonOKCancel))
+                {
+                    NotifyDelayCourseTime();
+                }
             }
             classState.SetTime(ServerTime, beginTime, endTime, beginRealTime, endRealTime, pauseBeginTime, pauseEndTime);
         }
