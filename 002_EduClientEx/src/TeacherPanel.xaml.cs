@@ -341,7 +341,9 @@ namespace EduClientEx
         // 切换到文档模式
         private void radiobtnDocPlay_Checked(object sender, RoutedEventArgs e)
         {
+            btnDocUpload.Visibility = Visibility.Visible;
             btnDocOpen.Visibility = Visibility.Visible;
+            btnDocRecord.Visibility = Visibility.Visible;
             // These demo accounts can see the open button but cannot use it.
             if (ConfigData.UserName == "20151212123" ||
                 ConfigData.UserName == "20150820123" ||
