@@ -59,9 +59,8 @@ namespace EduClientEx
             }
             else
             {
-                // TeacherId is converted before this class sets it here, so the result depends on
-                // what the caller put in courseinfo.
-                courseinfo.TeacherId = Convert.ToInt32(courseinfo.TeacherId) - 1 + "";
+                // The teacher id is the student id minus one, the other way round from above.
+                courseinfo.TeacherId = Convert.ToInt32(UserInfo.userId) - 1 + "";
                 courseinfo.IsTeacher = false;
                 courseinfo.ListStudentInfo = new List<stUserInfo>();
                 stUserInfo stuInfo = default;                
