@@ -20,7 +20,8 @@ namespace EduClientEx
         }
 
 
-        private ImageBrush image;
+        //调用者设置ImageSource, 画刷一开始就有
+        private ImageBrush image = new ImageBrush();
 
         public ImageBrush Image
         {
@@ -28,7 +29,7 @@ namespace EduClientEx
             set { image = value; }
         }
 
-        private ImageBrush overImage;
+        private ImageBrush overImage = new ImageBrush();
 
         public ImageBrush OverImage
         {
