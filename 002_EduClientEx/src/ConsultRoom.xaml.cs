@@ -2588,7 +2588,7 @@ namespace EduClientEx
                     playDocGraphBoard.graphBoardView.GblGraphBoard.HideBoard();
                 }));
 
-            playDocGraphBoard.graphBoardView.Visibility = Visibility.Hidden;
+            playDocGraphBoard.Visibility = Visibility.Hidden;
 
 
 
