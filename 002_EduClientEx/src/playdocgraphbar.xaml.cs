@@ -19,8 +19,9 @@ namespace EduClientEx
         public DelegateUpdateShapeStyle EventUpdateShapeStyle;
         public libGraphicBoardCtrl.enumShapeType ShapeType
         {
-            // A tool click stores its type too (clear excepted); colour and size changes are
-            // forwarded for the stored tool.
+            // This setter is the only place in this class that changes shapeType. Until a caller
+            // sets it, style changes are not forwarded and tool clicks compare against the old
+            // value.
             set { shapeType = value; }
         }
 
@@ -273,8 +274,6 @@ namespace EduClientEx
                 if (EventUpdateShapeStyle != null && type != shapeType)
                     EventUpdateShapeStyle(type, 0, 0);
             }
-            if (type != libGraphicBoardCtrl.enumShapeType.enumShapeClear)
-                shapeType = type;
             // The border highlight follows the clicked control even when no event was raised.
             UpdateGraphShapeState(e.OriginalSource as UserControl);
         }
