@@ -406,8 +406,6 @@ namespace EduClientEx
             #region 关联文档事件
             playDocGraphBoard.EventDocPageTurn = new PlayDocGraphBoard.DelegateDocPageTurn(OnEventBoardDocPageTurn);
             #endregion
-
-            ConsoleInfo.Init();
         }
 
         /// <summary>
@@ -434,15 +432,6 @@ namespace EduClientEx
             {
                 stuMute.Visibility = System.Windows.Visibility.Hidden;
                 teaMute.Visibility = System.Windows.Visibility.Hidden;
-            }
-        }
-
-        // F12: 打开或关闭调试控制台
-        private void UserControl_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
-        {
-            if (e.Key == System.Windows.Input.Key.F12)
-            {
-                ConsoleInfo.ConsoleWndShowSwitch();
             }
         }
 
