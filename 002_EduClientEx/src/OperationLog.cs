@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Threading;
 
 namespace EduClientEx
 {
@@ -10,8 +8,7 @@ namespace EduClientEx
     public class OperationLog
     {
         private static OperationLog instance = new OperationLog();
-        private Queue<OperationLogMsg.Req> queue = new Queue<OperationLogMsg.Req>();
-        private bool running = false;
+        private CmdQueueThread thread = new CmdQueueThread();
 
         public static OperationLog GetInstance()
         {
@@ -20,26 +17,12 @@ namespace EduClientEx
 
         public void StartServer()
         {
-            lock (queue)
-            {
-                if (running)
-                {
-                    return;
-                }
-                running = true;
-            }
-            Thread thread = new Thread(Run);
-            thread.IsBackground = true;
             thread.Start();
         }
 
         public void StopServer()
         {
-            lock (queue)
-            {
-                running = false;
-                Monitor.Pulse(queue);
-            }
+            thread.Stop();
         }
 
         public void AddMsg(OperationLogMsg.enuAction action, string courseId, string userId, string extra = "")
@@ -49,34 +32,24 @@ namespace EduClientEx
             req.CourseId = courseId;
             req.Timestamp = PubMethod.ConvertDateTimeInt(DateTime.Now);
             req.Action = (int)action;
-            lock (queue)
-            {
-                queue.Enqueue(req);
-                Monitor.Pulse(queue);
-            }
+            thread.Add(new CmdReportLog(req));
         }
 
-        private void Run()
+        private class CmdReportLog : ICmd
         {
-            while (true)
+            private OperationLogMsg.Req req;
+
+            public CmdReportLog(OperationLogMsg.Req req)
             {
-                OperationLogMsg.Req req;
-                lock (queue)
-                {
-                    while (running && queue.Count == 0)
-                    {
-                        Monitor.Wait(queue);
-                    }
-                    if (queue.Count == 0)
-                    {
-                        return;
-                    }
-                    req = queue.Dequeue();
-                }
+                this.req = req;
+            }
+
+            public override int ExeCmd()
+            {
                 string url = "";
                 string resp = "";
                 MsgBodyPackAndParse.PackOperationLogReqUrl(req, ref url);
-                HttpProtocol.GetResponse(url, ref resp, HttpProtocol.Timeout);
+                return HttpProtocol.GetResponse(url, ref resp, HttpProtocol.Timeout);
             }
         }
     }

@@ -9,10 +9,33 @@ namespace EduClientEx
     /// </summary>
     public static class UIAssistThread
     {
-        private static Queue<ICmd> queue = new Queue<ICmd>();
-        private static bool running = false;
+        private static CmdQueueThread thread = new CmdQueueThread();
 
         public static void StartServer()
+        {
+            thread.Start();
+        }
+
+        public static void StopServer()
+        {
+            thread.Stop();
+        }
+
+        public static void AddCmd(ICmd cmd)
+        {
+            thread.Add(cmd);
+        }
+    }
+
+    /// <summary>
+    /// 命令队列线程: Add放入队列, 后台线程按顺序执行. Stop后先执行完队列再退出.
+    /// </summary>
+    public class CmdQueueThread
+    {
+        private Queue<ICmd> queue = new Queue<ICmd>();
+        private bool running = false;
+
+        public void Start()
         {
             lock (queue)
             {
@@ -27,7 +50,7 @@ namespace EduClientEx
             thread.Start();
         }
 
-        public static void StopServer()
+        public void Stop()
         {
             lock (queue)
             {
@@ -36,7 +59,7 @@ namespace EduClientEx
             }
         }
 
-        public static void AddCmd(ICmd cmd)
+        public void Add(ICmd cmd)
         {
             lock (queue)
             {
@@ -45,7 +68,7 @@ namespace EduClientEx
             }
         }
 
-        private static void Run()
+        private void Run()
         {
             while (true)
             {
