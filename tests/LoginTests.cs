@@ -4,9 +4,6 @@ using System.Linq;
 using EduClientEx;
 using Xunit;
 
-// The program's tests share its static state (ConfigData, UserInfo, CourseList), so test classes don't run at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // Part 002, issue 7: what login decides without a window: the demo and test accounts' course, the update check.
 public class LoginTests
 {
