@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using EduClientEx;
 using libGraphicBoardCtrl;
@@ -20,11 +18,8 @@ public class ClassroomTests
     [Fact]
     public void ExtendingAClassMovesItsEndInTheCourseList()
     {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        using (new WebApiServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webapi-data.json"), port))
+        int port;
+        using (WebApiTests.Start(out port))
         {
             ConfigData.WebAddr = "127.0.0.1:" + port;
             Func<string, int, MsgDelayCourseTime.Resp> extend = (courseId, seconds) =>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using EduClientEx;
 using WebApiStub;
@@ -18,11 +16,8 @@ public class FrameTests : IDisposable
 
     public FrameTests()
     {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        server = new WebApiServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webapi-data.json"), port);
+        int port;
+        server = WebApiTests.Start(out port);
         ConfigData.WebAddr = "127.0.0.1:" + port;
     }
 

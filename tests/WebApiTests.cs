@@ -21,8 +21,9 @@ public class WebApiTests : IDisposable
 
     public WebApiTests()
     {
-        host = "127.0.0.1:" + FreePort();
-        server = new WebApiServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webapi-data.json"), int.Parse(host.Split(':')[1]));
+        int port;
+        server = Start(out port);
+        host = "127.0.0.1:" + port;
         ConfigData.WebAddr = host;
         ConfigData.WebHost = host;
         ConfigData.UploadHost = host;
@@ -35,6 +36,13 @@ public class WebApiTests : IDisposable
     public void Dispose()
     {
         server.Dispose();
+    }
+
+    // The stand-in on a free port, as every test of the program's web calls starts it.
+    internal static WebApiServer Start(out int port)
+    {
+        port = FreePort();
+        return new WebApiServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "webapi-data.json"), port);
     }
 
     private static int FreePort()
