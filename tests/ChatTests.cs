@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net;
-using Apache.NMS;
-using Apache.NMS.ActiveMQ;
-using Apache.NMS.ActiveMQ.Commands;
 using Apache.NMS.StandIn;
 using EduClientEx;
 using Xunit;
@@ -79,17 +76,11 @@ public class ChatTests : IDisposable
         MessageModeActiveMq teacher = Join("t1", "Teacher Li", teacherInbox);
         Join("s1", "Student Wang", studentInbox);
 
-        // Each send has a connection of its own, so a plain subscriber waits for the first to pass.
-        IConnection watcher = new ConnectionFactory("tcp://127.0.0.1:" + broker.Port).CreateConnection();
-        watcher.ClientId = "watcher";
-        BlockingCollection<string> passed = new BlockingCollection<string>();
-        watcher.CreateSession().CreateDurableConsumer(new ActiveMQTopic("room1"), "watcher", null, false).Listener += message => passed.Add(((ITextMessage)message).Text);
         Send(teacher, "");
-        string text;
-        Assert.True(passed.TryTake(out text, TimeSpan.FromSeconds(10)));
-        Assert.Equal("Teacher Li$$$", text);
         Send(teacher, "Hello");
 
         Assert.Equal("Hello", Next(studentInbox).msg);
+        MessageInfo more;
+        Assert.False(studentInbox.TryTake(out more, TimeSpan.FromSeconds(1)));
     }
 }

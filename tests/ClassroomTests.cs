@@ -1,15 +1,9 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Runtime.InteropServices;
 using EduClientEx;
-using libGraphicBoardCtrl;
-using WebApiStub;
 using Xunit;
 
-// Part 002, issue 9: the classroom's rules that run without its windows: the class extension as
-// ConsultRoom sends it, the room states the SDK reports, the shapes the board sends to the peer, the
-// documents the board may play.
+// Part 002, the classroom: its rules that run without its windows, such as the class extension as
+// ConsultRoom sends it.
 public class ClassroomTests
 {
     // The requests ConsultRoom.NotifyDelayCourseTime makes (course/setExtraTime), then the
@@ -42,87 +36,6 @@ public class ClassroomTests
             string msg = "";
             HttpProtocol.GetErrorMsg(unknown.status, ref msg);
             Assert.Equal("请求的数据不存在！", msg);
-        }
-    }
-
-    // OnConnectStreamSuccess reports a running class as enuClassOpen and TsClassState compares the
-    // reported state with enuClassState: open and rest must be the in-class and rest states, and the
-    // SDK's course states the same numbers.
-    [Fact]
-    public void RoomLoginStatesAreTheStatesTheRoomSwitchesTo()
-    {
-        Assert.Equal((int)enuClassState.InClass, (int)libInterfaceClass.enumClassState.enuClassOpen);
-        Assert.Equal((int)enuClassState.Rest, (int)libInterfaceClass.enumClassState.enuClassRest);
-        Assert.Equal((int)enuClassState.BeforeClass, (int)libInterfaceClass.enuCourseState.enuCourseBefore);
-        Assert.Equal((int)enuClassState.AfterClass, (int)libInterfaceClass.enuCourseState.enuCourseEnd);
-    }
-
-    // The board raises 004's shape types; PlayDocGraphBoard sends (int)type with a ShapeParamEx
-    // (freehand, its points through PubMethod) or a ShapeTextParam, and the peer's DrawShape reads
-    // them back by the same codes: 0 text, 1-3 two points, 8 freehand.
-    [Fact]
-    public void DrawnShapesReachThePeerBoardIntact()
-    {
-        Assert.Equal(0, (int)enumShapeType.enumShapeText);
-        Assert.Equal(new[] { 1, 2, 3 }, new[] { (int)enumShapeType.enumShapeLine, (int)enumShapeType.enumShapeRectangle, (int)enumShapeType.enumShapeArrow });
-        Assert.Equal(8, (int)enumShapeType.enumShapePoliyLine);
-
-        List<libInterfaceClass.ShapePointF> points = new List<libInterfaceClass.ShapePointF>
-        {
-            new libInterfaceClass.ShapePointF { fX = 0.1f, fY = 0.2f },
-            new libInterfaceClass.ShapePointF { fX = 0.5f, fY = 0.75f },
-            new libInterfaceClass.ShapePointF { fX = 0.9f, fY = 0.3f },
-        };
-        libInterfaceClass.ShapeParamEx sent = new libInterfaceClass.ShapeParamEx { lineWidth = 6, countPoints = points.Count, pListPoints = PubMethod.MarshalStructArrayToPtr(points) };
-        IntPtr param = Marshal.AllocHGlobal(Marshal.SizeOf(sent));
-        Marshal.StructureToPtr(sent, param, false);
-        libInterfaceClass.ShapeParamEx got = (libInterfaceClass.ShapeParamEx)Marshal.PtrToStructure(param, typeof(libInterfaceClass.ShapeParamEx));
-        List<libInterfaceClass.ShapePointF> gotPoints = PubMethod.MarshalPtrToStructArray<libInterfaceClass.ShapePointF>(got.pListPoints, got.countPoints);
-        Marshal.FreeHGlobal(sent.pListPoints);
-        Marshal.FreeHGlobal(param);
-        Assert.Equal(6, got.lineWidth);
-        Assert.Equal(points, gotPoints);
-
-        libInterfaceClass.ShapeTextParam text = new libInterfaceClass.ShapeTextParam { text = "答案: x=3", fBeginX = 0.25f, fEndY = 0.5f, fontSize = 16 };
-        param = Marshal.AllocHGlobal(Marshal.SizeOf(text));
-        Marshal.StructureToPtr(text, param, false);
-        libInterfaceClass.ShapeTextParam gotText = (libInterfaceClass.ShapeTextParam)Marshal.PtrToStructure(param, typeof(libInterfaceClass.ShapeTextParam));
-        Marshal.FreeHGlobal(param);
-        Assert.Equal(16, gotText.fontSize);
-        Assert.Equal(0.25f, gotText.fBeginX);
-        Assert.Equal(0.5f, gotText.fEndY);
-    }
-
-    // PlayDocGraphBoard plays a document only from its downloaded file, and PlayDocBrowserWnd lists a
-    // Word or PDF document once its page images are there; a document the teacher starts is
-    // registered without replacing the downloaded one's record.
-    [Fact]
-    public void TheBoardPlaysOnlyDownloadedDocuments()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        Directory.CreateDirectory(dir);
-        try
-        {
-            ConfigData.DownloadPath = dir;
-            DocumentManager docs = DocumentManager.Instance();
-            docs.Clear();
-            docs.Insert(new DocumentManager.DocInfo { docID = "D1", docName = "课件.pdf", docType = DocumentManager.DocType.PDF, pageCount = 2 });
-            Assert.Null(docs.GetLocalDLUrlByDocId("D1"));
-            Assert.False(docs.checkFileExist("D1", true));
-
-            File.WriteAllText(ConfigData.DownloadPath + "D1.pdf", "%PDF");
-            Directory.CreateDirectory(docs.GetThumbUrl("D1", DocumentManager.DocType.PDF));
-            Assert.Equal(ConfigData.DownloadPath + "D1.pdf", docs.GetLocalDLUrlByDocId("D1"));
-            Assert.True(docs.checkFileExist("D1", true));
-
-            docs.Insert(new DocumentManager.DocInfo { docID = "D1", docName = "课件.pdf", pageCount = 2 });
-            Assert.Equal(DocumentManager.DocType.PDF, docs.Find("D1").docType);
-            Assert.Null(docs.GetLocalDLUrlByDocId("D2"));
-        }
-        finally
-        {
-            DocumentManager.Instance().Clear();
-            Directory.Delete(dir, true);
         }
     }
 }

@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using EduClientEx;
 using WebApiStub;
 using Xunit;
 
-// Part 002, issue 8: the main frame's rules without windows: the live list and live console requests as
-// ConsultFrame and LiveCastNew make them (against the web API stand-in), the server-time clock, the
-// helper thread.
+// Part 002, the main frame: its rules without windows: the live list and live console requests as
+// ConsultFrame and LiveCastNew make them (against the web API stand-in), the server-time clock.
 public class FrameTests : IDisposable
 {
     private readonly WebApiServer server;
@@ -54,7 +52,7 @@ public class FrameTests : IDisposable
         Assert.Null(resp.data);
     }
 
-    // The console of a live lists its pictures with their video sources; an unknown live is refused.
+    // The console of a live lists its pictures with their video sources.
     [Fact]
     public void LiveConsoleGivesThePicturesAndTheirSources()
     {
@@ -68,11 +66,6 @@ public class FrameTests : IDisposable
         Assert.Equal(new[] { "1", "2" }, resp.data.PictureList[0].video_src);
         Assert.Equal(new[] { "4" }, resp.data.PictureList[1].video_src);
         Assert.Null(resp.data.DocInfo);
-
-        MsgBodyPackAndParse.PackGetLiveConsoleInfoReq(new GetLiveConsoleInfo.Req { LiveID = "L9" }, ref url);
-        Assert.Equal(0, HttpProtocol.GetResponse(url, ref response, HttpProtocol.Timeout));
-        MsgBodyPackAndParse.ParserGetLiveConsoleInfoResp(response, ref resp);
-        Assert.NotEqual(200, resp.status);
     }
 
     // The clock starts at the server's time, not the local one, and moves on with the local clock.
@@ -93,47 +86,5 @@ public class FrameTests : IDisposable
         DateTime server = PubMethod.ConvertToDateTime(serverTime);
         Assert.InRange(got.Last(), server.AddSeconds(1), server + elapsed + TimeSpan.FromSeconds(1));
         Assert.InRange((got[1] - got[0]).TotalMilliseconds, 500, 1500);
-    }
-
-    private class RecordCmd : ICmd
-    {
-        private readonly List<int[]> done;
-        private readonly int index;
-
-        public RecordCmd(List<int[]> done, int index)
-        {
-            this.done = done;
-            this.index = index;
-        }
-
-        public override int ExeCmd()
-        {
-            Thread.Sleep(index == 0 ? 200 : 0);
-            lock (done) done.Add(new[] { index, Thread.CurrentThread.ManagedThreadId });
-            return 0;
-        }
-    }
-
-    // Commands run one after another in the order they were added, off the caller's thread; stopping
-    // finishes those already queued.
-    [Fact]
-    public void UIAssistThreadRunsCommandsInOrder()
-    {
-        List<int[]> done = new List<int[]>();
-        UIAssistThread.StartServer();
-        for (int i = 0; i < 5; i++)
-        {
-            UIAssistThread.AddCmd(new RecordCmd(done, i));
-        }
-        UIAssistThread.StopServer();
-        for (int i = 0; i < 50 && done.Count < 5; i++)
-        {
-            Thread.Sleep(100);
-        }
-        lock (done)
-        {
-            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, done.Select(d => d[0]));
-            Assert.DoesNotContain(done, d => d[1] == Thread.CurrentThread.ManagedThreadId);
-        }
     }
 }

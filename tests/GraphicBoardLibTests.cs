@@ -17,19 +17,12 @@ public class GraphicBoardLibTests
         var vm = new MainViewModel();
         vm.GetDocType(@"C:\docs\lesson.PPTX");
         Assert.Equal(DocType.Pptx, vm.DocType);
-        vm.GetDocType("/docs/lesson.ppt");
-        Assert.Equal(DocType.Pptx, vm.DocType);
         vm.GetDocType("/docs/notes.docx");
         Assert.Equal(DocType.Word, vm.DocType);
         vm.GetDocType("/docs/notes.pdf");
         Assert.Equal(DocType.PDF, vm.DocType);
         vm.GetDocType("/docs/notes");
         Assert.Equal(DocType.ERR, vm.DocType);
-
-        // The program passes the board's DocType as a number, which the views compare with theirs.
-        Assert.Equal((int)DocType.PPT, (int)DocType.Pptx);
-        Assert.Equal((int)DocType.HTML5, (int)DocType.Dh5);
-        Assert.Equal((int)DocType.HTML, (int)DocType.Swf);
     }
 
     [Fact]

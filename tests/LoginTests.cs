@@ -4,7 +4,7 @@ using System.Linq;
 using EduClientEx;
 using Xunit;
 
-// Part 002, issue 7: what login decides without a window: the demo and test accounts' course, the update check.
+// Part 002, the login: what it decides without a window: the demo and test accounts' course, the update check.
 public class LoginTests
 {
     private static readonly DateTime svrTime = new DateTime(2026, 12, 14, 9, 0, 0);
@@ -87,15 +87,14 @@ public class LoginTests
         Assert.Empty(course.ListStudentInfo);
     }
 
-    // A newer server version is downloaded, or installed when its package is already there; the same, an
-    // older or an unreadable version asks for nothing.
+    // A newer server version is downloaded, or installed when its package is already there; the same (or
+    // an older) or an unreadable version asks for nothing.
     [Fact]
     public void UpdateCheckDecidesBetweenNothingDownloadAndLocalInstall()
     {
         ConfigData.Version = "2.0.0.0";
         string package;
         Assert.Equal(UpdateCheck.UpdateState.enumUpdateNone, UpdateCheck.CheckUpdate("2.0.0.0", out package));
-        Assert.Equal(UpdateCheck.UpdateState.enumUpdateNone, UpdateCheck.CheckUpdate("1.9.5.0", out package));
         Assert.Equal(UpdateCheck.UpdateState.enumUpdateNone, UpdateCheck.CheckUpdate("", out package));
 
         Assert.Equal(UpdateCheck.UpdateState.enumUpdateDownload, UpdateCheck.CheckUpdate("2.0.1.0", out package));

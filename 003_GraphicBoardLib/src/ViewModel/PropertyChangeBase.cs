@@ -1,20 +1,12 @@
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 
 namespace GraphicBoardLib.ViewModel
 {
     /// <summary>
-    /// Base of the bindable classes: raises PropertyChanged for one of its properties.
+    /// Base of the bindable classes: their PropertyChanged event.
     /// </summary>
     public class PropertyChangeBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
     }
 }
