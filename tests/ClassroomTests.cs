@@ -9,9 +9,75 @@ using Xunit;
 
 // Part 002, issue 9: the classroom's rules that run without its windows: the class extension as
 // ConsultRoom sends it, the room states the SDK reports, the shapes the board sends to the peer, the
-// documents the board may play.
+// documents the board may play, the room type the SDK gets, the documents and pages of a room entry.
 public class ClassroomTests
 {
+    // OpenMediaChannel hands the SDK (int)courseType as the room type: 1 one-to-one, 2 small class.
+    [Fact]
+    public void TheSdkGetsTheRoomTypeOfTheCourse()
+    {
+        UserInfo.userType = enuClientType.Student;
+        CourseInfo course = new CourseInfo();
+        new TestUserCourseSamllClass(DateTime.Now).GetCourseInfo("demo", ref course);
+        Assert.Equal(2, (int)course.courseType);
+        new TestUserCourseOne2One(DateTime.Now).GetCourseInfo("demo", ref course);
+        Assert.Equal(1, (int)course.courseType);
+    }
+
+    // Entering a room lists its documents afresh (CCmdGetFileInfo), and no document of before stays
+    // the current one, so the 文档 tab starts no play until one is chosen.
+    [Fact]
+    public void EnteringARoomLeavesNoCurrentDocument()
+    {
+        int port;
+        using (WebApiTests.Start(out port))
+        {
+            ConfigData.WebAddr = "127.0.0.1:" + port;
+            GlobalData.gblBootType = enuBootType.Local;
+            UserInfo.agentId = "A1";
+            UserInfo.RoomId = "R1";
+            DocumentManager.Instance().CurDocId = "D7";
+            Assert.Equal(0, new CCmdGetFileInfo().ExeCmd());
+            Assert.Equal("", DocumentManager.Instance().CurDocId);
+        }
+    }
+
+    // A document's download fetches its page images from the upload host until one is missing, and
+    // the document keeps how many it got: DocPlayStart sends that count to the students.
+    [Fact]
+    public void DownloadedDocumentKnowsItsPageCount()
+    {
+        string served = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "www", "ApiUploads", "A1");
+        string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(served, "P1"));
+        File.WriteAllText(Path.Combine(served, "P1.pdf"), "%PDF");
+        File.WriteAllText(Path.Combine(served, "P1", "1.png"), "");
+        File.WriteAllText(Path.Combine(served, "P1", "2.png"), "");
+        int port;
+        try
+        {
+            using (WebApiTests.Start(out port))
+            {
+                ConfigData.UploadHost = "127.0.0.1:" + port;
+                ConfigData.DownloadPath = dir + Path.DirectorySeparatorChar;
+                GlobalData.gblBootType = enuBootType.Local;
+                UserInfo.agentId = "A1";
+                DocumentManager.DocInfo doc = new DocumentManager.DocInfo { docID = "P1", docName = "课件.pdf" };
+                Assert.Equal(0, new CmdDownLoadDoc(doc).ExeCmd());
+                Assert.Equal(2, doc.pageCount);
+            }
+        }
+        finally
+        {
+            File.Delete(Path.Combine(served, "P1.pdf"));
+            Directory.Delete(Path.Combine(served, "P1"), true);
+            if (Directory.Exists(dir))
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+
     // The requests ConsultRoom.NotifyDelayCourseTime makes (course/setExtraTime), then the
     // schedule (course/getCourseList) shows the course ending later; an unknown course gets its
     // error message.

@@ -34,7 +34,8 @@ namespace EduClientEx
         private static DocumentManager instance = new DocumentManager();
 
         public List<DocInfo> ListDocs = new List<DocInfo>();
-        public string CurDocId;
+        //没有当前文档时为""
+        public string CurDocId = "";
         public string CurH5ID;
         public int CurPageIndex;
 
@@ -46,6 +47,7 @@ namespace EduClientEx
         public void Clear()
         {
             ListDocs.Clear();
+            CurDocId = "";
         }
 
         //已有的文档保留原信息

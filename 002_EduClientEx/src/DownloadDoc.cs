@@ -19,7 +19,7 @@ namespace EduClientEx
     }
 
     /// <summary>
-    /// 下载文档文件, 再依次下载页面图片直到没有下一页; 已下载的文件不再下载.
+    /// 下载文档文件, 再依次下载页面图片直到没有下一页, 页数记入pageCount; 已下载的文件不再下载.
     /// </summary>
     public class CmdDownLoadDoc : ICmd
     {
@@ -43,6 +43,7 @@ namespace EduClientEx
             }
             for (int page = 1; new CmdDownLoadDocPage(url + "/" + page + ".png", path + "\\" + page + ".png").ExeCmd() == 0; page++)
             {
+                doc.pageCount = page;
             }
             return 0;
         }

@@ -23,10 +23,11 @@ namespace EduClientEx
         Net,
     }
 
+    //取值为流媒体stuCourseInfo.nRoomType: 1对1为1, 小班课为2
     public enum enuCourseType
     {
-        courseSmallClass,
-        courseOne2One,
+        courseOne2One = 1,
+        courseSmallClass = 2,
         courseTuoguanban,
         courseShuangShi,
     }
@@ -92,8 +93,8 @@ namespace EduClientEx
     public enum enumColorType
     {
         enumColorBlack,
-        enumColorGray,
         enumColorWhite,
+        enumColorGray,
         enumColorOrange,
         enumColorYellow,
         enumColorGreen,
