@@ -53,7 +53,7 @@ namespace EduClientEx
         public static string agentLogo;
         public static string RoomId;
         //房间状态 "1"/"2"
-        public static string RoomStatus;
+        public static string RoomStatus = "";
         public static string WebUrl;
     }
 
@@ -62,10 +62,10 @@ namespace EduClientEx
     /// </summary>
     public class RoomInfo
     {
-        public static string AgentID;
-        public static string RoomID;
-        public static string UID;
-        public static string NickName;
+        public static string AgentID = "";
+        public static string RoomID = "";
+        public static string UID = "";
+        public static string NickName = "";
         public static enuClientType UserRole;
         public static RoomCourseInfo courseInfo;
     }
