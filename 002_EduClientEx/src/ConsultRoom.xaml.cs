@@ -2246,9 +2246,10 @@ namespace EduClientEx
 
             lock (dicHeadFiles.lockDic)
             {
+                path = dicHeadFiles.dic.ContainsKey(userId) ? dicHeadFiles.dic[userId] : "";
             }
 
-            // path is never filled in above, so the default picture for the role is always used.
+            // A user whose head file wasn't downloaded gets the default picture for the role.
             if (path == "")
             {
                 if (clienttype == enuClientType.Student)
