@@ -144,6 +144,7 @@ namespace EduClientEx
                 // The helper thread must be running before login callbacks queue message boxes on
                 // it.
                 UIAssistThread.StartServer();
+                OperationLog.GetInstance().StartServer();
                 this.consultRoom.EvtClassIsOver = OnClassIsOver;
                 this.btnReturnCourseTable.SetValue(StyleProperty,
                     System.Windows.Application.Current.Resources["ButtonDownStyle_Font"]);
