@@ -94,7 +94,7 @@ namespace EduClientEx
             {
                 #region 非上课状态不能播放媒体文件
                 // Set before the checks below, so it changes even when playback is refused.
-                m_teacherPanel.DocPlayState = libInterfaceClass.enumDocPlayState.enuDocPlayStarted;
+                m_teacherPanel.DocPlayState = libInterfaceClass.enumDocPlayState.enuMediaPlayStarted;
                 if (m_MediaUrl.Length == 0) return;
                 if (m_teacherPanel.GetClassState() == enuClassState.BeforeClass)
                 {

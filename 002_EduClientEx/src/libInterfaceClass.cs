@@ -462,7 +462,8 @@ namespace EduClientEx
         public enum enumDocPlayState
         {
 	        enuDocPlayStoped =0,
-	        enuDocPlayStarted
+	        enuDocPlayStarted,
+	        enuMediaPlayStarted
         }
 
         //插播媒体类型
