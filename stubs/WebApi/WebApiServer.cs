@@ -2,9 +2,12 @@
 // 127.0.0.1 plays the business API (http://{WebAddr}/index.php?m=App&c=..&a=..), the upload host
 // (/index.php?c=UploadApiFile&a=uploadFile) and the portal (WebHost: files under www/ beside the
 // data file). It answers only the requests the client makes, computed from one data file (agents,
-// users, rooms, courses, documents, media, lives); uploads, logs and changes stay in memory.
-// Run alone: WebApiStub.exe <data file> <port>
+// users, rooms, courses, documents, media, lives); uploads, logs and changes stay in memory. An
+// uploaded file is served at /ApiUploads/<agent>/<id><ext> with one blank page image <id>/1.png
+// (the platform's page rendering is not rebuilt); the data file's documents are under www/ApiUploads.
+// Run alone: WebApiStub.exe <data file> <port>; with no console input it runs until it is stopped.
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
@@ -21,6 +24,7 @@ namespace WebApiStub
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly string wwwDir;
+        private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
         private int nextId;
 
         // The data file's content, changed by the requests.
@@ -42,7 +46,10 @@ namespace WebApiStub
             using (new WebApiServer(args[0], int.Parse(args[1])))
             {
                 Console.WriteLine("Listening on 127.0.0.1:" + args[1] + "; Enter stops.");
-                Console.ReadLine();
+                if (Console.ReadLine() == null)
+                {
+                    Thread.Sleep(Timeout.Infinite);
+                }
             }
         }
 
@@ -92,6 +99,12 @@ namespace WebApiStub
             {
                 reply = Upload(query["agent_id"], form);
                 encoding = Encoding.GetEncoding("gb2312");
+            }
+            else if (files.ContainsKey(Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath)))
+            {
+                byte[] file = files[Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath)];
+                ctx.Response.OutputStream.Write(file, 0, file.Length);
+                return;
             }
             else
             {
@@ -266,8 +279,8 @@ namespace WebApiStub
         private JObject Upload(string agentId, NameValueCollection form)
         {
             string name = form["file.filename"];
-            string ext = name == null ? "" : Path.GetExtension(name).ToLower();
-            int fileType = Array.FindIndex(new[] { ".pdf", ".doc", ".ppt", ".xls" }, t => ext == t || ext == t + "x") + 1;
+            string ext = name == null ? "" : Path.GetExtension(name);
+            int fileType = Array.FindIndex(new[] { ".pdf", ".doc", ".ppt", ".xls" }, t => ext.ToLower() == t || ext.ToLower() == t + "x") + 1;
             if (fileType == 0)
             {
                 return new JObject { { "error", 1 } };
@@ -275,6 +288,7 @@ namespace WebApiStub
             string fileId = "F" + Interlocked.Increment(ref nextId);
             int size = form["file"].Length;
             Items("uploads").Add(new JObject { { "fileId", fileId }, { "agent_id", agentId }, { "oldName", name }, { "size", size } });
+            Keep(agentId, fileId, ext, Encoding.GetEncoding(28591).GetBytes(form["file"]));
             return new JObject
             {
                 { "error", 0 }, { "url", "/ApiUploads/" + agentId + "/" + fileId + ext }, { "oldName", name },
@@ -305,9 +319,20 @@ namespace WebApiStub
                 return Status(400);
             }
             string docId = "N" + Interlocked.Increment(ref nextId);
-            AddDocument(docId, roomId, p["DocName"] + new[] { ".pdf", ".doc", ".ppt" }[docExt - 1]);
+            // A .docx or .pptx (a zip, "PK" at its start) keeps its own extension.
+            string ext = new[] { ".pdf", ".doc", ".ppt" }[docExt - 1] + (docExt > 1 && p["SendFile"].StartsWith("PK") ? "x" : "");
+            AddDocument(docId, roomId, p["DocName"] + ext);
+            Keep(Base64IdDecode(p["AgentID"]), docId, ext, Encoding.UTF8.GetBytes(p["SendFile"]));
             string coded = Convert.ToBase64String(Encoding.UTF8.GetBytes(docId)).Replace('+', '-').Replace('/', '_');
             return Ok(new JObject { { "DocumentID", coded } });
+        }
+
+        // Serves an uploaded file where the client downloads it, with one blank page image.
+        private void Keep(string agentId, string docId, string ext, byte[] file)
+        {
+            string url = "/ApiUploads/" + agentId + "/" + docId;
+            files[url + ext] = file;
+            files[url + "/1.png"] = File.ReadAllBytes(Path.Combine(wwwDir, "ApiUploads", "page.png"));
         }
 
         private void AddDocument(string docId, string roomId, string name)
