@@ -184,8 +184,10 @@ public class WebApiTests : IDisposable
         return "/tmp/eduup/" + name;
     }
 
+    // An uploaded document is listed in the room, and before the room is entered DownloadDoc's
+    // command fetches its file and its page images.
     [Fact]
-    public void UploadedDocumentIsListedInTheRoom()
+    public void UploadedDocumentIsListedAndDownloadsWithItsPages()
     {
         DocumentManager.Instance().Clear();
         Assert.Equal(0, new CCmdUploadFile(TempFile("lesson.pdf", "%PDF-1.4 lesson")).ExeCmd());
@@ -194,7 +196,16 @@ public class WebApiTests : IDisposable
         Assert.Equal("pdf", uploaded.docType);
 
         Assert.Equal(0, new CCmdGetFileInfo().ExeCmd());
-        Assert.Equal("lesson.pdf", DocumentManager.Instance().Find(uploaded.docID).docName);
+        DocumentManager.DocInfo listed = DocumentManager.Instance().Find(uploaded.docID);
+        Assert.Equal("lesson.pdf", listed.docName);
+
+        string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        ConfigData.DownloadPath = dir;
+        Assert.Equal(0, new CmdDownLoadDoc(listed).ExeCmd());
+        Assert.Equal("%PDF-1.4 lesson", File.ReadAllText(DocumentManager.Instance().GetLocalDLUrlByDocId(listed.docID)));
+        Assert.True(File.Exists(ConfigData.DownloadPath + listed.docID + "\\1.png"));
+        Assert.False(File.Exists(ConfigData.DownloadPath + listed.docID + "\\2.png"));
+        Directory.Delete(dir, true);
     }
 
     [Fact]
@@ -205,12 +216,12 @@ public class WebApiTests : IDisposable
         RoomInfo.AgentID = "A1";
         RoomInfo.RoomID = "R2";
         UserInfo.RoomId = "none";
-        Assert.Equal(0, new CCmdUploadFileNet(TempFile("notes.docx", "notes & text")).ExeCmd());
+        Assert.Equal(0, new CCmdUploadFileNet(TempFile("notes.docx", "PK notes & text")).ExeCmd());
         DocumentManager.DocInfo uploaded = DocumentManager.Instance().ListDocs.Single();
         Assert.Equal("word", uploaded.docType);
 
         Assert.Equal(0, new CCmdGetFileInfo().ExeCmd());
-        Assert.Equal(new[] { "单词.pdf", "notes.doc" }, DocumentManager.Instance().ListDocs.Select(d => d.docName));
+        Assert.Equal(new[] { "单词.pdf", "notes.docx" }, DocumentManager.Instance().ListDocs.Select(d => d.docName));
         Assert.Equal(uploaded.docID, DocumentManager.Instance().ListDocs[1].docID);
     }
 
