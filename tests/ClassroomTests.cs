@@ -42,12 +42,7 @@ public class ClassroomTests
     [Fact]
     public void DownloadedDocumentKnowsItsPageCount()
     {
-        string served = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "www", "ApiUploads", "A1");
         string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(served, "P1"));
-        File.WriteAllText(Path.Combine(served, "P1.pdf"), "%PDF");
-        File.WriteAllText(Path.Combine(served, "P1", "1.png"), "");
-        File.WriteAllText(Path.Combine(served, "P1", "2.png"), "");
         int port;
         try
         {
@@ -57,15 +52,13 @@ public class ClassroomTests
                 ConfigData.DownloadPath = dir + Path.DirectorySeparatorChar;
                 GlobalData.gblBootType = enuBootType.Local;
                 UserInfo.agentId = "A1";
-                DocumentManager.DocInfo doc = new DocumentManager.DocInfo { docID = "P1", docName = "课件.pdf" };
+                DocumentManager.DocInfo doc = new DocumentManager.DocInfo { docID = "D1", docName = "第一课.PDF" };
                 Assert.Equal(0, new CmdDownLoadDoc(doc).ExeCmd());
                 Assert.Equal(2, doc.pageCount);
             }
         }
         finally
         {
-            File.Delete(Path.Combine(served, "P1.pdf"));
-            Directory.Delete(Path.Combine(served, "P1"), true);
             if (Directory.Exists(dir))
             {
                 Directory.Delete(dir, true);
