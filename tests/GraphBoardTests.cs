@@ -117,6 +117,23 @@ public class GraphBoardTests : IDisposable
     }
 
     [Fact]
+    public void TextIsKeptWhenTheBoxLosesFocus()
+    {
+        var drawn = new List<Shape.stShapeInfoOut>();
+        win.EventDrawOver += (s, redraw) => drawn.Add(s);
+        var toolButton = new Button();
+        form.Controls.Add(toolButton);
+        win.SetShapeDrawStyle(enumShapeType.enumShapeText, 0, 0, 0, 12);
+        Mouse("OnMouseDown", 200, 150);
+        board.graphBoardDrawWindow.textboxGraphText.Text = "Kreis";
+
+        // Picking another tool on the form takes the focus from the box.
+        toolButton.Focus();
+        Pump(500, () => drawn.Count > 0);
+        Assert.Equal("Kreis", Assert.Single(drawn).textValue);
+    }
+
+    [Fact]
     public void PickMovesAndEraseRemovesAShapeAndTellPeers()
     {
         var drawn = new List<Tuple<Shape.stShapeInfoOut, bool>>();

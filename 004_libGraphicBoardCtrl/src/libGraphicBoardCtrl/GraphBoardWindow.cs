@@ -92,6 +92,7 @@ namespace libGraphicBoardCtrl
             // 初始化输入文本框
             textboxGraphText = _pictureBoxBoard.textboxGraphText;
             textboxGraphText.TextChanged += textboxGraphText_TextChanged;
+            textboxGraphText.LostFocus += textboxGraphText_LostFocus;
             InitializeComponent();
             // 初始化绘图信息
             curShapeInfo.type = enumShapeType.enumShapeNone;
