@@ -8,6 +8,7 @@ namespace mshtml
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("626FC520-A41E-11CF-A731-00A0C9082637")]
     [System.Runtime.InteropServices.ComImportAttribute()]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IHTMLDocument
     {
     }

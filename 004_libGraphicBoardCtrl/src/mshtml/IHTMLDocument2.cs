@@ -8,6 +8,7 @@ namespace mshtml
     [System.Reflection.DefaultMemberAttribute("title")]
     [System.Runtime.InteropServices.GuidAttribute("332C4425-26CB-11D0-B483-00C04FD90119")]
     [System.Runtime.InteropServices.ComImportAttribute()]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IHTMLDocument2 : mshtml.IHTMLDocument
     {
         /// <summary>

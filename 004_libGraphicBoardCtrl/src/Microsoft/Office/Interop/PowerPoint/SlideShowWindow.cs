@@ -10,6 +10,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("91493453-5A91-11CF-8700-00AA0060263B")]
     [System.Runtime.InteropServices.ComImportAttribute()]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface SlideShowWindow
     {
         

@@ -11,6 +11,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     [System.Runtime.InteropServices.GuidAttribute("91493469-5A91-11CF-8700-00AA0060263B")]
     [System.Reflection.DefaultMemberAttribute("Item")]
     [System.Runtime.InteropServices.ComImportAttribute()]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Slides : Microsoft.Office.Interop.PowerPoint.Collection
     {
         /// <summary>
