@@ -20,12 +20,16 @@ namespace EduClient.Example
             string url = args.Length > 0 ? args[0] : "rtmp://127.0.0.1/edurecord/lesson.mp4";
             // Without a handler a form that holds an AxHost never finishes showing under Mono.
             Application.ThreadException += (sender, e) => Console.WriteLine("error: " + e.Exception.Message);
-            Form form = new Form { Text = "EduClient example", ClientSize = new Size(1000, 640) };
+            Form form = new ExampleForm { Text = "EduClient example", ClientSize = new Size(1000, 640) };
 
             PlayWndCtrl tile = new PlayWndCtrl { Bounds = new Rectangle(0, 0, 480, 300), PannelType = enumCtrlPannelType.LeftPannel };
             tile.DlgtLeftBtnClick = () => Console.WriteLine("tile: click");
             tile.DlgtLeftBtnDbClick = () => Console.WriteLine("tile: full screen " + (tile.IsFullScreen ? "on" : "off"));
             tile.DlgtLeftBtnOC = flag => Console.WriteLine("tile: video " + (flag ? "open" : "closed"));
+            // A click on the tile passes the focus on to its first hover panel that is a tab stop, and
+            // keys then go to that panel; with none a tab stop the tile keeps it, and Escape leaves full screen.
+            foreach (Control panel in tile.Controls)
+                panel.TabStop = false;
             form.Controls.Add(tile);
 
             PlayBackWnd playBack = new PlayBackWnd { Bounds = new Rectangle(500, 0, 480, 300) };
@@ -56,6 +60,18 @@ namespace EduClient.Example
                 timer.Start();
             }
             Application.Run(form);
+        }
+
+        /// <summary>
+        /// Mono's AxHost throws when asked for a mnemonic, and the form asks every control for one
+        /// when a character key or Escape is typed; this form asks none, so keys reach the controls.
+        /// </summary>
+        private sealed class ExampleForm : Form
+        {
+            protected override bool ProcessMnemonic(char charCode)
+            {
+                return false;
+            }
         }
     }
 }
