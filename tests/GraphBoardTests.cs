@@ -127,7 +127,7 @@ public class GraphBoardTests : IDisposable
         Mouse("OnMouseDown", 200, 150);
         board.graphBoardDrawWindow.textboxGraphText.Text = "Kreis";
 
-        // Picking another tool on the form takes the focus from the box.
+        // The focus moves to the form's tool button, as a click on it moves it on Windows.
         toolButton.Focus();
         Pump(500, () => drawn.Count > 0);
         Assert.Equal("Kreis", Assert.Single(drawn).textValue);
