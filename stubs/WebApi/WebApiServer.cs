@@ -100,18 +100,18 @@ namespace WebApiStub
                 reply = Upload(query["agent_id"], form);
                 encoding = Encoding.GetEncoding("gb2312");
             }
-            else if (files.ContainsKey(Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath)))
-            {
-                byte[] file = files[Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath)];
-                ctx.Response.OutputStream.Write(file, 0, file.Length);
-                return;
-            }
             else
             {
-                string path = Path.GetFullPath(Path.Combine(wwwDir, Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).TrimStart('/')));
-                if (path.StartsWith(wwwDir + Path.DirectorySeparatorChar) && File.Exists(path))
+                // An uploaded file, else a file under www/.
+                string urlPath = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath);
+                string path = Path.GetFullPath(Path.Combine(wwwDir, urlPath.TrimStart('/')));
+                byte[] file;
+                if (!files.TryGetValue(urlPath, out file) && path.StartsWith(wwwDir + Path.DirectorySeparatorChar) && File.Exists(path))
                 {
-                    byte[] file = File.ReadAllBytes(path);
+                    file = File.ReadAllBytes(path);
+                }
+                if (file != null)
+                {
                     ctx.Response.OutputStream.Write(file, 0, file.Length);
                     return;
                 }
