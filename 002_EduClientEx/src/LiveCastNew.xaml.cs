@@ -134,16 +134,19 @@ namespace EduClientEx
             {
                 String strMsg = "";
                 // Status 900009 is handled as "the server ended the broadcast": the button is
-                // reset and the stream is torn down locally.
+                // reset, the stream is torn down locally and the next Start initialises it again.
                 if (decoder.status.ToString().Trim().Equals("900009"))
                 {
-                    isInit = true;
+                    isInit = false;
                     this.isStartFreeTime = false;
                     btnBeginRecord.Content = "开始直播";
-                    // StopLive calls ReportLiveState again, so a repeated 900009 would come back
-                    // here again.
-                    StopLive();
-                    UnInit();
+                    // StopLive reports the stop itself; when that report gets 900009 too, StopLive
+                    // is already running and is not called again.
+                    if (stat != enuBroadcastStat.liveBroadcastStatStop)
+                    {
+                        StopLive();
+                        UnInit();
+                    }
                     strMsg = String.Format("{0}", "直播结束");
                 }
                 else
@@ -293,9 +296,9 @@ namespace EduClientEx
 
             if (!isInit)
             {
-                // Its bool result is ignored, so the UI still switches to running when the preview
-                // fails.
-                StartPreview();
+                // A failed preview has shown its message; the broadcast does not start.
+                if (!StartPreview())
+                    return;
                 isInit = true;
             }
 
@@ -333,9 +336,8 @@ namespace EduClientEx
             if(this.listStreamFlow.Count > 0)
             {
                 String a = "";
-                // Integer division happens first. For example, 12,345 bytes gives 12 * 8 = 96
-                // kbps, and the remainder is lost.
-                UInt32 bitRate = this.listStreamFlow[0] / 1000 * 8;
+                // Multiplied before the division, so 12,345 bytes gives 98 kbps.
+                UInt32 bitRate = this.listStreamFlow[0] * 8 / 1000;
                 a = String.Format("直播码率：{0}kbps", bitRate);
                 this.labelBitRate.Content = a;
                 this.listStreamFlow.RemoveAt(0);
