@@ -23,7 +23,9 @@ namespace EduClientEx
 
             textbox_yk.TextChanged += TextChanged;
             textbox_hy.TextChanged += TextChanged;
+            textbox_dy.TextChanged += TextChanged;
             textbox_dy_ma.TextChanged += TextChanged;
+            textbox_xm.TextChanged += TextChanged;
             textbox_xm_ma.TextChanged += TextChanged;
             textbox_defined_url.TextChanged += TextChanged;
             textbox_yk.PreviewMouseDown += MouseButtonEvent;
@@ -47,6 +49,11 @@ namespace EduClientEx
         string liveId3;
         bool bWork;
         string liveID;
+        /// <summary>
+        /// The id forwarding was started with; stop is sent for it, whatever picture is selected
+        /// since.
+        /// </summary>
+        string pushLiveID;
         /// <summary>
         /// These ids must be set before the matching radio button is checked, or liveID takes the
         /// earlier value.
@@ -137,12 +144,11 @@ namespace EduClientEx
                     checkLive.IsChecked = !(bool)checkLive.IsChecked;
                     return;
                 }
+                pushLiveID = liveID;
             }
             else
             {
-                // Stops using the current liveID; if a different picture was selected after
-                // starting, that id is what is passed.
-                libInterfaceLive.StopThirdRtmp(liveID);
+                libInterfaceLive.StopThirdRtmp(pushLiveID);
             }
         }
 
@@ -168,16 +174,21 @@ namespace EduClientEx
         private void MouseButtonEvent(object sender, EventArgs e)
         {
             TextBox tb = (TextBox)sender;
-            // Clicking clears the box every time, including a real address already typed, which
-            // raises TextChanged with empty text; that text fails the filter, so the stored entry
-            // stays.
-            tb.Text = "";
+            // Clicking clears only the prompt, so a typed address stays as it is.
+            if (tb.Text.Equals(this.PromptPush) || tb.Text.Equals(this.PromptMark))
+                tb.Text = "";
         }
 
         private void TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox tb = (TextBox)sender;
+            // An address box stores its entry together with its code box.
+            if (tb.Equals(textbox_dy) || tb.Equals(textbox_xm))
+                tb = tb.Equals(textbox_dy) ? textbox_dy_ma : textbox_xm_ma;
             string text = tb.Text;
+            // The box's entry is dropped first, so an emptied box or its prompt leaves no stale
+            // address.
+            urls.Remove(tb.Equals(textbox_yk) ? "yingke" : tb.Equals(textbox_hy) ? "huya" : tb.Equals(textbox_dy_ma) ? "douyu" : tb.Equals(textbox_xm_ma) ? "xiongmao" : "define");
             if (!text.Contains("?") && !text.Contains("rtmp://"))
                 return;
 
