@@ -207,11 +207,13 @@ namespace EduClientEx
                 }
 
                 // The slide count is read only on the first load after OpenDoc resets isFirst, so
-                // later load events keep the count of the document just opened.
+                // later load events keep the count of the document just opened. Next stays enabled
+                // only when there is a second slide.
                 if(!isFirst)
                 {
                     slides = pptApplication.ActivePresentation.Slides;
                     slidescount = slides.Count;
+                    nextPage.IsEnabled = slidescount > 1;
                     isFirst = true;
                 }
                
@@ -315,14 +317,19 @@ namespace EduClientEx
         {
             loadcounts = 0;
 
+            // Removed first so each browser keeps one pair of handlers however many documents are
+            // opened.
             foreach (var browser in browsers.Values)
             {
+                browser.LoadCompleted -= new System.Windows.Navigation.LoadCompletedEventHandler(WebBrowserDocumentCompleted_last);
+                browser.Navigated -= new System.Windows.Navigation.NavigatedEventHandler(webBrowser_Navigated);
                 browser.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(WebBrowserDocumentCompleted_last);
                 browser.Navigated += new System.Windows.Navigation.NavigatedEventHandler(webBrowser_Navigated);
             }
             isFirst = false;
             radioButtonDocument3.IsChecked = true;
             currentPage = 1;
+            lastPage.IsEnabled = false;
 
            
             // The old entries are dropped so the load handler captures the newly opened
