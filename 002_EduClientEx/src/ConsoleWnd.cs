@@ -422,11 +422,11 @@ namespace EduClientEx
                 CheckBoxRBoardDecSwitch = (bool)curCheckbox.IsChecked;
                 if (curCheckbox.IsChecked.Value)
                 {
-                    libInterfaceClass.ConsoleCommand("dataFlowSwitch RBoardOpen", ref buffer);
+                    libInterfaceClass.ConsoleCommand("dataFlowSwitch RBoardDecOpen", ref buffer);
                 }
                 else
                 {
-                    libInterfaceClass.ConsoleCommand("dataFlowSwitch RBoardClose", ref buffer);
+                    libInterfaceClass.ConsoleCommand("dataFlowSwitch RBoardDecClose", ref buffer);
                 }
             }
             else if (curCheckbox.Name == "CheckBoxRWideDec")
