@@ -72,12 +72,13 @@ namespace EduClientEx
                     m_listEItem[iIndex].Course = pair.Value;
                     m_listEItem[iIndex].Time = m_time;
                     // Example: m_FirstWeekDay is Monday 00:00 and a lesson begins Wednesday 09:30,
-                    // so TotalDays is 2.4, truncated to 2, giving column 3.
-                    int column = (int)(pair.Value.BeginTime - m_FirstWeekDay).TotalDays + 1;
+                    // so TotalDays is 2.4, floored to 2, giving column 3; a lesson before Monday
+                    // gives a column below 1.
+                    int column = (int)Math.Floor((pair.Value.BeginTime - m_FirstWeekDay).TotalDays) + 1;
                     int row = pair.Value.BeginTime.Hour + 1;
-                    // Column 0 and row 0 hold the hour labels and the day headers, which the
-                    // bounds checked here still admit.
-                    if (column <= 7 && column >= 0 && row >= 0 && row <= 24)
+                    // Column 0 and row 0 hold the hour labels and the day headers; the row is
+                    // never below 1.
+                    if (column <= 7 && column >= 1 && row >= 0 && row <= 24)
                     {
                         // Whole hours, truncated: a 30-minute lesson gives 0, set to 1 below, and
                         // a 90-minute one spans only 1 row.
@@ -135,8 +136,9 @@ namespace EduClientEx
 
             //启动更新计时器
             m_timerRefreshCourse.Interval = new TimeSpan(0, 0, 1);
-            // Each Loaded event adds another Tick handler, so loading the control twice redraws
-            // twice a second.
+            // Loaded comes again on each return to the control, so the handler is taken off before
+            // it is added.
+            m_timerRefreshCourse.Tick -= new EventHandler(timer_Tick);
             m_timerRefreshCourse.Tick += new EventHandler(timer_Tick);
             m_timerRefreshCourse.Start();
         }
@@ -218,9 +220,11 @@ namespace EduClientEx
             }
 
             // AddMonths keeps the day number, clamping to the month end, so the new date is
-            // generally not a Monday and the day headers then start on another weekday.
+            // taken back to the Monday of its week, which can fall in the month and year before.
             m_FirstWeekDay = m_FirstWeekDay.AddMonths(-1);
+            m_FirstWeekDay = m_FirstWeekDay.AddDays(-(((int)m_FirstWeekDay.DayOfWeek + 6) % 7));
             m_WeekIndex = gc.GetWeekOfYear(m_FirstWeekDay, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
+            m_YearIndex = m_FirstWeekDay.Year;
 
             this.ShowTimeText();
             GetCourseList();
@@ -239,7 +243,9 @@ namespace EduClientEx
                 m_YearIndex++;
             }
             m_FirstWeekDay = m_FirstWeekDay.AddMonths(1);
+            m_FirstWeekDay = m_FirstWeekDay.AddDays(-(((int)m_FirstWeekDay.DayOfWeek + 6) % 7));
             m_WeekIndex = gc.GetWeekOfYear(m_FirstWeekDay, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
+            m_YearIndex = m_FirstWeekDay.Year;
 
             this.ShowTimeText();
             GetCourseList();
@@ -251,15 +257,11 @@ namespace EduClientEx
         /// </summary>
         private void btnSelWeekLeft_Click(object sender, RoutedEventArgs e)
         {
-            // Wraps at a fixed 52, while Init and the month buttons use GetWeekOfYear, which can
-            // give 53 or 54.
-            m_WeekIndex--;
-            if (m_WeekIndex < 1)
-            {
-                m_WeekIndex = 52;
-                m_YearIndex--;
-            }
+            // Week and year follow the new Monday, as with the month buttons, so a year's week 53
+            // or 54 is shown with its own dates.
             m_FirstWeekDay = m_FirstWeekDay.AddDays(-7);
+            m_WeekIndex = gc.GetWeekOfYear(m_FirstWeekDay, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
+            m_YearIndex = m_FirstWeekDay.Year;
 
             this.ShowTimeText();
             GetCourseList();
@@ -271,15 +273,11 @@ namespace EduClientEx
         /// </summary>
         private void btnSelWeekRight_Click(object sender, RoutedEventArgs e)
         {
-            m_WeekIndex++;
-            if (m_WeekIndex > 52)
-            {
-                m_WeekIndex = 1;
-                m_YearIndex++;
-            }
             // A whole week from the current Monday, so the grid columns stay aligned to Monday
             // through Sunday.
             m_FirstWeekDay = m_FirstWeekDay.AddDays(7); ;
+            m_WeekIndex = gc.GetWeekOfYear(m_FirstWeekDay, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
+            m_YearIndex = m_FirstWeekDay.Year;
 
             this.ShowTimeText();
             GetCourseList();
