@@ -171,7 +171,7 @@ namespace EduClientEx
                     long time = reply.RoundtripTime / 2;
                     this.netdelayvalue.Content = string.Format("{0}ms", time.ToString());
                     int num = (int)(reply).Buffer.Length;
-                    double num1 = (buffer.Length - num) / buffer.Length * 100;
+                    double num1 = (double)(buffer.Length - num) / buffer.Length * 100;
                     this.pktlossvalue.Content = string.Format("{0}%", num1.ToString());
                     
                     // Rating bands by one-way delay: below 30, below 50, below 100, below 200,
