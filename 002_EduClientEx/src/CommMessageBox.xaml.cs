@@ -175,8 +175,10 @@ namespace EduClientEx
                 //设置定时器中调用的函数
                 _dlgTimer.Elapsed += OnTimer;
                 // ShowDialog blocks the caller even though the window has no buttons, so the
-                // calling code resumes only after the timer closes the window.
+                // calling code resumes only once the window is closed, by the timer or by hand;
+                // the timer is then stopped so that it cannot count down a later message.
                 _msgbox.ShowDialog();
+                _dlgTimer.Stop();
             }
             catch (Exception e)
             {
