@@ -55,8 +55,8 @@ namespace EduClientEx
         {
             this.grid.Width = this.ActualWidth;
             this.grid.Height = this.ActualHeight;
-            this._loading.Width = this.grid.ActualWidth;
-            this._loading.Height = this.grid.ActualHeight;
+            this._loading.Width = this.grid.Width;
+            this._loading.Height = this.grid.Height;
         }
 
         private void Window_Closed(object sender, EventArgs e)
