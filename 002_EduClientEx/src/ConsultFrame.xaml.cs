@@ -482,7 +482,6 @@ namespace EduClientEx
                     return;
                 }
                 wndliveList.ShowDialog();
-                btnChangebackgound(sender);
             }
             // Nothing switches unless the user picked an entry with a live id.
             if (!wndliveList.IsSelected || "" == wndliveList.LiveId)
@@ -495,6 +494,7 @@ namespace EduClientEx
             // switches, so the live control is ready when it becomes visible.
             this.liveCtrl.StartPreview();
             this.liveCtrl.isInit = true;
+            btnChangebackgound(sender);
             this.SwitchCtrl(enuCtrlType.enuCtrlTypeLive);
         }
 
