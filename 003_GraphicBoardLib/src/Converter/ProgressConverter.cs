@@ -14,11 +14,12 @@ namespace GraphicBoardLib.Converter
         public object Convert(object value, Type targetType,
             object parameter, CultureInfo culture)
         {
-            // int.Parse throws FormatException when the value's text is not an integer, so only
-            // integer-valued sources can be bound; the parsed number itself is not used.
-            int intVal = int.Parse(value.ToString());
+            // The parsed number is not used, so a fractional or null value still converts; null
+            // gives null.
+            int intVal;
+            int.TryParse(value?.ToString(), out intVal);
 
-            return value.ToString();
+            return value?.ToString();
         }
 
         /// <summary>
