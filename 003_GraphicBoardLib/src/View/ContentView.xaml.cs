@@ -31,9 +31,6 @@ namespace GraphicBoardLib.View
             // The board window is closed on application exit as well as on unload, because
             // Unloaded only hides it.
             Application.Current.Exit += Current_Exit;
-            // This assumes Application.Current.MainWindow already exists when the control is
-            // constructed.
-            Application.Current.MainWindow.StateChanged += MainWindow_StateChanged;
             _pageIndex = 0;
             _pageIndexOld = 0;
             _clickIndex = 0;
@@ -73,8 +70,7 @@ namespace GraphicBoardLib.View
                     // 16 and the click count into the low bits. For example, 817<<16 | 3 gives a
                     // width of 817 and 3 clicks.
                     Int32 pageDownCount = _clickIndex >> 16;
-                    // Only the low 4 bits are kept here, so click counts above 15 wrap.
-                    clickIndex = _clickIndex & 15;
+                    clickIndex = _clickIndex & 0xFFFF;
                     if (pageDownCount > 0)
                     {
                         // The step size is the sender's packed width divided by this board's width
@@ -116,6 +112,9 @@ namespace GraphicBoardLib.View
 
         private void ContentView_Loaded(object sender, RoutedEventArgs e)
         {
+            // This assumes Application.Current.MainWindow already exists when the control is
+            // loaded; Unloaded removes the handler again.
+            Application.Current.MainWindow.StateChanged += MainWindow_StateChanged;
             if (graphBoard.graphBoardDrawWindow != null)
             {                               
                 graphBoard.graphBoardDrawWindow.graphBoardWindow.SetShapeDrawStyle(enumShapeType.estAllShapes, 255, 255, 255, 5);
@@ -125,6 +124,7 @@ namespace GraphicBoardLib.View
         private void ContentView_Unloaded(object sender, RoutedEventArgs e)
         {
             graphBoard.HideBoard();
+            Application.Current.MainWindow.StateChanged -= MainWindow_StateChanged;
         }
 
         private void MainWindow_StateChanged(object sender, EventArgs e)
@@ -298,9 +298,9 @@ namespace GraphicBoardLib.View
 
         private void _btnRight_Click()
         {
-            // On the last page, non-Pptx and non-Dh5 documents still try Index+1. The selector
-            // advances only if graphBoard.Page reports success.
-            if (viewmodel.Collection.SelectedObject != null && viewmodel.Collection.SelectedObject.Index == viewmodel.Collection.Count)
+            // On the last page, image documents still try Index+1. The selector advances only if
+            // graphBoard.Page reports success. Swf scrolls on through its own branch below.
+            if (viewmodel.DocType != DocType.Swf && viewmodel.Collection.SelectedObject != null && viewmodel.Collection.SelectedObject.Index == viewmodel.Collection.Count)
             {
                 int count = viewmodel.Collection.Count;
                 viewmodel.PageSelectAction(count - 1);
@@ -540,9 +540,9 @@ namespace GraphicBoardLib.View
             }
             else if (viewmodel.DocType == DocType.Dh5)
             {
-                // The page number is compared with Html5Helper.GetClickIndex. State is restored
-                // only when a non-empty state was received.
-                if (pageIndex != Html5Helper.GetClickIndex() && H5State != null && H5State != string.Empty)
+                // The sender's one-based page and click are compared with this board's. State is
+                // restored only when a non-empty state was received.
+                if ((pageIndex != Html5Helper.GetCurrentIndex() + 1 || clickIndex != Html5Helper.GetClickIndex()) && H5State != null && H5State != string.Empty)
                 {
                     string tail = "'";
                     this.H5State = tail + H5State + tail;
