@@ -490,10 +490,9 @@ namespace EduClientEx
             }
             this.liveCtrl.SetRoomId(wndliveList.LiveId);
             this.liveCtrl.status = wndliveList.status;
-            // The preview is started and the control marked as initialised before the view
-            // switches, so the live control is ready when it becomes visible.
-            this.liveCtrl.StartPreview();
-            this.liveCtrl.isInit = true;
+            // The preview is started before the view switches, so the live control is ready when
+            // it becomes visible; a failed preview leaves it uninitialised for the Start button.
+            this.liveCtrl.isInit = this.liveCtrl.StartPreview();
             btnChangebackgound(sender);
             this.SwitchCtrl(enuCtrlType.enuCtrlTypeLive);
         }
