@@ -115,9 +115,9 @@ namespace EduClientEx
                     // RealStartTime. Example: 3000 seconds, started 600 seconds ago, leaves 2400
                     // seconds remaining.
                     classTimeLength -= PubMethod.ConvertDateTimeInt( ServerTime) - (int)(value.RealStartTime);
-                    // This is measured from RealStartTime with the reduced length. The result is
-                    // RealStartTime + 2400 rather than the original full-length end.
-                    endRealTime = PubMethod.ConvertToDateTime((int)(value.RealStartTime) + classTimeLength);
+                    // The end is now plus what is left, as in SetBeginRealTime: 2400 seconds from
+                    // now, which is the original full-length end.
+                    endRealTime = PubMethod.ConvertToDateTime(PubMethod.ConvertDateTimeInt(ServerTime) + classTimeLength);
                 }
             }
         }
