@@ -2436,8 +2436,8 @@ namespace EduClientEx
                 m_info.cropHeight = (int)(pSpliter2.Y - pCenter.Y);
             }));
 
-            // The unmanaged copy of the course info lives for the OpenMedia call. It is never
-            // freed here.
+            // The unmanaged copy of the course info lives for the OpenMedia call and is freed
+            // after it.
             IntPtr pTemp = Marshal.AllocHGlobal(Marshal.SizeOf(m_info));
             Marshal.StructureToPtr(m_info, pTemp, true);
 
@@ -2452,9 +2452,11 @@ namespace EduClientEx
                 GetLeftWideHWnd(),
                 GetInsertMediaHWnd()) != 0)
             {
+                Marshal.FreeHGlobal(pTemp);
                 return false;
             }
 
+            Marshal.FreeHGlobal(pTemp);
             return true;
         }
 
