@@ -68,14 +68,14 @@ namespace EduClientEx
         }
 
         /// <summary>
-        /// Contains is case-sensitive and matches anywhere in the path. A name with ".MP4" gives
-        /// None, and ".mp4" is tested before ".mp3".
+        /// The extension matches in any case and anywhere in the path. A name with ".MP4" gives
+        /// MP4, and ".mp4" is tested before ".mp3".
         /// </summary>
         public libInterfaceClass.enumInsertMediaType GetMediaType()
         {
             if (m_MediaUrl.Length == 0) return libInterfaceClass.enumInsertMediaType.None;
-            if (m_MediaUrl.Contains(".mp4")) return libInterfaceClass.enumInsertMediaType.MP4;
-            else if (m_MediaUrl.Contains(".mp3")) return libInterfaceClass.enumInsertMediaType.MP3;
+            if (m_MediaUrl.ToLower().Contains(".mp4")) return libInterfaceClass.enumInsertMediaType.MP4;
+            else if (m_MediaUrl.ToLower().Contains(".mp3")) return libInterfaceClass.enumInsertMediaType.MP3;
             else return libInterfaceClass.enumInsertMediaType.None;
         }
         //播放状态为关闭  清空数据
@@ -112,7 +112,7 @@ namespace EduClientEx
                 mediaState = enuMediaState.playering;
                 // Any URL without ".mp4" is sent as MP3, although GetMediaType would report None
                 // for it.
-                libInterfaceClass.enumInsertMediaType mediaType = m_MediaUrl.Contains(".mp4")
+                libInterfaceClass.enumInsertMediaType mediaType = m_MediaUrl.ToLower().Contains(".mp4")
                     ? libInterfaceClass.enumInsertMediaType.MP4 : libInterfaceClass.enumInsertMediaType.MP3;
                 libInterfaceClass.StartInsertMediaLocal(m_MediaUrl, mediaType, m_playerStauts);
                 m_playerStauts = 1;
@@ -138,7 +138,7 @@ namespace EduClientEx
             // Pause goes through the same StartInsertMediaLocal call, carrying status 2.
             this.Dispatcher.Invoke(new Action(() =>
             {
-                libInterfaceClass.enumInsertMediaType mediaType = m_MediaUrl.Contains(".mp4")
+                libInterfaceClass.enumInsertMediaType mediaType = m_MediaUrl.ToLower().Contains(".mp4")
                     ? libInterfaceClass.enumInsertMediaType.MP4 : libInterfaceClass.enumInsertMediaType.MP3;
                 libInterfaceClass.StartInsertMediaLocal(m_MediaUrl, mediaType, m_playerStauts);
                 mpbtplayer.Visibility = Visibility.Visible;  //播放按键显示
@@ -157,7 +157,7 @@ namespace EduClientEx
         {
             mediaState = enuMediaState.close;
             // The native stop uses the current URL, so it must run before reSet clears m_MediaUrl.
-            libInterfaceClass.enumInsertMediaType mediaType = m_MediaUrl.Contains(".mp4")
+            libInterfaceClass.enumInsertMediaType mediaType = m_MediaUrl.ToLower().Contains(".mp4")
                 ? libInterfaceClass.enumInsertMediaType.MP4 : libInterfaceClass.enumInsertMediaType.MP3;
             libInterfaceClass.StopInsertMediaLocal(m_MediaUrl, mediaType);
             this.Dispatcher.Invoke(new Action(() =>
