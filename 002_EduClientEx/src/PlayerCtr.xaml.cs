@@ -93,8 +93,6 @@ namespace EduClientEx
             this.Dispatcher.Invoke(new Action(() =>
             {
                 #region 非上课状态不能播放媒体文件
-                // Set before the checks below, so it changes even when playback is refused.
-                m_teacherPanel.DocPlayState = libInterfaceClass.enumDocPlayState.enuMediaPlayStarted;
                 if (m_MediaUrl.Length == 0) return;
                 if (m_teacherPanel.GetClassState() == enuClassState.BeforeClass)
                 {
@@ -102,6 +100,8 @@ namespace EduClientEx
                     return;
                 }
                 #endregion
+                // Set after the checks above, so a refused play leaves the state as it was.
+                m_teacherPanel.DocPlayState = libInterfaceClass.enumDocPlayState.enuMediaPlayStarted;
 
                 mpbtplayer.Visibility = Visibility.Collapsed;     //播放按键隐藏
                 mpbtPause.Visibility = Visibility.Visible;  //暂停按键显示
