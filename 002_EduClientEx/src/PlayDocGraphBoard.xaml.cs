@@ -319,6 +319,7 @@ namespace EduClientEx
                     Process.Start("CloseWindow.exe");
                 }
                 
+                string lastPlayDocId = curPlayDocId;
                 // The ids must be set before ResetBoard and OpenDoc, so drawing events raised
                 // while the new document loads carry the new doc and page.
                 DocumentManager.Instance().CurDocId = docId;
@@ -346,8 +347,9 @@ namespace EduClientEx
                     url = DocumentManager.Instance().GetLocalDLUrlByDocId(docId);
                     if (url == null)
                     {
-                        // There is no local download for this document. CurDocId and curPlayDocId
-                        // already point at it, so the next call for the same docId skips loading.
+                        // There is no local download for this document. curPlayDocId goes back to
+                        // the document still shown, so the next call for this docId loads it.
+                        curPlayDocId = lastPlayDocId;
                         return -1;
                     }
                     thumbUrl = DocumentManager.Instance().GetThumbUrl(docId, docInfo.docType);                
