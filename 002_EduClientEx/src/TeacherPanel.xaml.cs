@@ -113,6 +113,12 @@ namespace EduClientEx
 
             labelBefore.Content = "距上课";
             labelTimeBefore.Content = "00:00:00";
+            // A countdown left red by the last class gets its saved brush back.
+            if (oldBrush != null)
+            {
+                labelTimeBefore.SetValue(Label.ForegroundProperty, oldBrush);
+                oldBrush = null;
+            }
             btnClassOpt.Content = "上课";
 
             radiobtnCoursePlay.IsChecked = true;
