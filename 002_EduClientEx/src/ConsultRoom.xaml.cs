@@ -115,9 +115,9 @@ namespace EduClientEx
                     // RealStartTime. Example: 3000 seconds, started 600 seconds ago, leaves 2400
                     // seconds remaining.
                     classTimeLength -= PubMethod.ConvertDateTimeInt( ServerTime) - (int)(value.RealStartTime);
-                    // This is measured from RealStartTime with the reduced length. The result is
-                    // RealStartTime + 2400 rather than the original full-length end.
-                    endRealTime = PubMethod.ConvertToDateTime((int)(value.RealStartTime) + classTimeLength);
+                    // The end is now plus what is left, as in SetBeginRealTime: 2400 seconds from
+                    // now, which is the original full-length end.
+                    endRealTime = PubMethod.ConvertToDateTime(PubMethod.ConvertDateTimeInt(ServerTime) + classTimeLength);
                 }
             }
         }
@@ -2436,8 +2436,8 @@ namespace EduClientEx
                 m_info.cropHeight = (int)(pSpliter2.Y - pCenter.Y);
             }));
 
-            // The unmanaged copy of the course info lives for the OpenMedia call. It is never
-            // freed here.
+            // The unmanaged copy of the course info lives for the OpenMedia call and is freed
+            // after it.
             IntPtr pTemp = Marshal.AllocHGlobal(Marshal.SizeOf(m_info));
             Marshal.StructureToPtr(m_info, pTemp, true);
 
@@ -2452,9 +2452,11 @@ namespace EduClientEx
                 GetLeftWideHWnd(),
                 GetInsertMediaHWnd()) != 0)
             {
+                Marshal.FreeHGlobal(pTemp);
                 return false;
             }
 
+            Marshal.FreeHGlobal(pTemp);
             return true;
         }
 
