@@ -67,11 +67,12 @@ namespace wfPlayWndCtrl
         /// <summary>
         /// Sets the state from the host without raising EventBtnClick. True loads the open images
         /// and false the close images, read from the imgs folder under the application base
-        /// directory. Image.FromFile throws if a file is missing.
+        /// directory. Image.FromFile throws if a file is missing. The images replaced are disposed.
         /// </summary>
         public void update_img(Boolean flag)
         {
             OCFlag = flag;
+            Image oldImage = pictureButtonOC.image, oldHoverImage = pictureButtonOC.HoverImage;
             if (OCFlag)
             {
                 string normalImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen.png");
@@ -86,6 +87,8 @@ namespace wfPlayWndCtrl
                 pictureButtonOC.image = Image.FromFile(normalImageFilename);
                 pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
             }
+            oldImage.Dispose();
+            oldHoverImage.Dispose();
         }
     }
 }

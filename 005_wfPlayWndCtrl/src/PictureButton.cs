@@ -14,12 +14,15 @@ namespace wfPlayWndCtrl {
 
         private Image _image;
         /// <summary>
-        /// Setting this does not repaint. The picture box picks it up on Load, mouse leave or
-        /// button press.
+        /// The picture box picks it up on Load, mouse leave or button press, or at once where it
+        /// shows the image this replaces.
         /// </summary>
         public Image image {
             get { return _image; }
             set {
+                if (_image != null && picBox.Image == _image) {
+                    picBox.Image = value;
+                }
                 _image = value;
             }
         }
@@ -27,11 +30,15 @@ namespace wfPlayWndCtrl {
 
         private Image _hoverImage;
         /// <summary>
-        /// Used on enter, hover and release. Left null, the button keeps showing its normal image.
+        /// Used on enter, hover and release, and at once where the picture box shows the image this
+        /// replaces. Left null, the button keeps showing its normal image.
         /// </summary>
         public Image HoverImage {
             get { return _hoverImage; }
             set {
+                if (_hoverImage != null && picBox.Image == _hoverImage) {
+                    picBox.Image = value;
+                }
                 _hoverImage = value;
             }
         }
@@ -70,10 +77,10 @@ namespace wfPlayWndCtrl {
         /// <summary>
         /// The picture box keeps mouse capture while pressed, so MouseUp also fires when released
         /// outside it; only a release within its bounds raises Click. The box fills the control at
-        /// the origin, so on a 37-pixel button X from 0 to 37 passes.
+        /// the origin, so on a 37-pixel button X from 0 to 36 passes.
         /// </summary>
         private void picBox_MouseUp(object sender, MouseEventArgs e) {
-            if ((e.X >= picBox.Left && e.X <= picBox.Right) && (e.Y >= picBox.Top && e.Y <= picBox.Bottom)) {
+            if ((e.X >= picBox.Left && e.X < picBox.Right) && (e.Y >= picBox.Top && e.Y < picBox.Bottom)) {
                 OnClick(e);
             }
             if (HoverImage == null) {
