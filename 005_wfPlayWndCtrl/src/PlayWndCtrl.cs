@@ -129,6 +129,7 @@ namespace wfPlayWndCtrl
 			if (this.timer1 != null)
 			{
 				this.timer1.Stop();
+				this.timer1.Dispose();
 			}
 			this.timer1 = new System.Windows.Forms.Timer(this.components);
 			this.timer1.Tick += new EventHandler(this.timer1_Tick);
