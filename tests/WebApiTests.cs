@@ -202,6 +202,7 @@ public class WebApiTests : IDisposable
         Directory.Delete(dir, true);
     }
 
+    // A binary Word file arrives whole, and the upload lets go of the file.
     [Fact]
     public void DocumentUploadedInNetBootIsListedInTheRoom()
     {
@@ -210,9 +211,14 @@ public class WebApiTests : IDisposable
         RoomInfo.AgentID = "A1";
         RoomInfo.RoomID = "R2";
         UserInfo.RoomId = "none";
-        Assert.Equal(0, new CCmdUploadFileNet(TempFile("notes.docx", "PK notes & text")).ExeCmd());
+        string path = Path.Combine(Path.GetTempPath(), "notes.docx");
+        byte[] bytes = { (byte)'P', (byte)'K', 3, 4, 0xFF, 0xC3, 0x28, 0 };
+        File.WriteAllBytes(path, bytes);
+        Assert.Equal(0, new CCmdUploadFileNet(path).ExeCmd());
+        File.WriteAllBytes(path, bytes);
         DocumentManager.DocInfo uploaded = DocumentManager.Instance().ListDocs.Single();
         Assert.Equal("word", uploaded.docType);
+        Assert.Equal(bytes, new WebClient().DownloadData("http://" + host + "/ApiUploads/A1/" + uploaded.docID + ".docx"));
 
         Assert.Equal(0, new CCmdGetFileInfo().ExeCmd());
         Assert.Equal(new[] { "单词.pdf", "notes.docx" }, DocumentManager.Instance().ListDocs.Select(d => d.docName));

@@ -86,14 +86,16 @@ namespace EduClientEx
                 
                 try
                 {
-                    FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-                    // The int cast is enough because ExeCmd has already limited the size to 10 MB.
-                    int length = (int)fs.Length; 
-                    BinaryReader binReader = new BinaryReader(fs);
-                    byte[] bytes = new byte[length];
-                    binReader.Read(bytes, 0, length);
-                    // The bytes are decoded as UTF-8 text before sending.
-                    req.SendFile = Encoding.UTF8.GetString(bytes);
+                    using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                    {
+                        // The int cast is enough because ExeCmd has already limited the size to 10 MB.
+                        int length = (int)fs.Length; 
+                        BinaryReader binReader = new BinaryReader(fs);
+                        byte[] bytes = new byte[length];
+                        binReader.Read(bytes, 0, length);
+                        // The bytes are sent as Base64 text, so a binary document arrives whole.
+                        req.SendFile = Convert.ToBase64String(bytes);
+                    }
                 }catch(IOException)
                 {
                     return -1;

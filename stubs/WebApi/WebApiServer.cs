@@ -309,7 +309,8 @@ namespace WebApiStub
             return new JObject { { "status", 200 }, { "DocumentID", p["DocID"] } };
         }
 
-        // AgentID, RoomID and the returned DocumentID are BASE64ID-coded; DocExt 1 pdf, 2 doc, 3 ppt.
+        // AgentID, RoomID and the returned DocumentID are BASE64ID-coded; DocExt 1 pdf, 2 doc, 3 ppt;
+        // SendFile is the file in Base64.
         private JObject UploadDocForRoom(NameValueCollection p)
         {
             string roomId = Base64IdDecode(p["RoomID"]);
@@ -319,10 +320,11 @@ namespace WebApiStub
                 return Status(400);
             }
             string docId = "N" + Interlocked.Increment(ref nextId);
+            byte[] file = Convert.FromBase64String(p["SendFile"]);
             // A .docx or .pptx (a zip, "PK" at its start) keeps its own extension.
-            string ext = new[] { ".pdf", ".doc", ".ppt" }[docExt - 1] + (docExt > 1 && p["SendFile"].StartsWith("PK") ? "x" : "");
+            string ext = new[] { ".pdf", ".doc", ".ppt" }[docExt - 1] + (docExt > 1 && Encoding.ASCII.GetString(file).StartsWith("PK") ? "x" : "");
             AddDocument(docId, roomId, p["DocName"] + ext);
-            Keep(Base64IdDecode(p["AgentID"]), docId, ext, Encoding.UTF8.GetBytes(p["SendFile"]));
+            Keep(Base64IdDecode(p["AgentID"]), docId, ext, file);
             string coded = Convert.ToBase64String(Encoding.UTF8.GetBytes(docId)).Replace('+', '-').Replace('/', '_');
             return Ok(new JObject { { "DocumentID", coded } });
         }
