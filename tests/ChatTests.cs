@@ -83,4 +83,20 @@ public class ChatTests : IDisposable
         MessageInfo more;
         Assert.False(studentInbox.TryTake(out more, TimeSpan.FromSeconds(1)));
     }
+
+    // A join retried after the broker could not be reached gets the room's messages.
+    [Fact]
+    public void ConsumerRetriedAfterAnUnreachableBrokerReceives()
+    {
+        BlockingCollection<MessageInfo> studentInbox = new BlockingCollection<MessageInfo>();
+        MessageModeActiveMq teacher = Join("t1", "Teacher Li", new BlockingCollection<MessageInfo>());
+        MessageModeActiveMq student = new MessageModeActiveMq { brokerUri = "tcp://127.0.0.1:1", TopicName = "room1", clientId = "s1", UserName = "Student Wang" };
+        student.EventRecvMsg += (ref MessageInfo info) => studentInbox.Add(info);
+        Assert.Equal(-1, student.InitConsumer());
+        student.brokerUri = "tcp://127.0.0.1:" + broker.Port;
+        Assert.Equal(0, student.InitConsumer());
+
+        Send(teacher, "Welcome");
+        Assert.Equal("Welcome", Next(studentInbox).msg);
+    }
 }

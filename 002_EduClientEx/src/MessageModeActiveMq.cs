@@ -14,6 +14,8 @@ namespace EduClientEx
     {
         private IConnectionFactory Product_factory;
         private IConnectionFactory Consumer_factory;
+        private IConnection connection;
+        private ISession session;
         private IMessageConsumer consumer;
         public event DelegateRecvMsg EventRecvMsg;
         private string split = "$$$";
@@ -30,14 +32,15 @@ namespace EduClientEx
         {
             try
             {
-                // The consumer is created only once; later calls return 0 without reconnecting.
-                if (Consumer_factory == null)
+                // The consumer is created only once; later calls return 0 without reconnecting, and a
+                // call after a failure tries again.
+                if (consumer == null)
                 {
                     Consumer_factory = new ConnectionFactory(brokerUri);
-                    IConnection connection = Consumer_factory.CreateConnection();
+                    connection = Consumer_factory.CreateConnection();
                     connection.ClientId = clientId;
                     connection.Start();
-                    ISession session = connection.CreateSession();
+                    session = connection.CreateSession();
                     //消费者--持久订阅
                     IDestination dest = new ActiveMQTopic(TopicName);
                     // The durable subscription uses clientId as both the connection ID and the
@@ -119,8 +122,9 @@ namespace EduClientEx
 
         public void RealseResource()
         {
-            // Only the consumer is closed.
             consumer.Close();
+            session.Close();
+            connection.Close();
         }
 
         private void consumer_Listener(IMessage message)
