@@ -47,12 +47,12 @@ public class LoginTests
     }
 
     // A test agent's user gets one demo lesson in its own room, five minutes after the server time;
-    // in one-to-one the teacher's and the student's ids are one apart.
+    // in one-to-one the teacher's and the student's ids (16 digits) are one apart.
     [Fact]
     public void TestAccountsGetADemoLessonInTheirRoom()
     {
         UserInfo.RoomId = "R9";
-        UserInfo.userId = "3001";
+        UserInfo.userId = "1000000122100001";
         UserInfo.userType = enuClientType.Teacher;
         GlobalData.testUserCourse = new TestUserCourseOne2One(svrTime);
         CourseInfo course = new CourseInfo();
@@ -62,16 +62,16 @@ public class LoginTests
         Assert.Equal(svrTime.AddMinutes(35), course.EndTime);
         Assert.Equal(enuCourseType.courseOne2One, course.courseType);
         Assert.True(course.IsTeacher);
-        Assert.Equal("3001", course.TeacherId);
-        Assert.Equal(new[] { "3002" }, course.ListStudentInfo.Select(s => s.userId));
+        Assert.Equal("1000000122100001", course.TeacherId);
+        Assert.Equal(new[] { "1000000122100002" }, course.ListStudentInfo.Select(s => s.userId));
 
-        UserInfo.userId = "3002";
+        UserInfo.userId = "1000000122100002";
         UserInfo.userType = enuClientType.Student;
         course = new CourseInfo();
         GlobalData.testUserCourse.GetCourseInfo("demo", ref course);
         Assert.False(course.IsTeacher);
-        Assert.Equal("3001", course.TeacherId);
-        Assert.Equal(new[] { "3002" }, course.ListStudentInfo.Select(s => s.userId));
+        Assert.Equal("1000000122100001", course.TeacherId);
+        Assert.Equal(new[] { "1000000122100002" }, course.ListStudentInfo.Select(s => s.userId));
 
         GlobalData.testUserCourse = new TestUserCourseSamllClass(svrTime);
         course = new CourseInfo();
@@ -83,7 +83,7 @@ public class LoginTests
         course = new CourseInfo();
         GlobalData.testUserCourse.GetCourseInfo("demo", ref course);
         Assert.True(course.IsTeacher);
-        Assert.Equal("3002", course.TeacherId);
+        Assert.Equal("1000000122100002", course.TeacherId);
         Assert.Empty(course.ListStudentInfo);
     }
 

@@ -50,9 +50,9 @@ namespace EduClientEx
                 courseinfo.IsTeacher = true;
                 courseinfo.ListStudentInfo = new List<stUserInfo>();
                 stUserInfo stuInfo = default;
-                // The student id is the teacher id plus one; Convert.ToInt32 throws if userId is
-                // not numeric or does not fit in an int.
-                string stuid = Convert.ToInt32(courseinfo.TeacherId) + 1 + "";
+                // The student id is the teacher id plus one; Convert.ToInt64 throws if userId is
+                // not numeric.
+                string stuid = Convert.ToInt64(courseinfo.TeacherId) + 1 + "";
                 stuInfo.userId = stuid;
                 stuInfo.userName = "学生";
                 courseinfo.ListStudentInfo.Add(stuInfo);
@@ -60,7 +60,7 @@ namespace EduClientEx
             else
             {
                 // The teacher id is the student id minus one, the other way round from above.
-                courseinfo.TeacherId = Convert.ToInt32(UserInfo.userId) - 1 + "";
+                courseinfo.TeacherId = Convert.ToInt64(UserInfo.userId) - 1 + "";
                 courseinfo.IsTeacher = false;
                 courseinfo.ListStudentInfo = new List<stUserInfo>();
                 stUserInfo stuInfo = default;                
