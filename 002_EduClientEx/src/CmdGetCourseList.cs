@@ -89,9 +89,8 @@ namespace EduClientEx
                 base.ErrorMsg = e.Message;
                 libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, sLog + base.ErrorMsg);
 
-                // A parse exception is logged but still reported as success (0) to the caller,
-                // with ErrorMsg set.
-                return 0;
+                // A parse exception is logged and reported as a failure, with ErrorMsg set.
+                return -1;
             }
             if (resp.data == null)
             {
