@@ -431,6 +431,7 @@ namespace EduClientEx
                     CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                     return -1;
                 default:
+                    HttpProtocol.GetErrorMsg(ret, ref szErrMsg);
                     CommMessageBox.Show(szErrMsg, MsgboxIcon.IconError, MsgboxButton.ButtonOK);
                     return -1;
                 }
@@ -635,7 +636,7 @@ namespace EduClientEx
             }
             catch ( CryptographicException )
             {
-                return stored;
+                return "";
             }
         }
 

@@ -230,13 +230,14 @@ namespace EduClientEx
             raw += "/index.php?c=UploadApiFile&a=uploadFile&agent_id=";
             raw += req.agent_id;
             raw += "&flag=1";
-            System.Net.WebClient myWebClient = new System.Net.WebClient();
+            using (System.Net.WebClient myWebClient = new System.Net.WebClient())
+            {
+                myWebClient.Credentials = System.Net.CredentialCache.DefaultCredentials; //获取或设置用于对向 Internet 资源的请求进行身份验证的网络凭据。 
 
-            myWebClient.Credentials = System.Net.CredentialCache.DefaultCredentials; //获取或设置用于对向 Internet 资源的请求进行身份验证的网络凭据。 
-
-            myWebClient.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
-            byte[] responseArray = myWebClient.UploadFile(new Uri(raw), "POST", req.fileName);
-            outUrl = System.Text.Encoding.GetEncoding("gb2312").GetString(responseArray);
+                myWebClient.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
+                byte[] responseArray = myWebClient.UploadFile(new Uri(raw), "POST", req.fileName);
+                outUrl = System.Text.Encoding.GetEncoding("gb2312").GetString(responseArray);
+            }
             return true; 
         }
         public static bool ParseWebClientUploadFileResp(string msgBody, ref MsgUploadFile.Resp resp)
