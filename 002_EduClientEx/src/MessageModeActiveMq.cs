@@ -97,12 +97,15 @@ namespace EduClientEx
                             // when received.
                             string strJson = UserName + split + _msg.msg;//在消息上加入用户名                 
                             message.Text = strJson;
-                            //发送消息
-                            producer.Send(message, MsgDeliveryMode.NonPersistent,
-                                     MsgPriority.Normal, System.TimeSpan.MinValue);
                             // The ID of the last sent message is kept so the listener can skip its
-                            // own echo.
-                            this.messageId = message.NMSMessageId;
+                            // own echo; the lock holds the echo back until the ID is kept.
+                            lock (this)
+                            {
+                                //发送消息
+                                producer.Send(message, MsgDeliveryMode.NonPersistent,
+                                         MsgPriority.Normal, System.TimeSpan.MinValue);
+                                this.messageId = message.NMSMessageId;
+                            }
                             session.Close();
                             connection.Close();
                         }
@@ -135,6 +138,8 @@ namespace EduClientEx
                 return;
             }
             MessageInfo info = new MessageInfo();
+            // Waits for a send still under way to keep its message's ID.
+            lock (this) { }
             // Messages are delivered only after a send has set messageId and when the message is
             // not the one just sent.
             if (!receiveStr.NMSMessageId.Equals(messageId) && messageId != "")
