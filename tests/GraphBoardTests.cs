@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -244,5 +245,41 @@ public class GraphBoardTests : IDisposable
         Assert.Empty(win.ShapesDictionary[1]);
         board.Page(3);
         Assert.True(win.ShapesDictionary.ContainsKey(3));
+    }
+
+    /// <summary>A loaded HTML page: its script reports three pages and the last script run is kept.</summary>
+    class HtmlPage : mshtml.IHTMLDocument2, mshtml.IHTMLWindow2
+    {
+        public string Script;
+        public string title { get; set; }
+        public mshtml.IHTMLWindow2 parentWindow { get { return this; } }
+        public object item(ref object index) { return null; }
+        public object execScript(string code, string language) { Script = code; title = "3"; return null; }
+    }
+
+    [Fact]
+    public void AnHtmlDocumentOpensWhenItsOwnPageLoadsAndScalesInAnyCulture()
+    {
+        var page = new HtmlPage();
+        HtmlHelper.Document = page;
+        bool opened = false;
+        board.EventOpened += () => opened = true;
+        board.Open(new Uri(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lesson.html")).AbsoluteUri, DocType.HTML);
+        Pump(300, () => opened);
+        Assert.False(opened);
+
+        HtmlHelper.Document = page;
+        var culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try { HtmlHelper.DownPage(0.5); }
+        finally { Thread.CurrentThread.CurrentCulture = culture; HtmlHelper.Document = null; }
+        Assert.Equal("window.downPage(0.5)", page.Script);
+    }
+
+    [Fact]
+    public void ADisposedBoardStopsItsTimers()
+    {
+        board.Dispose();
+        Pump(300, () => false);
     }
 }

@@ -206,7 +206,7 @@ namespace libGraphicBoardCtrl
             graphBoardDrawWindow.graphBoardWindow.UpdateBoard(1);
 
             if (docType == DocType.HTML5 || docType == DocType.HTML)
-                Html5Helper.Document = null;
+                Html5Helper.Document = HtmlHelper.Document = null;
 
             // url must be absolute; otherwise new Uri throws UriFormatException.
             webBrowser.Navigate(new Uri(url));
@@ -430,6 +430,11 @@ namespace libGraphicBoardCtrl
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                timer.Dispose();
+                timer2.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -175,9 +175,9 @@ namespace libGraphicBoardCtrl
 
             try
             {
-                // Convert.ToString(double) formats with the current culture, and that text is
-                // placed directly into the script source.
-                string scale = System.Convert.ToString(Scale);
+                // The scale is placed directly into the script source, so it is formatted as a
+                // script number literal whatever the current culture.
+                string scale = System.Convert.ToString(Scale, System.Globalization.CultureInfo.InvariantCulture);
                 string str = string.Format("window.downPage({0})", scale);
                 win.execScript(str, "JScript");
                 return 0;
