@@ -135,6 +135,25 @@ public class GraphBoardTests : IDisposable
     }
 
     [Fact]
+    public void FreehandReleasedOffTheImageIsKeptAndCanBeMovedWithTheBasicCallbackAlone()
+    {
+        var drawn = new List<Shape.stShapeInfoOut>();
+        win.EventDrawOver += (s, redraw) => drawn.Add(s);
+        win.SetShapeDrawStyle(enumShapeType.enumShapePoliyLine, 0, 0, 255, 2);
+        Mouse("OnMouseDown", 40, 30);
+        Mouse("OnMouseMove", 120, 90);
+        Mouse("OnMouseUp", 450, 90);
+        Assert.Single(win.ShapesDictionary[1]);
+
+        win.SetShapeOptStyle(enumShapeType.enumShapePick);
+        Mouse("OnMouseDown", 80, 60);
+        Mouse("OnMouseMove", 81, 60);
+        Mouse("OnMouseMove", 181, 60);
+        Mouse("OnMouseUp", 181, 60);
+        Assert.Empty(drawn);
+    }
+
+    [Fact]
     public void PickMovesAndEraseRemovesAShapeAndTellPeers()
     {
         var drawn = new List<Tuple<Shape.stShapeInfoOut, bool>>();

@@ -250,8 +250,8 @@ namespace libGraphicBoardCtrl
         internal void pictureBoxBoard_MouseUp(object sender, MouseEventArgs e)
         {
             Point ptPoint = new Point();
-            // 点击图像的区域才认为有效
-            if (!IsMouseInImg(Control.MousePosition, ref ptPoint))
+            // 点击图像的区域才认为有效；在图像内按下的，在区域外松开也结束本次绘制
+            if (!bMouseDown && !IsMouseInImg(Control.MousePosition, ref ptPoint))
             {
                 return;
             }
@@ -318,7 +318,8 @@ namespace libGraphicBoardCtrl
                                 modulePacket.listPoints = new List<PointF>();
                                 modulePacket.listPoints.AddRange((pickedShape as ShapePoliyLine).LineRealtivePathPoints);
                                 modulePacket.textValue = "";
-                                EventDrawOverEx(modulePacket, true);
+                                if (EventDrawOverEx != null)
+                                    EventDrawOverEx(modulePacket, true);
                             }
                             else
                             {
