@@ -62,12 +62,6 @@ namespace libGraphicBoardCtrl
                 g.InterpolationMode = InterpolationMode.HighQualityBicubic;
                 g.PixelOffsetMode = PixelOffsetMode.HighQuality;
 
-                // A ptEnd.X of -1 marks no shape in progress. The in-progress shape is drawn
-                // first, so finished shapes paint over it.
-                if (graphBoardWindow.ptEnd.X != -1 && graphBoardWindow.curShape != null)
-                    graphBoardWindow.curShape.Drawing(g);
-
-
                 if (graphBoardWindow.listShapes != null)
                 {
                     for (int i = 0; i < graphBoardWindow.listShapes.Count; i++)
@@ -75,6 +69,11 @@ namespace libGraphicBoardCtrl
                         graphBoardWindow.listShapes[i].Drawing(g);
                     }
                 }
+
+                // A ptEnd.X of -1 marks no shape in progress. The in-progress shape is drawn
+                // last, over the finished shapes, as it will lie once it is finished.
+                if (graphBoardWindow.ptEnd.X != -1 && graphBoardWindow.curShape != null)
+                    graphBoardWindow.curShape.Drawing(g);
             }
         }
         #endregion

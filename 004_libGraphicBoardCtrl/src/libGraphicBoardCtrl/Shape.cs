@@ -338,7 +338,7 @@ namespace libGraphicBoardCtrl
         protected static bool IsTwoLineIntersect(Point ptLine1Start, Point ptLine1End, Point ptLine2Start, Point ptLine2End)
         {
             // Each segment's ends must not lie strictly on the same side of the other segment. A
-            // result of 0 (touching or collinear) counts as intersecting.
+            // result of 0 (touching) counts as intersecting; collinear segments must also overlap.
             int i1 = PointAtLineDirection(ptLine2Start, ptLine2End, ptLine1Start);
             int i2 = PointAtLineDirection(ptLine2Start, ptLine2End, ptLine1End);
             if (i1 * i2 > 0)
@@ -352,6 +352,10 @@ namespace libGraphicBoardCtrl
             {
                 return false;
             }
+
+            if (i1 == 0 && i2 == 0 && i3 == 0 && i4 == 0)
+                return Math.Max(Math.Min(ptLine1Start.X, ptLine1End.X), Math.Min(ptLine2Start.X, ptLine2End.X)) <= Math.Min(Math.Max(ptLine1Start.X, ptLine1End.X), Math.Max(ptLine2Start.X, ptLine2End.X))
+                    && Math.Max(Math.Min(ptLine1Start.Y, ptLine1End.Y), Math.Min(ptLine2Start.Y, ptLine2End.Y)) <= Math.Min(Math.Max(ptLine1Start.Y, ptLine1End.Y), Math.Max(ptLine2Start.Y, ptLine2End.Y));
 
             return true;
         }
