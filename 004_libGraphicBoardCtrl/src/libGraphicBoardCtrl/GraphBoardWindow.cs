@@ -582,7 +582,9 @@ namespace libGraphicBoardCtrl
                 textboxGraphText.Text = lastText;
                 textboxGraphText.SelectionStart = lastText.Length;
             }
-            SizeF size = textboxGraphText.CreateGraphics().MeasureString(textboxGraphText.Text, textboxGraphText.Font);
+            SizeF size;
+            using (Graphics g = textboxGraphText.CreateGraphics())
+                size = g.MeasureString(textboxGraphText.Text, textboxGraphText.Font);
             if (size.Width > defTextBoxLen)
             {
                 textboxGraphText.Width = (int)size.Width + 20;
@@ -600,7 +602,9 @@ namespace libGraphicBoardCtrl
                 ShapeText curShapeText = curShape as ShapeText;
                 if (curShapeText != null)
                 {
-                    SizeF size = textboxGraphText.CreateGraphics().MeasureString(textboxGraphText.Text, textboxGraphText.Font);
+                    SizeF size;
+                    using (Graphics g = textboxGraphText.CreateGraphics())
+                        size = g.MeasureString(textboxGraphText.Text, textboxGraphText.Font);
                     curShapeText.Text = textboxGraphText.Text;
                     curShapeText.SetPosition(new Point(textboxGraphText.Left, textboxGraphText.Top),
                         new Point(textboxGraphText.Left + (int)size.Width, textboxGraphText.Top + (int)size.Height),
@@ -944,6 +948,11 @@ namespace libGraphicBoardCtrl
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                laserTimer.Dispose();
+                drawingTimer.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -45,6 +45,9 @@ namespace libGraphicBoardCtrl
                 CustomLineCap customArrow = new CustomLineCap(arrowPath, null);
                 customArrow.SetStrokeCaps(LineCap.Round, LineCap.Round);
                 graphicPen.CustomEndCap = customArrow;
+                // The pen keeps its own copy of the cap.
+                customArrow.Dispose();
+                arrowPath.Dispose();
 
                 
                 graphic.DrawLine(graphicPen, ptRealBegin, ptRealEnd);

@@ -21,7 +21,7 @@ namespace libGraphicBoardCtrl
                 // Shrinking by one pixel keeps the right and bottom edges inside the client area.
                 rect.Width -= 1;
                 rect.Height -= 1;
-                g.DrawRectangle(new Pen(Color.LightBlue), rect);
+                g.DrawRectangle(Pens.LightBlue, rect);
                 g.Dispose();
             }
         }    
