@@ -142,7 +142,7 @@ public class GraphBoardTests : IDisposable
         win.SetShapeDrawStyle(enumShapeType.enumShapePoliyLine, 0, 0, 255, 2);
         Mouse("OnMouseDown", 40, 30);
         Mouse("OnMouseMove", 120, 90);
-        Mouse("OnMouseUp", 450, 90);
+        Mouse("OnMouseUp", 450, 90); // beyond the board's right edge
         Assert.Single(win.ShapesDictionary[1]);
 
         win.SetShapeOptStyle(enumShapeType.enumShapePick);
@@ -280,7 +280,7 @@ public class GraphBoardTests : IDisposable
     public void AnHtmlDocumentOpensWhenItsOwnPageLoadsAndScalesInAnyCulture()
     {
         var page = new HtmlPage();
-        HtmlHelper.Document = page;
+        HtmlHelper.Document = page; // the earlier HTML document, still loaded
         bool opened = false;
         board.EventOpened += () => opened = true;
         board.Open(new Uri(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lesson.html")).AbsoluteUri, DocType.HTML);
@@ -298,6 +298,7 @@ public class GraphBoardTests : IDisposable
     [Fact]
     public void ADisposedBoardStopsItsTimers()
     {
+        // The form lives on; a tick of the board's timers would reach its disposed browser and throw.
         board.Dispose();
         Pump(300, () => false);
     }
