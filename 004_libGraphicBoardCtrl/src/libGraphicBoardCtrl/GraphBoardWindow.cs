@@ -250,8 +250,8 @@ namespace libGraphicBoardCtrl
         internal void pictureBoxBoard_MouseUp(object sender, MouseEventArgs e)
         {
             Point ptPoint = new Point();
-            // 点击图像的区域才认为有效
-            if (!IsMouseInImg(Control.MousePosition, ref ptPoint))
+            // 点击图像的区域才认为有效；在图像内按下的，在区域外松开也结束本次绘制
+            if (!bMouseDown && !IsMouseInImg(Control.MousePosition, ref ptPoint))
             {
                 return;
             }
@@ -318,7 +318,8 @@ namespace libGraphicBoardCtrl
                                 modulePacket.listPoints = new List<PointF>();
                                 modulePacket.listPoints.AddRange((pickedShape as ShapePoliyLine).LineRealtivePathPoints);
                                 modulePacket.textValue = "";
-                                EventDrawOverEx(modulePacket, true);
+                                if (EventDrawOverEx != null)
+                                    EventDrawOverEx(modulePacket, true);
                             }
                             else
                             {
@@ -581,7 +582,9 @@ namespace libGraphicBoardCtrl
                 textboxGraphText.Text = lastText;
                 textboxGraphText.SelectionStart = lastText.Length;
             }
-            SizeF size = textboxGraphText.CreateGraphics().MeasureString(textboxGraphText.Text, textboxGraphText.Font);
+            SizeF size;
+            using (Graphics g = textboxGraphText.CreateGraphics())
+                size = g.MeasureString(textboxGraphText.Text, textboxGraphText.Font);
             if (size.Width > defTextBoxLen)
             {
                 textboxGraphText.Width = (int)size.Width + 20;
@@ -599,7 +602,9 @@ namespace libGraphicBoardCtrl
                 ShapeText curShapeText = curShape as ShapeText;
                 if (curShapeText != null)
                 {
-                    SizeF size = textboxGraphText.CreateGraphics().MeasureString(textboxGraphText.Text, textboxGraphText.Font);
+                    SizeF size;
+                    using (Graphics g = textboxGraphText.CreateGraphics())
+                        size = g.MeasureString(textboxGraphText.Text, textboxGraphText.Font);
                     curShapeText.Text = textboxGraphText.Text;
                     curShapeText.SetPosition(new Point(textboxGraphText.Left, textboxGraphText.Top),
                         new Point(textboxGraphText.Left + (int)size.Width, textboxGraphText.Top + (int)size.Height),
@@ -943,6 +948,11 @@ namespace libGraphicBoardCtrl
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                laserTimer.Dispose();
+                drawingTimer.Dispose();
             }
             base.Dispose(disposing);
         }
