@@ -216,7 +216,6 @@ namespace EduClientEx
             if (m_MonthIndex < 1)
             {
                 m_MonthIndex = 12;
-                m_YearIndex--;
             }
 
             // AddMonths keeps the day number, clamping to the month end, so the new date is
@@ -240,7 +239,6 @@ namespace EduClientEx
             if (m_MonthIndex > 12)
             {
                 m_MonthIndex = 1;
-                m_YearIndex++;
             }
             m_FirstWeekDay = m_FirstWeekDay.AddMonths(1);
             m_FirstWeekDay = m_FirstWeekDay.AddDays(-(((int)m_FirstWeekDay.DayOfWeek + 6) % 7));
