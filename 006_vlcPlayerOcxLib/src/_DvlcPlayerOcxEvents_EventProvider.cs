@@ -14,31 +14,14 @@ namespace vlcPlayerOcxLib {
         
         private void Init() {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint tmpConnectionPoint = null;
-            System.Guid tmpIID = new System.Guid(new byte[] {
-                        47,
-                        114,
-                        106,
-                        172,
-                        67,
-                        133,
-                        76,
-                        69,
-                        136,
-                        27,
-                        22,
-                        146,
-                        182,
-                        194,
-                        140,
-                        194});
+            System.Guid tmpIID = typeof(_DvlcPlayerOcxEvents).GUID;
             this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmpConnectionPoint));
+            this.m_ConnectionPoint = tmpConnectionPoint;
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
         public event _DvlcPlayerOcxEvents_DBClickEventHandler DBClick {
             add {
-                _DvlcPlayerOcxEvents_DBClickEventHandler handler = value;
                 bool lockTaken = false;
                 try {
                     // lockTaken makes sure Exit runs only if Enter actually took the lock.
@@ -49,11 +32,9 @@ namespace vlcPlayerOcxLib {
                         this.Init();
                     }
                     vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper tmpSinkHelper = new vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper();
-                    int tmpCookie = 0;
-                    this.m_ConnectionPoint.Advise(tmpSinkHelper, out tmpCookie);
-                    // The cookie is kept so remove_DBClick can Unadvise this exact sink.
-                    tmpSinkHelper.m_dwCookie = tmpCookie;
-                    tmpSinkHelper.m_DBClickDelegate = handler;
+                    // The cookie is kept so the remove accessor can Unadvise this exact sink.
+                    this.m_ConnectionPoint.Advise(tmpSinkHelper, out tmpSinkHelper.m_dwCookie);
+                    tmpSinkHelper.m_DBClickDelegate = value;
                     this.m_aEventSinkHelpers.Add(tmpSinkHelper);
                 }
                 finally {
@@ -64,7 +45,6 @@ namespace vlcPlayerOcxLib {
             }
         
             remove {
-                _DvlcPlayerOcxEvents_DBClickEventHandler handler = value;
                 bool lockTaken = false;
                 try {
                     System.Threading.Monitor.Enter(this, ref lockTaken);
@@ -79,7 +59,7 @@ namespace vlcPlayerOcxLib {
                         index = (index + 1)) {
                             vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper tmpSinkHelper = ((vlcPlayerOcxLib._DvlcPlayerOcxEvents_SinkHelper)(this.m_aEventSinkHelpers[index]));
                             if (((tmpSinkHelper.m_DBClickDelegate != null) 
-                                        && (tmpSinkHelper.m_DBClickDelegate.Equals(handler) == true))) {
+                                        && (tmpSinkHelper.m_DBClickDelegate.Equals(value) == true))) {
                                 // Only the first matching sink is removed. A handler added twice must
                                 // be removed twice. Every branch breaks right after RemoveAt because
                                 // the list has shifted and numSinks is stale.
@@ -91,7 +71,7 @@ namespace vlcPlayerOcxLib {
                                     break;
                                 }
                                 // The last subscriber has left: release the connection point and clear
-                                // both fields, so a later add_DBClick runs Init again.
+                                // both fields, so a later add runs Init again.
                                 System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
                                 this.m_aEventSinkHelpers = null;
