@@ -37,8 +37,7 @@ namespace AxvlcPlayerOcxLib {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("StartPlayBack", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.StartPlayBack(szPlayUrl);
-            return retVal;
+            return this.ocx.StartPlayBack(szPlayUrl);
         }
         
         /// <summary>
@@ -48,8 +47,7 @@ namespace AxvlcPlayerOcxLib {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("StopPlayBack", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.StopPlayBack();
-            return retVal;
+            return this.ocx.StopPlayBack();
         }
         
         protected override void CreateSink() {
@@ -84,48 +82,16 @@ namespace AxvlcPlayerOcxLib {
             }
         }
         
-        private System.EventHandler DBClickEvent;
-        
         /// <summary>
         ///DBClick
         ///</summary>
-        public event System.EventHandler DBClick {
-            // Lock-free add: combine onto a snapshot and publish it only if the field still holds
-            // that snapshot, otherwise retry with the value another thread stored. A plain
-            // read-modify-write could lose a concurrent subscription.
-            add {
-                System.EventHandler handler;
-                handler = this.DBClickEvent;
-                System.EventHandler assumedValue;
-                do {
-                    assumedValue = handler;
-                    System.EventHandler newHandler;
-                    newHandler = ((System.EventHandler)(System.Delegate.Combine(assumedValue, value)));
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.DBClickEvent, newHandler, assumedValue);
-                }
-                while ((assumedValue != handler));
-            }
-            // Same compare-and-swap loop as add. Removing a handler that was never added leaves
-            // the list unchanged, and removing the last one sets the field to null.
-            remove {
-                System.EventHandler handler;
-                handler = this.DBClickEvent;
-                System.EventHandler assumedValue;
-                do {
-                    assumedValue = handler;
-                    System.EventHandler newHandler;
-                    newHandler = ((System.EventHandler)(System.Delegate.Remove(assumedValue, value)));
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.DBClickEvent, newHandler, assumedValue);
-                }
-                while ((assumedValue != handler));
-            }
-        }
+        public event System.EventHandler DBClick;
         
         internal void RaiseOnDBClick(object sender, System.EventArgs e) {
             // The field is read twice, so an unsubscribe between the check and the call can leave
             // it null by then. The check only covers the case with no subscribers.
-            if ((this.DBClickEvent != null)) {
-                this.DBClickEvent(sender, e);
+            if ((this.DBClick != null)) {
+                this.DBClick(sender, e);
             }
         }
     }
