@@ -126,7 +126,7 @@ namespace libGraphicBoardCtrl
                 modulePacket.size = curShapeInfo.size;
                 modulePacket.color = curShapeInfo.color;
                 modulePacket.listPoints = new List<PointF>();
-                modulePacket.listPoints.AddRange((curShape as ShapePoliyLine).LineRealtivePathPoints);
+                modulePacket.listPoints.AddRange((curShape as ShapePolyLine).LineRelativePathPoints);
                 modulePacket.textValue = "";
 
                 EventDrawOverEx(modulePacket);
@@ -200,7 +200,7 @@ namespace libGraphicBoardCtrl
                     curShape = new ShapeArrow(curShapeInfo.color, curShapeInfo.size);
                     break;
                 case enumShapeType.enumShapePoliyLine:
-                    curShape = new ShapePoliyLine(curShapeInfo.color, curShapeInfo.size);
+                    curShape = new ShapePolyLine(curShapeInfo.color, curShapeInfo.size);
                     curShape.SetPosition(ptBegin, ptBegin, pictureBoxBoard.Size, pictureBoxBoard.Size, imgRect.Size);
                     curShape.Id = ++localShapeIndex;
                     drawingTimer.Start();
@@ -316,7 +316,7 @@ namespace libGraphicBoardCtrl
                                 modulePacket.size = pickedShape.ShapeSize;
                                 modulePacket.color = pickedShape.ShapeColor;
                                 modulePacket.listPoints = new List<PointF>();
-                                modulePacket.listPoints.AddRange((pickedShape as ShapePoliyLine).LineRealtivePathPoints);
+                                modulePacket.listPoints.AddRange((pickedShape as ShapePolyLine).LineRelativePathPoints);
                                 modulePacket.textValue = "";
                                 if (EventDrawOverEx != null)
                                     EventDrawOverEx(modulePacket, true);
@@ -883,7 +883,7 @@ namespace libGraphicBoardCtrl
             if (type == 8)
             {
                 curShapeInfo.type = enumShapeType.enumShapePoliyLine;
-                drawingShape = new ShapePoliyLine(color, size);
+                drawingShape = new ShapePolyLine(color, size);
             }
             else
             {

@@ -49,7 +49,7 @@ namespace libGraphicBoardCtrl
 
 
         /// <summary>
-        /// Sentinel for "not set". ShapePoliyLine compares its corners against InvalidPoint.
+        /// Sentinel for "not set". ShapePolyLine compares its corners against InvalidPoint.
         /// </summary>
         public static PointF InvalidPointF = new PointF(-1, -1);
         public static Point InvalidPoint = new Point(-1, -1);

@@ -11,12 +11,12 @@ namespace libGraphicBoardCtrl
     /// stroke's bounding box, not its first and last points, so the selection handles mark those
     /// corners.
     /// </summary>
-    class ShapePoliyLine : Shape
+    class ShapePolyLine : Shape
     {
         List<Point>  linePathPoints       = new List<Point>();
-        List<PointF> lineRealtivePathPoints = new List<PointF>();
+        List<PointF> lineRelativePathPoints = new List<PointF>();
 
-        public List<PointF> LineRealtivePathPoints
+        public List<PointF> LineRelativePathPoints
         {
             get 
             { 
@@ -24,7 +24,7 @@ namespace libGraphicBoardCtrl
                 lock(this)
                 {
                     List<PointF> ptList = new List<PointF>();
-                    ptList.AddRange(lineRealtivePathPoints);
+                    ptList.AddRange(lineRelativePathPoints);
                     return ptList;
                 }
             }
@@ -44,7 +44,7 @@ namespace libGraphicBoardCtrl
             get { return (int)graphicPen.Width; }
 
         }
-        public ShapePoliyLine(Color color, int lineWidth)
+        public ShapePolyLine(Color color, int lineWidth)
         {
             graphicPen = new System.Drawing.Pen(color, lineWidth);
             this.type = enumShapeType.enumShapePoliyLine;
@@ -54,7 +54,7 @@ namespace libGraphicBoardCtrl
         private void ResetShape()
         {
             linePathPoints.Clear();
-            lineRealtivePathPoints.Clear();
+            lineRelativePathPoints.Clear();
             ptRealBegin = InvalidPoint;
             ptRealEnd = InvalidPoint;
         }
@@ -103,7 +103,7 @@ namespace libGraphicBoardCtrl
             {
                 lock (this)
                 {
-                    lineRealtivePathPoints.Add(ptRelative);
+                    lineRelativePathPoints.Add(ptRelative);
                 }
             }
 
