@@ -232,17 +232,17 @@ namespace libGraphicBoardCtrl
         /// <param name="ptBoard">演示页面中绝对位置</param>
         /// <param name="ptImgRelative">原图中相对位置</param>
         /// <param name="imgSize"></param>
-        /// <param name="boardSzie"></param>
+        /// <param name="boardSize"></param>
         /// <param name="metaRect"></param>
         /// <returns></returns>
-        public static bool Convert2ImgRelativePos(Point ptBoard, ref PointF ptImgRelative, Size imgSize, Size boardSzie, Size metaRect)
+        public static bool Convert2ImgRelativePos(Point ptBoard, ref PointF ptImgRelative, Size imgSize, Size boardSize, Size metaRect)
         {
             //计算图片显示区域矩形，区域位于board中间，相对board左右，上下的坐标偏移
-            int xOffset = metaRect.Width == boardSzie.Width ? 0 : (boardSzie.Width - metaRect.Width) / 2;
+            int xOffset = metaRect.Width == boardSize.Width ? 0 : (boardSize.Width - metaRect.Width) / 2;
             // The displayed image (metaRect) is centred on the board, so each offset is half the
             // spare space. Example: board 1920x1080, metaRect 1440x1080, image 4000x3000 gives
             // xOffset 240 and yOffset 0.
-            int yOffset = metaRect.Height == boardSzie.Height ? 0 : (boardSzie.Height - metaRect.Height) / 2;
+            int yOffset = metaRect.Height == boardSize.Height ? 0 : (boardSize.Height - metaRect.Height) / 2;
 
             //根据偏移量计算绝对坐标相对与当前图片显示区域的坐标
             int xOffsetForImg = ptBoard.X - xOffset;
@@ -269,7 +269,7 @@ namespace libGraphicBoardCtrl
         /// Inverse of Convert2ImgRelativePos, and it always returns true. The int casts truncate,
         /// so a round trip can shift a point by up to one pixel.
         /// </summary>
-        public static bool Convert2BoardAbsolutePos(PointF ptImgRelative, ref Point ptBoard, Size imgSize, Size boardSzie, Size metaRect)
+        public static bool Convert2BoardAbsolutePos(PointF ptImgRelative, ref Point ptBoard, Size imgSize, Size boardSize, Size metaRect)
         {
             //将相对的点恢复成映射前图片的原始大小坐标点
             PointF ptOriginal = new PointF();
@@ -284,8 +284,8 @@ namespace libGraphicBoardCtrl
             int yOffsetForImg = (int)(ptOriginal.Y / scale);
 
             //计算白板与显示图片的偏移
-            int xOffset = metaRect.Width == boardSzie.Width ? 0 : (boardSzie.Width - metaRect.Width) / 2;
-            int yOffset = metaRect.Height == boardSzie.Height ? 0 : (boardSzie.Height - metaRect.Height) / 2;
+            int xOffset = metaRect.Width == boardSize.Width ? 0 : (boardSize.Width - metaRect.Width) / 2;
+            int yOffset = metaRect.Height == boardSize.Height ? 0 : (boardSize.Height - metaRect.Height) / 2;
 
             //通过显示图片的坐标与偏移获取最终绘制坐标
             ptBoard.X = xOffsetForImg + xOffset;
@@ -309,17 +309,17 @@ namespace libGraphicBoardCtrl
             ptStart.Y -= ptTest.Y;
             ptEnd.X -= ptTest.X;
             ptEnd.Y -= ptTest.Y;
-            int tiRet = ptStart.X * ptEnd.Y - ptStart.Y * ptEnd.X;
+            int crossProduct = ptStart.X * ptEnd.Y - ptStart.Y * ptEnd.X;
 
-            if (tiRet == 0)
+            if (crossProduct == 0)
             {
                 return 0;
             }
-            else if (tiRet > 0)
+            else if (crossProduct > 0)
             {
                 return 1;
             }
-            else if (tiRet < 0)
+            else if (crossProduct < 0)
             {
                 return -1;
             }
