@@ -26,7 +26,7 @@ namespace libGraphicBoardCtrl
 
         public ShapeRectangle(Color color,int lineWidth)
         {
-            graphicPen = new Pen(color, (float)lineWidth);
+            graphicPen = new Pen(color, lineWidth);
             type = enumShapeType.enumShapeRectangle;
         }
 
@@ -57,17 +57,17 @@ namespace libGraphicBoardCtrl
             // Width and height are End minus Begin, so they go negative if the end lies above or
             // left of the begin.
             realRect = new Rectangle(ptRealBegin, new Size(ptRealEnd.X-ptRealBegin.X,ptRealEnd.Y-ptRealBegin.Y));
-            PointF temp = Shape.InvalidPointF;
-            PointF temp2 = Shape.InvalidPointF;           
+            PointF ptRelBegin = Shape.InvalidPointF;
+            PointF ptRelEnd = Shape.InvalidPointF;           
             // The relative position is only replaced when the conversion succeeds; otherwise the
             // last good value is kept.
-            if (Shape.Convert2ImgRelativePos(ptRealBegin,ref temp,imgSize,boardSize,metaRectSize))
+            if (Shape.Convert2ImgRelativePos(ptRealBegin,ref ptRelBegin,imgSize,boardSize,metaRectSize))
             {
-                ptRelativeBegin = temp;
+                ptRelativeBegin = ptRelBegin;
             }
-            if (Shape.Convert2ImgRelativePos(ptRealEnd, ref temp2, imgSize, boardSize, metaRectSize))
+            if (Shape.Convert2ImgRelativePos(ptRealEnd, ref ptRelEnd, imgSize, boardSize, metaRectSize))
             {
-                ptRelativeEnd = temp2;
+                ptRelativeEnd = ptRelEnd;
             }
             if (Selected)
             {
@@ -76,17 +76,17 @@ namespace libGraphicBoardCtrl
         }
         public override void SetPosition(PointF ptRelativeBegin,PointF ptRelativeEnd,Size imgSize,Size boardSize,Size metaRectSize)
         {
-            Point temp = Shape.InvalidPoint;
-            Point temp2 = Shape.InvalidPoint;
+            Point ptAbsBegin = Shape.InvalidPoint;
+            Point ptAbsEnd = Shape.InvalidPoint;
             // This is the reverse direction, rebuilding board pixels from image-relative points
             // after a resize; the selection marks are not refreshed here.
-            if (Shape.Convert2BoardAbsolutePos(ptRelativeBegin, ref temp,imgSize,boardSize,metaRectSize))
+            if (Shape.Convert2BoardAbsolutePos(ptRelativeBegin, ref ptAbsBegin,imgSize,boardSize,metaRectSize))
             {
-                ptRealBegin = temp;
+                ptRealBegin = ptAbsBegin;
             }
-            if (Shape.Convert2BoardAbsolutePos(ptRelativeEnd, ref temp2, imgSize, boardSize, metaRectSize))
+            if (Shape.Convert2BoardAbsolutePos(ptRelativeEnd, ref ptAbsEnd, imgSize, boardSize, metaRectSize))
             {
-                ptRealEnd = temp2;
+                ptRealEnd = ptAbsEnd;
             }
             realRect = new Rectangle(ptRealBegin, new Size(ptRealEnd.X - ptRealBegin.X, ptRealEnd.Y - ptRealBegin.Y));
         }

@@ -67,7 +67,7 @@ namespace libGraphicBoardCtrl
                 default:
                     break;
             }
-            textFont = new Font(font, (float)size,style);
+            textFont = new Font(font, size,style);
             type = enumShapeType.enumShapeText;
         }
 
@@ -96,15 +96,15 @@ namespace libGraphicBoardCtrl
             // them first.
             ptRealBegin = ptBegin;
             ptRealEnd = ptEnd;
-            PointF temp = Shape.InvalidPointF;
-            PointF temp2 = Shape.InvalidPointF;
-            if (Shape.Convert2ImgRelativePos(ptRealBegin, ref temp, imgSize, boardSize, metaRectSize))
+            PointF ptRelBegin = Shape.InvalidPointF;
+            PointF ptRelEnd = Shape.InvalidPointF;
+            if (Shape.Convert2ImgRelativePos(ptRealBegin, ref ptRelBegin, imgSize, boardSize, metaRectSize))
             {
-                ptRelativeBegin = temp;
+                ptRelativeBegin = ptRelBegin;
             }
-            if (Shape.Convert2ImgRelativePos(ptRealEnd, ref temp2, imgSize, boardSize, metaRectSize))
+            if (Shape.Convert2ImgRelativePos(ptRealEnd, ref ptRelEnd, imgSize, boardSize, metaRectSize))
             {
-                ptRelativeEnd = temp2;
+                ptRelativeEnd = ptRelEnd;
             }
             // Here the selection marks are refreshed before realRect is rebuilt, the reverse of
             // the rectangle's order; keep this in mind if UpdateSelectedRect reads realRect.
@@ -116,17 +116,17 @@ namespace libGraphicBoardCtrl
         }
         public override void SetPosition(PointF ptRelativeBegin, PointF ptRelativeEnd, Size imgSize, Size boardSize, Size metaRectSize)
         {
-            Point temp = Shape.InvalidPoint;
-            Point temp2 = Shape.InvalidPoint;
+            Point ptAbsBegin = Shape.InvalidPoint;
+            Point ptAbsEnd = Shape.InvalidPoint;
             // A failed conversion leaves the previous board point in place, so the mark stays
             // where it was drawn last.
-            if (Shape.Convert2BoardAbsolutePos(ptRelativeBegin, ref temp, imgSize, boardSize, metaRectSize))
+            if (Shape.Convert2BoardAbsolutePos(ptRelativeBegin, ref ptAbsBegin, imgSize, boardSize, metaRectSize))
             {
-                ptRealBegin = temp;
+                ptRealBegin = ptAbsBegin;
             }
-            if (Shape.Convert2BoardAbsolutePos(ptRelativeEnd, ref temp2, imgSize, boardSize, metaRectSize))
+            if (Shape.Convert2BoardAbsolutePos(ptRelativeEnd, ref ptAbsEnd, imgSize, boardSize, metaRectSize))
             {
-                ptRealEnd = temp2;
+                ptRealEnd = ptAbsEnd;
             }
             realRect = new Rectangle(ptRealBegin, new Size(ptRealEnd.X - ptRealBegin.X, ptRealEnd.Y - ptRealBegin.Y));
         }
