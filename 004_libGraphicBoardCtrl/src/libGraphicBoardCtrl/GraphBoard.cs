@@ -27,9 +27,9 @@ namespace libGraphicBoardCtrl
 
         private WebBrowser webBrowser;
 
-        private Timer timer { get; set; }
+        private Timer openPollTimer { get; set; }
 
-        private Timer timer2 { get; set; }
+        private Timer overlayTimer { get; set; }
 
         internal DocType DocType { get; set; }
 
@@ -44,21 +44,21 @@ namespace libGraphicBoardCtrl
             webBrowser.Navigated += webBrowser_Navigated;
             webBrowser.DocumentCompleted += webBrowser_DocumentCompleted;
 
-            timer = new Timer();
-            timer.Interval = 100;
-            timer.Tick += timer_Tick;
+            openPollTimer = new Timer();
+            openPollTimer.Interval = 100;
+            openPollTimer.Tick += openPollTimer_Tick;
 
-            timer2 = new Timer();
-            timer2.Interval = 50;
-            timer2.Tick += timer2_Tick;
+            overlayTimer = new Timer();
+            overlayTimer.Interval = 50;
+            overlayTimer.Tick += overlayTimer_Tick;
 
             // Runs for the control's whole life and realigns the overlay every 50 ms while it is
             // visible.
-            timer2.Start();
+            overlayTimer.Start();
             bEventOpened = false;
         }
 
-        void timer2_Tick(object sender, EventArgs e)
+        void overlayTimer_Tick(object sender, EventArgs e)
         {
             ResizeBoard();
         }
@@ -67,14 +67,14 @@ namespace libGraphicBoardCtrl
         /// Polls every 100 ms until the helper for the current DocType reports a loaded document,
         /// then raises EventOpened once and stops. Types other than HTML5 and HTML go to PPTHelper.
         /// </summary>
-        void timer_Tick(object sender, EventArgs e)
+        void openPollTimer_Tick(object sender, EventArgs e)
         {
             if (this.DocType == DocType.HTML5)
             {
                 if (Html5Helper.Load() && !bEventOpened)
                 {
                     EventOpened();
-                    timer.Stop();
+                    openPollTimer.Stop();
                     bEventOpened = true;
                 }
             }
@@ -83,7 +83,7 @@ namespace libGraphicBoardCtrl
                 if (HtmlHelper.GetTotalPages() > 0 && !bEventOpened)
                 {
                     EventOpened();
-                    timer.Stop();
+                    openPollTimer.Stop();
                     bEventOpened = true;
                 }
             }
@@ -92,7 +92,7 @@ namespace libGraphicBoardCtrl
                 if (PPTHelper.GetPageNumber() > 0 && !bEventOpened)
                 {
                     EventOpened();
-                    timer.Stop();
+                    openPollTimer.Stop();
                     bEventOpened = true;
                 }
             }
@@ -219,7 +219,7 @@ namespace libGraphicBoardCtrl
                 case DocType.PPT:
                 case DocType.HTML5:
                 case DocType.HTML:
-                    timer.Start();
+                    openPollTimer.Start();
                     break;
             }
         }
@@ -232,9 +232,9 @@ namespace libGraphicBoardCtrl
             webBrowser.Refresh();
             if (Html5Helper.Document == null)
                 Html5Helper.Document = (mshtml.IHTMLDocument2)webBrowser.Document.DomDocument;
-            timer.Stop();
+            openPollTimer.Stop();
             bEventOpened = false;
-            timer.Start();
+            openPollTimer.Start();
         }
 
         private void Clear()
@@ -280,9 +280,9 @@ namespace libGraphicBoardCtrl
         {
             if (this.DocType == DocType.HTML5)
             {
-                int i = Html5Helper.Backward();
+                int result = Html5Helper.Backward();
                 string compressed = Html5Helper.Snapshot();
-                Console.WriteLine("Backward_snapshot_value:" + compressed + ";res:" + i);
+                Console.WriteLine("Backward_snapshot_value:" + compressed + ";res:" + result);
                 state = compressed;
 
                 graphBoardDrawWindow.graphBoardWindow.UpdateBoard(Html5Helper.GetCurrentIndex());
@@ -312,9 +312,9 @@ namespace libGraphicBoardCtrl
         {
             if (this.DocType == DocType.HTML5)
             {
-                int i = Html5Helper.Forward();
+                int result = Html5Helper.Forward();
                 string compressed = Html5Helper.Snapshot();
-                Console.WriteLine("Forward_snapshot_value:" + compressed + ";res:" + i);
+                Console.WriteLine("Forward_snapshot_value:" + compressed + ";res:" + result);
                 value = compressed;
                 graphBoardDrawWindow.graphBoardWindow.UpdateBoard(Html5Helper.GetCurrentIndex());
             }
@@ -338,7 +338,7 @@ namespace libGraphicBoardCtrl
             }
         }
         /// <summary>
-        /// browser directe to page index
+        /// browser navigates to page index
         /// </summary>
         /// <param name="url"></param>
         /// <param name="pageIndex"></param>
@@ -348,7 +348,7 @@ namespace libGraphicBoardCtrl
             webBrowser.Navigate(new Uri(url));
         }
         /// <summary>
-        /// browser directe to page index
+        /// browser navigates to page index
         /// </summary>
         /// <param name="url"></param>
         /// <param name="pageIndex"></param>
@@ -381,26 +381,26 @@ namespace libGraphicBoardCtrl
         private bool ScrollWhileWeb(bool next)
         {
             // Requires a loaded document with a body.
-            var sclrtH = webBrowser.Document.Body.ScrollRectangle.Height;
-            var clienH = webBrowser.Document.Body.ClientRectangle.Height;
-            if (Math.Abs(sclrtH - clienH) > 10)
+            var scrollHeight = webBrowser.Document.Body.ScrollRectangle.Height;
+            var clientHeight = webBrowser.Document.Body.ClientRectangle.Height;
+            if (Math.Abs(scrollHeight - clientHeight) > 10)
             {
                 var y = webBrowser.Document.Body.ScrollRectangle.Location.Y;
                 if (next)
                 {
-                    int temp = y + clienH;
-                    if (temp < sclrtH)
+                    int targetY = y + clientHeight;
+                    if (targetY < scrollHeight)
                     {
-                        webBrowser.Document.Window.ScrollTo(0, temp);
+                        webBrowser.Document.Window.ScrollTo(0, targetY);
                         return true;
                     }
                 }
                 else
                 {
-                    int temp = Math.Max(y - clienH, 0);
+                    int targetY = Math.Max(y - clientHeight, 0);
                     if (y > 0)
                     {
-                        webBrowser.Document.Window.ScrollTo(0, temp);
+                        webBrowser.Document.Window.ScrollTo(0, targetY);
                         return true;
                     }
                 }
@@ -433,8 +433,8 @@ namespace libGraphicBoardCtrl
             }
             if (disposing)
             {
-                timer.Dispose();
-                timer2.Dispose();
+                openPollTimer.Dispose();
+                overlayTimer.Dispose();
             }
             base.Dispose(disposing);
         }
