@@ -53,7 +53,7 @@ namespace libGraphicBoardCtrl {
             }
         }
         public static int Restore(string str){
-            string script, script0;
+            string script, pauseScript;
             if (win != null && document != null) {
                 try{
                     if(str[str.Length-2]== '}'){
@@ -62,8 +62,8 @@ namespace libGraphicBoardCtrl {
                     }
                     Regex r = new Regex("#");
                     if (r.Matches(str).Count > 1){
-                        script0 = string.Format("window.frame.pause()");
-                        win.execScript(script0, "JScript");
+                        pauseScript = string.Format("window.frame.pause()");
+                        win.execScript(pauseScript, "JScript");
                         script = string.Format("window.frame.resume()");
                         win.execScript(script, "JScript");
                     }
@@ -92,7 +92,7 @@ namespace libGraphicBoardCtrl {
             }
         }
         /// <summary>
-        /// 返回*-1假如html文档未找到，*-2直接le出了
+        /// 返回-1假如html文档未找到，-2脚本执行出错
         /// </summary>
         /// <returns></returns>
         public static int GetTotalSlides() {
@@ -111,7 +111,7 @@ namespace libGraphicBoardCtrl {
             }
         }
         /// <summary>
-        /// 返回*-1假如html文档未找到，*-2直接le出了
+        /// 返回-1假如html文档未找到，-2脚本执行出错
         /// </summary>
         /// <returns></returns>
         public static int GetCurrentIndex() {

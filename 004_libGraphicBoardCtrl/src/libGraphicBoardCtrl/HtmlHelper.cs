@@ -44,13 +44,13 @@ namespace libGraphicBoardCtrl
                 // The script's result is read back through document.title. The page title is saved
                 // first and restored afterwards, so the visible title is unchanged once the call
                 // returns.
-                string temptitle = document.title;
+                string savedTitle = document.title;
                 win.execScript("document.title = window.frame", "JScript");
-                string retResult = document.title;
-                document.title = temptitle;
+                string result = document.title;
+                document.title = savedTitle;
 
                 // Assigning an undefined value to document.title yields the text "undefined".
-                if (retResult.Equals("undefined"))
+                if (result.Equals("undefined"))
                     return false;
 
                 return true;
@@ -73,12 +73,12 @@ namespace libGraphicBoardCtrl
                 return -1;
             try
             {
-                String temptitle = document.title;
+                String savedTitle = document.title;
                 win.execScript("document.title = window.totalPage()", "JScript");
-                string retResult = document.title;
-                document.title = temptitle;
+                string result = document.title;
+                document.title = savedTitle;
                 // A non-numeric result throws here and is reported as -2.
-                return int.Parse(retResult);
+                return int.Parse(result);
             }
             catch (Exception ex)
             {
@@ -93,11 +93,11 @@ namespace libGraphicBoardCtrl
                 return -1;
             try
             {
-                String temptitle = document.title;
+                String savedTitle = document.title;
                 win.execScript("document.title = window.currentPage()", "JScript");
-                string retResult = document.title;
-                document.title = temptitle;
-                return int.Parse(retResult);
+                string result = document.title;
+                document.title = savedTitle;
+                return int.Parse(result);
             }
             catch (Exception ex)
             {
@@ -134,8 +134,8 @@ namespace libGraphicBoardCtrl
             {
                 string page = System.Convert.ToString(index);
                 // The index is pasted into the script text as a number literal.
-                string str = string.Format("window.play({0})", page);
-                win.execScript(str, "JScript");
+                string script = string.Format("window.play({0})", page);
+                win.execScript(script, "JScript");
                 return 0;
 
             }
@@ -178,8 +178,8 @@ namespace libGraphicBoardCtrl
                 // The scale is placed directly into the script source, so it is formatted as a
                 // script number literal whatever the current culture.
                 string scale = System.Convert.ToString(Scale, System.Globalization.CultureInfo.InvariantCulture);
-                string str = string.Format("window.downPage({0})", scale);
-                win.execScript(str, "JScript");
+                string script = string.Format("window.downPage({0})", scale);
+                win.execScript(script, "JScript");
                 return 0;
             }
             catch (Exception ex)
@@ -200,11 +200,11 @@ namespace libGraphicBoardCtrl
                 return -1;
             try
             {
-                String temptitle = document.title;
+                String savedTitle = document.title;
                 win.execScript("document.title = window.bindScrollIndex()", "JScript");
-                string retResult = document.title;
-                document.title = temptitle;
-                return int.Parse(retResult);
+                string result = document.title;
+                document.title = savedTitle;
+                return int.Parse(result);
             }
             catch (Exception ex)
             {
