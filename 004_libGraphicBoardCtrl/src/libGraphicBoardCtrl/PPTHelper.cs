@@ -21,10 +21,10 @@ namespace libGraphicBoardCtrl
         {
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Application objPowerpoint =
+                Microsoft.Office.Interop.PowerPoint.Application powerPoint =
                 Marshal.GetActiveObject("PowerPoint.Application") as Microsoft.Office.Interop.PowerPoint.Application;
 
-                return objPowerpoint.ActivePresentation;
+                return powerPoint.ActivePresentation;
             }
             catch (Exception ex)
             {
@@ -58,13 +58,13 @@ namespace libGraphicBoardCtrl
         public static int GetPageNumber()
         {
             // Returns 0 both when there is no presentation and on any error.
-            Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = null;
+            Microsoft.Office.Interop.PowerPoint.Presentation presentation = null;
             try
             {
-                if ((temppresentation = GetPresentation()) == null)
+                if ((presentation = GetPresentation()) == null)
                     return 0;
 
-                return temppresentation.Slides.Count;
+                return presentation.Slides.Count;
             }
             catch (Exception ex)
             {
@@ -82,10 +82,10 @@ namespace libGraphicBoardCtrl
         {
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = GetPresentation();
-                if (temppresentation != null && index > 0)
+                Microsoft.Office.Interop.PowerPoint.Presentation presentation = GetPresentation();
+                if (presentation != null && index > 0)
                 {
-                    temppresentation.SlideShowWindow.View.GotoSlide(index, Microsoft.Office.Core.MsoTriState.msoTrue);
+                    presentation.SlideShowWindow.View.GotoSlide(index, Microsoft.Office.Core.MsoTriState.msoTrue);
                 }
             }
             catch (Exception ex)
@@ -102,12 +102,12 @@ namespace libGraphicBoardCtrl
         {
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = GetPresentation();
-                if (temppresentation != null)
+                Microsoft.Office.Interop.PowerPoint.Presentation presentation = GetPresentation();
+                if (presentation != null)
                 {
                     // Advances one animation click, or moves to the next slide after the last
                     // click.
-                    temppresentation.SlideShowWindow.View.Next();
+                    presentation.SlideShowWindow.View.Next();
                 }
             }
             catch (Exception ex)
@@ -124,10 +124,10 @@ namespace libGraphicBoardCtrl
         {
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = GetPresentation();
-                if (temppresentation != null)
+                Microsoft.Office.Interop.PowerPoint.Presentation presentation = GetPresentation();
+                if (presentation != null)
                 {
-                    temppresentation.SlideShowWindow.View.Previous();
+                    presentation.SlideShowWindow.View.Previous();
                 }
             }
             catch (Exception ex)
@@ -145,10 +145,10 @@ namespace libGraphicBoardCtrl
 
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = GetPresentation();
-                if (temppresentation != null)
+                Microsoft.Office.Interop.PowerPoint.Presentation presentation = GetPresentation();
+                if (presentation != null)
                 {
-                    temppresentation.SlideShowWindow.View.First();
+                    presentation.SlideShowWindow.View.First();
                 }
             }
             catch (Exception ex)
@@ -164,10 +164,10 @@ namespace libGraphicBoardCtrl
         {
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = GetPresentation();
-                if (temppresentation != null)
+                Microsoft.Office.Interop.PowerPoint.Presentation presentation = GetPresentation();
+                if (presentation != null)
                 {
-                    temppresentation.SlideShowWindow.View.Last();
+                    presentation.SlideShowWindow.View.Last();
                 }
             }
             catch (Exception ex)
@@ -186,10 +186,10 @@ namespace libGraphicBoardCtrl
             // Returns 0 when there is no presentation, no slideshow, or an error.
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = GetPresentation();
-                if (temppresentation != null)
+                Microsoft.Office.Interop.PowerPoint.Presentation presentation = GetPresentation();
+                if (presentation != null)
                 {
-                    return temppresentation.SlideShowWindow.View.GetClickCount();
+                    return presentation.SlideShowWindow.View.GetClickCount();
                 }
             }
             catch (Exception ex)
@@ -207,10 +207,10 @@ namespace libGraphicBoardCtrl
         {
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = GetPresentation();
-                if (temppresentation != null)
+                Microsoft.Office.Interop.PowerPoint.Presentation presentation = GetPresentation();
+                if (presentation != null)
                 {
-                    return temppresentation.SlideShowWindow.View.GetClickIndex();
+                    return presentation.SlideShowWindow.View.GetClickIndex();
                 }
             }
             catch (Exception ex)
@@ -231,12 +231,12 @@ namespace libGraphicBoardCtrl
         {
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Presentation temppresentation = GetPresentation();
-                if (temppresentation != null)
+                Microsoft.Office.Interop.PowerPoint.Presentation presentation = GetPresentation();
+                if (presentation != null)
                 {
                     // The index is passed on without range checks. Errors from an out-of-range
                     // value are caught and logged.
-                    temppresentation.SlideShowWindow.View.GotoClick(Index);
+                    presentation.SlideShowWindow.View.GotoClick(Index);
                 }
 
             }
