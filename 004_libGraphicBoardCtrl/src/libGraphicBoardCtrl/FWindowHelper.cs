@@ -27,9 +27,9 @@ namespace libGraphicBoardCtrl
             SetFocus(ip);
             // The byte cast keeps only the virtual-key code, so modifier bits such as Keys.Shift
             // are dropped. Flag 0 presses the key.
-            Keybd_Event((byte)key, (byte)0, 0, 0);
+            Keybd_Event((byte)key, 0, 0, 0);
             // Flag 2 is KEYEVENTF_KEYUP, which releases the key pressed above.
-            Keybd_Event((byte)key, (byte)0, 2, 0);
+            Keybd_Event((byte)key, 0, 2, 0);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace libGraphicBoardCtrl
             EnumChildWindows(hwndParent, cb, 0);
         }
         [DllImport("user32.dll")]
-        public static extern int EnumChildWindows(IntPtr ip, CallBack x, int y);
+        public static extern int EnumChildWindows(IntPtr hWndParent, CallBack lpEnumFunc, int lParam);
 
         /// <summary>
         /// 发送顶层窗体消息
