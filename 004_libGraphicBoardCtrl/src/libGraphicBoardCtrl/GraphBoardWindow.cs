@@ -817,15 +817,15 @@ namespace libGraphicBoardCtrl
             enumShapeType bakType = curShapeInfo.type;
             switch (type)
             {
-                case 1:
+                case (int)enumShapeType.enumShapeLine:
                     curShapeInfo.type = enumShapeType.enumShapeLine;
                     drawingShape = new ShapeLine(color, size);
                     break;
-                case 2:
+                case (int)enumShapeType.enumShapeRectangle:
                     curShapeInfo.type = enumShapeType.enumShapeRectangle;
                     drawingShape = new ShapeRectangle(color, size);
                     break;
-                case 3:
+                case (int)enumShapeType.enumShapeArrow:
                     curShapeInfo.type = enumShapeType.enumShapeArrow;
                     drawingShape = new ShapeArrow(color, size);
                     break;
@@ -880,7 +880,7 @@ namespace libGraphicBoardCtrl
 
             enumShapeType bakType = curShapeInfo.type;
 
-            if (type == 8)
+            if (type == (int)enumShapeType.enumShapePoliyLine)
             {
                 curShapeInfo.type = enumShapeType.enumShapePoliyLine;
                 drawingShape = new ShapePolyLine(color, size);
