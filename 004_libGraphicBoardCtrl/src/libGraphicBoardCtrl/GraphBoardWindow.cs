@@ -48,7 +48,7 @@ namespace libGraphicBoardCtrl
         internal Shape curShape;
         // 激光定时器
         private System.Timers.Timer laserTimer = new System.Timers.Timer();
-        // 正在画线时的上该计时器
+        // 正在画线时的上报计时器
         private System.Timers.Timer drawingTimer = new System.Timers.Timer();
         // 绘图板面
         public GraphBoardDrawWindow pictureBoxBoard { get; set; }
@@ -372,7 +372,7 @@ namespace libGraphicBoardCtrl
             return null;
         }
         /// <summary>
-        /// 咋当前坐标查找图形顶层图形并返回
+        /// 在当前坐标查找图形顶层图形并返回
         /// </summary>
         /// <param name="ptMouse">鼠标当前光标</param>
         /// <returns>形状对象</returns>
