@@ -5,8 +5,8 @@ using System.Windows.Forms;
 namespace libGraphicBoardCtrl
 {
     /// <summary>
-    /// The user32 wrappers share the static IPtr and WinText, so only one child-window search may
-    /// run at a time.
+    /// The user32 wrappers share the static FoundChildHandle and WinText, so only one child-window
+    /// search may run at a time.
     /// </summary>
     public class FWindowHelper
     {
@@ -14,7 +14,7 @@ namespace libGraphicBoardCtrl
         /// Holds the result of the last FindChildWindow call; it is IntPtr.Zero when no child
         /// matched.
         /// </summary>
-        public static IntPtr IPtr { get; set; }
+        public static IntPtr FoundChildHandle { get; set; }
 
         /// <summary>
         /// 发送按键事件
@@ -71,14 +71,14 @@ namespace libGraphicBoardCtrl
 
 
         /// <summary>
-        /// 找到特定名称子窗口，并且存在IPTR中
+        /// 找到特定名称子窗口，并且存在FoundChildHandle中
         /// </summary>
         /// <param name="hwndParent"></param>
         /// <param name="winText"></param>
         public static void FindChildWindow(IntPtr hwndParent, string winText)
         {
             // Reset first, so a search with no match leaves Zero rather than an earlier handle.
-            IPtr = IntPtr.Zero;
+            FoundChildHandle = IntPtr.Zero;
             WinText = winText;
             CallBack cb = EnumChildWindowsProc;
             EnumChildWindows(hwndParent, cb, 0);
@@ -119,7 +119,7 @@ namespace libGraphicBoardCtrl
             GetWindowText(hWnd, stringBuilder, 256);
             if (stringBuilder.ToString().StartsWith(WinText))
             {
-                IPtr = hWnd;
+                FoundChildHandle = hWnd;
                 return false;
             }
             return true;
