@@ -21,7 +21,7 @@ namespace libGraphicBoardCtrl
         /// </summary>
         public DelegateOpened EventOpened;
 
-        private int counter;
+        private int navigatedCount;
 
         private IContainer components = null;
 
@@ -102,7 +102,7 @@ namespace libGraphicBoardCtrl
         #region webbrowser event
         void webBrowser_Navigated(object sender, WebBrowserNavigatedEventArgs e)
         {
-            counter++;
+            navigatedCount++;
         }
 
         void webBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)

@@ -814,7 +814,7 @@ namespace libGraphicBoardCtrl
         {
             Shape drawingShape = null;
             this.Cursor = Cursors.Default;
-            enumShapeType bakType = curShapeInfo.type;
+            enumShapeType savedType = curShapeInfo.type;
             switch (type)
             {
                 case (int)enumShapeType.enumShapeLine:
@@ -854,7 +854,7 @@ namespace libGraphicBoardCtrl
                 }
                 else
                 {
-                    curShapeInfo.type = bakType;
+                    curShapeInfo.type = savedType;
                 }
                 return GraphicErr.GraphOK;
             }
@@ -878,7 +878,7 @@ namespace libGraphicBoardCtrl
             }
             this.Cursor = Cursors.Default;
 
-            enumShapeType bakType = curShapeInfo.type;
+            enumShapeType savedType = curShapeInfo.type;
 
             if (type == (int)enumShapeType.enumShapePoliyLine)
             {
@@ -917,7 +917,7 @@ namespace libGraphicBoardCtrl
                 }
                 else
                 {
-                    curShapeInfo.type = bakType;
+                    curShapeInfo.type = savedType;
                 }
                 return GraphicErr.GraphOK;
             }
