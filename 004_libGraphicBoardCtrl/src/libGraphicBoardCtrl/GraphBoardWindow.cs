@@ -48,7 +48,7 @@ namespace libGraphicBoardCtrl
         internal Shape curShape;
         // 激光定时器
         private System.Timers.Timer laserTimer = new System.Timers.Timer();
-        // 正在画线时的上该计时器
+        // 正在画线时的上报计时器
         private System.Timers.Timer drawingTimer = new System.Timers.Timer();
         // 绘图板面
         public GraphBoardDrawWindow pictureBoxBoard { get; set; }
@@ -126,7 +126,7 @@ namespace libGraphicBoardCtrl
                 modulePacket.size = curShapeInfo.size;
                 modulePacket.color = curShapeInfo.color;
                 modulePacket.listPoints = new List<PointF>();
-                modulePacket.listPoints.AddRange((curShape as ShapePoliyLine).LineRealtivePathPoints);
+                modulePacket.listPoints.AddRange((curShape as ShapePolyLine).LineRelativePathPoints);
                 modulePacket.textValue = "";
 
                 EventDrawOverEx(modulePacket);
@@ -200,7 +200,7 @@ namespace libGraphicBoardCtrl
                     curShape = new ShapeArrow(curShapeInfo.color, curShapeInfo.size);
                     break;
                 case enumShapeType.enumShapePoliyLine:
-                    curShape = new ShapePoliyLine(curShapeInfo.color, curShapeInfo.size);
+                    curShape = new ShapePolyLine(curShapeInfo.color, curShapeInfo.size);
                     curShape.SetPosition(ptBegin, ptBegin, pictureBoxBoard.Size, pictureBoxBoard.Size, imgRect.Size);
                     curShape.Id = ++localShapeIndex;
                     drawingTimer.Start();
@@ -316,7 +316,7 @@ namespace libGraphicBoardCtrl
                                 modulePacket.size = pickedShape.ShapeSize;
                                 modulePacket.color = pickedShape.ShapeColor;
                                 modulePacket.listPoints = new List<PointF>();
-                                modulePacket.listPoints.AddRange((pickedShape as ShapePoliyLine).LineRealtivePathPoints);
+                                modulePacket.listPoints.AddRange((pickedShape as ShapePolyLine).LineRelativePathPoints);
                                 modulePacket.textValue = "";
                                 if (EventDrawOverEx != null)
                                     EventDrawOverEx(modulePacket, true);
@@ -372,7 +372,7 @@ namespace libGraphicBoardCtrl
             return null;
         }
         /// <summary>
-        /// 咋当前坐标查找图形顶层图形并返回
+        /// 在当前坐标查找图形顶层图形并返回
         /// </summary>
         /// <param name="ptMouse">鼠标当前光标</param>
         /// <returns>形状对象</returns>
@@ -814,18 +814,18 @@ namespace libGraphicBoardCtrl
         {
             Shape drawingShape = null;
             this.Cursor = Cursors.Default;
-            enumShapeType bakType = curShapeInfo.type;
+            enumShapeType savedType = curShapeInfo.type;
             switch (type)
             {
-                case 1:
+                case (int)enumShapeType.enumShapeLine:
                     curShapeInfo.type = enumShapeType.enumShapeLine;
                     drawingShape = new ShapeLine(color, size);
                     break;
-                case 2:
+                case (int)enumShapeType.enumShapeRectangle:
                     curShapeInfo.type = enumShapeType.enumShapeRectangle;
                     drawingShape = new ShapeRectangle(color, size);
                     break;
-                case 3:
+                case (int)enumShapeType.enumShapeArrow:
                     curShapeInfo.type = enumShapeType.enumShapeArrow;
                     drawingShape = new ShapeArrow(color, size);
                     break;
@@ -854,7 +854,7 @@ namespace libGraphicBoardCtrl
                 }
                 else
                 {
-                    curShapeInfo.type = bakType;
+                    curShapeInfo.type = savedType;
                 }
                 return GraphicErr.GraphOK;
             }
@@ -878,12 +878,12 @@ namespace libGraphicBoardCtrl
             }
             this.Cursor = Cursors.Default;
 
-            enumShapeType bakType = curShapeInfo.type;
+            enumShapeType savedType = curShapeInfo.type;
 
-            if (type == 8)
+            if (type == (int)enumShapeType.enumShapePoliyLine)
             {
                 curShapeInfo.type = enumShapeType.enumShapePoliyLine;
-                drawingShape = new ShapePoliyLine(color, size);
+                drawingShape = new ShapePolyLine(color, size);
             }
             else
             {
@@ -917,7 +917,7 @@ namespace libGraphicBoardCtrl
                 }
                 else
                 {
-                    curShapeInfo.type = bakType;
+                    curShapeInfo.type = savedType;
                 }
                 return GraphicErr.GraphOK;
             }
