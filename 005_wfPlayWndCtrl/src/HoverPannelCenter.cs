@@ -30,7 +30,7 @@ namespace wfPlayWndCtrl
             {
                 // A full-screen click always reports true, so the flag carries no state for this
                 // button.
-                EventBtnClick(enumBttonType.FullButton, true);
+                EventBtnClick(enumButtonType.FullButton, true);
             }
         }
 

@@ -49,7 +49,7 @@ namespace wfPlayWndCtrl
         {
             if (EventBtnClick != null)
             {
-                EventBtnClick(enumBttonType.FullButton, true);
+                EventBtnClick(enumButtonType.FullButton, true);
             }
         }
 
@@ -60,7 +60,7 @@ namespace wfPlayWndCtrl
             OCFlag = !OCFlag;
             if (EventBtnClick != null)
             {
-                EventBtnClick(enumBttonType.PlayOCButton, OCFlag);
+                EventBtnClick(enumButtonType.PlayOCButton, OCFlag);
             }
         }
 

@@ -44,7 +44,7 @@ namespace wfPlayWndCtrl
         {
             if (EventBtnClick != null)
             {
-                EventBtnClick(enumBttonType.FullButton, true);
+                EventBtnClick(enumButtonType.FullButton, true);
             }
         }
 
@@ -55,7 +55,7 @@ namespace wfPlayWndCtrl
             OCFlag = !OCFlag;
             if (EventBtnClick != null)
             {
-                EventBtnClick(enumBttonType.PlayOCButton, OCFlag);
+                EventBtnClick(enumButtonType.PlayOCButton, OCFlag);
             }
         }
 

@@ -54,7 +54,7 @@ namespace wfPlayWndCtrl
             {
                 // The neighbour-view button always reports true, so the flag carries no state for
                 // it.
-                EventBtnClick(enumBttonType.RightButton, true);
+                EventBtnClick(enumButtonType.RightButton, true);
             }
         }
 
@@ -62,7 +62,7 @@ namespace wfPlayWndCtrl
         {
             if (EventBtnClick != null)
             {
-                EventBtnClick(enumBttonType.FullButton, true);
+                EventBtnClick(enumButtonType.FullButton, true);
             }
         }
 
@@ -73,7 +73,7 @@ namespace wfPlayWndCtrl
             OCFlag = !OCFlag;
             if (EventBtnClick != null)
             {
-                EventBtnClick(enumBttonType.PlayOCButton, OCFlag);
+                EventBtnClick(enumButtonType.PlayOCButton, OCFlag);
             }
         }
 

@@ -60,7 +60,7 @@ namespace wfPlayWndCtrl
             {
                 // The neighbour-view button always reports true, so the flag carries no state for
                 // it.
-                EventBtnClick(enumBttonType.LeftButton, true);
+                EventBtnClick(enumButtonType.LeftButton, true);
             }
         }
 
@@ -68,7 +68,7 @@ namespace wfPlayWndCtrl
         {
             if (EventBtnClick != null)
             {
-                EventBtnClick(enumBttonType.FullButton, true);
+                EventBtnClick(enumButtonType.FullButton, true);
             }
         }
 
@@ -79,7 +79,7 @@ namespace wfPlayWndCtrl
             OCFlag = !OCFlag;
             if (EventBtnClick != null)
             {
-                EventBtnClick(enumBttonType.PlayOCButton, OCFlag);
+                EventBtnClick(enumButtonType.PlayOCButton, OCFlag);
             }
         }
 

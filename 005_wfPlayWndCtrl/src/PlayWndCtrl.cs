@@ -57,13 +57,13 @@ namespace wfPlayWndCtrl
 			}
 		}
 
-		public void OnPannelBtnClick(enumBttonType btn, bool flag)
+		public void OnPannelBtnClick(enumButtonType btn, bool flag)
 		{
 			if (this.pannel != null)
 			{
 				this.pannel.Visible = false;
 			}
-			if (btn == enumBttonType.FullButton)
+			if (btn == enumButtonType.FullButton)
 			{
 				// Without a double-click handler the full-screen state is left unchanged.
 				if (this.DlgtLeftBtnDbClick != null)
@@ -73,7 +73,7 @@ namespace wfPlayWndCtrl
 					return;
 				}
 			}
-			else if (btn == enumBttonType.LeftButton || btn == enumBttonType.RightButton)
+			else if (btn == enumButtonType.LeftButton || btn == enumButtonType.RightButton)
 			{
 				// Left and right panel buttons report at once, with no double-click delay.
 				if (this.DlgtLeftBtnClick != null)
@@ -82,7 +82,7 @@ namespace wfPlayWndCtrl
 					return;
 				}
 			}
-			else if (btn == enumBttonType.PlayOCButton)
+			else if (btn == enumButtonType.PlayOCButton)
 			{
 				this.UpdateOCImage(flag);
 				if (this.DlgtLeftBtnOC != null)

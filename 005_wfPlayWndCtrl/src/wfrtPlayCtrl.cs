@@ -3,7 +3,7 @@ namespace wfPlayWndCtrl
     /// <summary>   
     /// 枚举类LeftButton,RightButton,FullButton,PlayOCButton:Butoon的类型  
     /// </summary>   
-    public enum enumBttonType
+    public enum enumButtonType
     {
         LeftButton,
         RightButton,
@@ -32,7 +32,7 @@ namespace wfPlayWndCtrl
     /// <summary>
     /// The flag is used only for PlayOCButton.
     /// </summary>
-    public delegate void DelegatePannelBtnClick(enumBttonType btn, bool flag);
+    public delegate void DelegatePannelBtnClick(enumButtonType btn, bool flag);
 
     public delegate void DelegatePannelMouseLeave();
 }
