@@ -11,12 +11,12 @@ namespace wfPlayWndCtrl
             InitializeComponent();
 
             // Every mouse-leave of the button is passed on to the host through EventMouseLeave.
-            pictureButtonFull.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMoveLeavePannelButton);
+            pictureButtonFull.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMouseLeavePannelButton);
         }
 
         public DelegatePannelBtnClick EventBtnClick;
         public PictureButton.DelegateBtnMouseLeave EventMouseLeave = null;
-        private void OnMoveLeavePannelButton()
+        private void OnMouseLeavePannelButton()
         {
             if (EventMouseLeave != null)
             {

@@ -17,15 +17,15 @@ namespace wfPlayWndCtrl
             InitializeComponent();
             OCFlag = true;
 
-            pictureButtonFull.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMoveLeavePannelButton);
+            pictureButtonFull.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMouseLeavePannelButton);
             // Both buttons share one handler, so the host cannot tell which button the pointer
             // left.
-            pictureButtonOC.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMoveLeavePannelButton);
+            pictureButtonOC.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMouseLeavePannelButton);
         }
 
         public DelegatePannelBtnClick EventBtnClick;
         public PictureButton.DelegateBtnMouseLeave EventMouseLeave = null;
-        private void OnMoveLeavePannelButton()
+        private void OnMouseLeavePannelButton()
         {
             if (EventMouseLeave != null)
             {
@@ -76,16 +76,16 @@ namespace wfPlayWndCtrl
             if (OCFlag)
             {
                 string normalImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen.png");
-                string mouseOffImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen_over.png");
+                string hoverImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen_over.png");
                 pictureButtonOC.image = Image.FromFile(normalImageFilename);
-                pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
+                pictureButtonOC.HoverImage = Image.FromFile(hoverImageFilename);
             }
             else
             {
                 string normalImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoclose.png");
-                string mouseOffImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoclose_over.png");
+                string hoverImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoclose_over.png");
                 pictureButtonOC.image = Image.FromFile(normalImageFilename);
-                pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
+                pictureButtonOC.HoverImage = Image.FromFile(hoverImageFilename);
             }
             oldImage.Dispose();
             oldHoverImage.Dispose();

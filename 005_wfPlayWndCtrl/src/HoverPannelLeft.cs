@@ -17,16 +17,16 @@ namespace wfPlayWndCtrl
             InitializeComponent();
             OCFlag = true;
 
-            pictureButtonFull.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMoveLeavePannelButton);
-            pictureButtonRight.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMoveLeavePannelButton);
+            pictureButtonFull.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMouseLeavePannelButton);
+            pictureButtonRight.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMouseLeavePannelButton);
             // All three buttons share one handler, so the host only learns that the pointer left
             // some button.
-            pictureButtonOC.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMoveLeavePannelButton);
+            pictureButtonOC.EventBtnMouseLeave += new PictureButton.DelegateBtnMouseLeave(OnMouseLeavePannelButton);
         }
 
         public DelegatePannelBtnClick EventBtnClick;
         public PictureButton.DelegateBtnMouseLeave EventMouseLeave = null;
-        private void OnMoveLeavePannelButton()
+        private void OnMouseLeavePannelButton()
         {
             if (EventMouseLeave != null)
             {
@@ -89,16 +89,16 @@ namespace wfPlayWndCtrl
             if (OCFlag)
             {
                 string normalImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen.png");
-                string mouseOffImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen_over.png");
+                string hoverImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoopen_over.png");
                 pictureButtonOC.image = Image.FromFile(normalImageFilename);
-                pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
+                pictureButtonOC.HoverImage = Image.FromFile(hoverImageFilename);
             }
             else
             {
                 string normalImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoclose.png");
-                string mouseOffImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoclose_over.png");
+                string hoverImageFilename = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"imgs/videoclose_over.png");
                 pictureButtonOC.image = Image.FromFile(normalImageFilename);
-                pictureButtonOC.HoverImage = Image.FromFile(mouseOffImageFilename);
+                pictureButtonOC.HoverImage = Image.FromFile(hoverImageFilename);
             }
             oldImage.Dispose();
             oldHoverImage.Dispose();
