@@ -211,34 +211,34 @@ namespace wfPlayWndCtrl
 				// Three 37-pixel buttons wide, at the bottom-right; on a 559x354 control Left is
 				// 448 and Top is 317.
 				this.pannel.Width = 111;
-				this.pannel.Height = 37;
+				this.pannel.Height = btnSideLen;
 				this.pannel.Left = base.Width - 111;
-				this.pannel.Top = base.Height - 37;
+				this.pannel.Top = base.Height - btnSideLen;
 				this.pannel.Visible = true;
 				return;
 			case enumCtrlPannelType.RightPannel:
 				this.pannel = this.hoverPannelRight;
 				this.pannel.Width = 111;
-				this.pannel.Height = 37;
+				this.pannel.Height = btnSideLen;
 				this.pannel.Left = 0;
-				this.pannel.Top = base.Height - 37;
+				this.pannel.Top = base.Height - btnSideLen;
 				this.pannel.Visible = true;
 				return;
 			case enumCtrlPannelType.CenterPannel:
 				this.pannel = this.hoverPannelCenterLeft;
 				// Two 37-pixel buttons wide.
 				this.pannel.Width = 74;
-				this.pannel.Height = 37;
+				this.pannel.Height = btnSideLen;
 				this.pannel.Left = base.Width - 74;
-				this.pannel.Top = base.Height - 37;
+				this.pannel.Top = base.Height - btnSideLen;
 				this.pannel.Visible = true;
 				return;
 			case enumCtrlPannelType.RCenterPannel:
 				this.pannel = this.hoverPannelCenterRight;
 				this.pannel.Width = 74;
-				this.pannel.Height = 37;
+				this.pannel.Height = btnSideLen;
 				this.pannel.Left = 0;
-				this.pannel.Top = base.Height - 37;
+				this.pannel.Top = base.Height - btnSideLen;
 				this.pannel.Visible = true;
 				return;
 			default:
@@ -249,7 +249,7 @@ namespace wfPlayWndCtrl
 		private void PlayWndCtrl_KeyPress(object sender, KeyPressEventArgs e)
 		{
 			// Escape only leaves full screen, never enters it.
-			if (e.KeyChar == '\u001b' && this.DlgtLeftBtnDbClick != null && this.bFullScreen)
+			if (e.KeyChar == (char)Keys.Escape && this.DlgtLeftBtnDbClick != null && this.bFullScreen)
 			{
 				this.bFullScreen = false;
 				this.DlgtLeftBtnDbClick();
