@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace wfPlayWndCtrl
