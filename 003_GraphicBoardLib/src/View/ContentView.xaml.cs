@@ -69,14 +69,14 @@ namespace GraphicBoardLib.View
                     // The clickIndex sent for Swf packs the page width plus 17 into the bits above
                     // 16 and the click count into the low bits. For example, 817<<16 | 3 gives a
                     // width of 817 and 3 clicks.
-                    Int32 pageDownCount = _clickIndex >> 16;
+                    Int32 packedWidth = _clickIndex >> 16;
                     clickIndex = _clickIndex & 0xFFFF;
-                    if (pageDownCount > 0)
+                    if (packedWidth > 0)
                     {
                         // The step size is the sender's packed width divided by this board's width
                         // plus 17, plus 0.2, rounded to two places. For example, 817/817+0.2 gives
                         // 1.2, and each replayed click then scrolls an extra 0.2.
-                        zoom = Math.Round((graphBoard.Width + 17) / (double)pageDownCount + 0.2, 2);
+                        zoom = Math.Round((graphBoard.Width + 17) / (double)packedWidth + 0.2, 2);
                     }
                 }
                 if (clickIndex > 0)
@@ -302,8 +302,7 @@ namespace GraphicBoardLib.View
             // graphBoard.Page reports success. Swf scrolls on through its own branch below.
             if (viewmodel.DocType != DocType.Swf && viewmodel.Collection.SelectedObject != null && viewmodel.Collection.SelectedObject.Index == viewmodel.Collection.Count)
             {
-                int count = viewmodel.Collection.Count;
-                viewmodel.PageSelectAction(count - 1);
+                viewmodel.PageSelectAction(viewmodel.Collection.Count - 1);
                 if (viewmodel.DocType != DocType.Pptx && viewmodel.DocType != DocType.Dh5)
                 {
                     if (graphBoard.Page(Helper.HtmlHelper.GetUrl(viewmodel.ImageDir, viewmodel.Collection.SelectedObject.Index + 1), viewmodel.Collection.SelectedObject.Index + 1, true, viewmodel.Collection.SelectedObject.Index == 1, viewmodel.Collection.SelectedObject.Index == viewmodel.Collection.Count))
@@ -402,9 +401,9 @@ namespace GraphicBoardLib.View
             this._clickIndex = clickIndex;
             if (h5State != null && h5State != string.Empty)
             {
-                string tail = "'";
+                string quote = "'";
                 // The state is wrapped in single quotes before it is handed to Restore.
-                this._H5State = tail + h5State + tail;
+                this._H5State = quote + h5State + quote;
             }
             if (docType == (int)DocType.Dh5)
             {
@@ -467,8 +466,8 @@ namespace GraphicBoardLib.View
                 {
                     if (h5State != null && h5State != string.Empty)
                     {
-                        string tail = "'";
-                        this.H5State = tail + h5State + tail;
+                        string quote = "'";
+                        this.H5State = quote + h5State + quote;
                         this.Dispatcher.BeginInvoke(new Action(() =>
                         {
                             libGraphicBoardCtrl.Html5Helper.Restore(this.H5State);
@@ -482,8 +481,8 @@ namespace GraphicBoardLib.View
                 {
                     // Decodes the width the sender packed in btnRight_Click. A packed width of 0
                     // divides by zero here, and the result is a step of infinity.
-                    Int32 PageDownCount = clickIndex >> 16;
-                    libGraphicBoardCtrl.HtmlHelper.DownPage(Math.Round((graphBoard.Width + 17) / (double)PageDownCount + 0.3, 2));//增加0.3是为了页码正常
+                    Int32 packedWidth = clickIndex >> 16;
+                    libGraphicBoardCtrl.HtmlHelper.DownPage(Math.Round((graphBoard.Width + 17) / (double)packedWidth + 0.3, 2));//增加0.3是为了页码正常
                     //右移后当前页可能改变 需修改
                     Int32 PageIndex = libGraphicBoardCtrl.HtmlHelper.GetCurrentPage();
                     viewmodel.PageSelectAction(PageIndex - 1);//修改绑定页码
@@ -521,7 +520,7 @@ namespace GraphicBoardLib.View
             }
         }
 
-        private void checkPageAndClick(int pageIndex, Int32 clickIndex, string H5State)
+        private void checkPageAndClick(int pageIndex, Int32 clickIndex, string h5State)
         {
             if (viewmodel.DocType == DocType.Pptx)
             {
@@ -542,10 +541,10 @@ namespace GraphicBoardLib.View
             {
                 // The sender's one-based page and click are compared with this board's. State is
                 // restored only when a non-empty state was received.
-                if ((pageIndex != Html5Helper.GetCurrentIndex() + 1 || clickIndex != Html5Helper.GetClickIndex()) && H5State != null && H5State != string.Empty)
+                if ((pageIndex != Html5Helper.GetCurrentIndex() + 1 || clickIndex != Html5Helper.GetClickIndex()) && h5State != null && h5State != string.Empty)
                 {
-                    string tail = "'";
-                    this.H5State = tail + H5State + tail;
+                    string quote = "'";
+                    this.H5State = quote + h5State + quote;
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         libGraphicBoardCtrl.Html5Helper.Restore(this.H5State);
