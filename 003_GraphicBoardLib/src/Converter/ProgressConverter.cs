@@ -14,11 +14,6 @@ namespace GraphicBoardLib.Converter
         public object Convert(object value, Type targetType,
             object parameter, CultureInfo culture)
         {
-            // The parsed number is not used, so a fractional or null value still converts; null
-            // gives null.
-            int intVal;
-            int.TryParse(value?.ToString(), out intVal);
-
             return value?.ToString();
         }
 
