@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace wfPlayWndCtrl
@@ -57,13 +55,13 @@ namespace wfPlayWndCtrl
 			}
 		}
 
-		public void OnPannelBtnClick(enumBttonType btn, bool flag)
+		public void OnPannelBtnClick(enumButtonType btn, bool flag)
 		{
 			if (this.pannel != null)
 			{
 				this.pannel.Visible = false;
 			}
-			if (btn == enumBttonType.FullButton)
+			if (btn == enumButtonType.FullButton)
 			{
 				// Without a double-click handler the full-screen state is left unchanged.
 				if (this.DlgtLeftBtnDbClick != null)
@@ -73,7 +71,7 @@ namespace wfPlayWndCtrl
 					return;
 				}
 			}
-			else if (btn == enumBttonType.LeftButton || btn == enumBttonType.RightButton)
+			else if (btn == enumButtonType.LeftButton || btn == enumButtonType.RightButton)
 			{
 				// Left and right panel buttons report at once, with no double-click delay.
 				if (this.DlgtLeftBtnClick != null)
@@ -82,7 +80,7 @@ namespace wfPlayWndCtrl
 					return;
 				}
 			}
-			else if (btn == enumBttonType.PlayOCButton)
+			else if (btn == enumButtonType.PlayOCButton)
 			{
 				this.UpdateOCImage(flag);
 				if (this.DlgtLeftBtnOC != null)
@@ -211,34 +209,34 @@ namespace wfPlayWndCtrl
 				// Three 37-pixel buttons wide, at the bottom-right; on a 559x354 control Left is
 				// 448 and Top is 317.
 				this.pannel.Width = 111;
-				this.pannel.Height = 37;
+				this.pannel.Height = btnSideLen;
 				this.pannel.Left = base.Width - 111;
-				this.pannel.Top = base.Height - 37;
+				this.pannel.Top = base.Height - btnSideLen;
 				this.pannel.Visible = true;
 				return;
 			case enumCtrlPannelType.RightPannel:
 				this.pannel = this.hoverPannelRight;
 				this.pannel.Width = 111;
-				this.pannel.Height = 37;
+				this.pannel.Height = btnSideLen;
 				this.pannel.Left = 0;
-				this.pannel.Top = base.Height - 37;
+				this.pannel.Top = base.Height - btnSideLen;
 				this.pannel.Visible = true;
 				return;
 			case enumCtrlPannelType.CenterPannel:
 				this.pannel = this.hoverPannelCenterLeft;
 				// Two 37-pixel buttons wide.
 				this.pannel.Width = 74;
-				this.pannel.Height = 37;
+				this.pannel.Height = btnSideLen;
 				this.pannel.Left = base.Width - 74;
-				this.pannel.Top = base.Height - 37;
+				this.pannel.Top = base.Height - btnSideLen;
 				this.pannel.Visible = true;
 				return;
 			case enumCtrlPannelType.RCenterPannel:
 				this.pannel = this.hoverPannelCenterRight;
 				this.pannel.Width = 74;
-				this.pannel.Height = 37;
+				this.pannel.Height = btnSideLen;
 				this.pannel.Left = 0;
-				this.pannel.Top = base.Height - 37;
+				this.pannel.Top = base.Height - btnSideLen;
 				this.pannel.Visible = true;
 				return;
 			default:
@@ -249,7 +247,7 @@ namespace wfPlayWndCtrl
 		private void PlayWndCtrl_KeyPress(object sender, KeyPressEventArgs e)
 		{
 			// Escape only leaves full screen, never enters it.
-			if (e.KeyChar == '\u001b' && this.DlgtLeftBtnDbClick != null && this.bFullScreen)
+			if (e.KeyChar == (char)Keys.Escape && this.DlgtLeftBtnDbClick != null && this.bFullScreen)
 			{
 				this.bFullScreen = false;
 				this.DlgtLeftBtnDbClick();
