@@ -126,16 +126,16 @@ namespace EduClientEx
                 return;
             }
 
-            ReportLiveState.Resp decoder = new ReportLiveState.Resp();
-            MsgBodyPackAndParse.ParserReportLiveStateResp(strResp, ref decoder);
+            ReportLiveState.Resp resp = new ReportLiveState.Resp();
+            MsgBodyPackAndParse.ParserReportLiveStateResp(strResp, ref resp);
 
             
-            if (200 != decoder.status)
+            if (200 != resp.status)
             {
                 String strMsg = "";
                 // Status 900009 is handled as "the server ended the broadcast": the button is
                 // reset, the stream is torn down locally and the next Start initialises it again.
-                if (decoder.status.ToString().Trim().Equals("900009"))
+                if (resp.status.ToString().Trim().Equals("900009"))
                 {
                     isInit = false;
                     this.isStartFreeTime = false;
@@ -147,13 +147,13 @@ namespace EduClientEx
                         StopLive();
                         UnInit();
                     }
-                    strMsg = String.Format("{0}", "直播结束");
+                    strMsg = "直播结束";
                 }
                 else
                 {
                     // Indexes ErrMsg by status; a status missing from the table makes this lookup
                     // throw.
-                    strMsg = "更新直播状态失败_" + decoder.status.ToString() + ": " + HttpProtocol.ErrMsg[decoder.status];
+                    strMsg = "更新直播状态失败_" + resp.status.ToString() + ": " + HttpProtocol.ErrMsg[resp.status];
                 }
 
                 CommMessageBox.Show(strMsg, MsgboxIcon.IconHint, MsgboxButton.ButtonOK);
@@ -335,19 +335,15 @@ namespace EduClientEx
         {
             if(this.listStreamFlow.Count > 0)
             {
-                String a = "";
                 // Multiplied before the division, so 12,345 bytes gives 98 kbps.
                 UInt32 bitRate = this.listStreamFlow[0] * 8 / 1000;
-                a = String.Format("直播码率：{0}kbps", bitRate);
-                this.labelBitRate.Content = a;
+                this.labelBitRate.Content = String.Format("直播码率：{0}kbps", bitRate);
                 this.listStreamFlow.RemoveAt(0);
             }
             if (this.listFrameRate.Count > 0)
             {
-                String b = "";
                 UInt32 frameRate = this.listFrameRate[0];
-                b = String.Format("直播帧率：{0}fps", frameRate);
-                this.labelFrameRate.Content = b;
+                this.labelFrameRate.Content = String.Format("直播帧率：{0}fps", frameRate);
                 this.listFrameRate.RemoveAt(0);
             }
 
@@ -371,8 +367,7 @@ namespace EduClientEx
             {
                 StopLive();
             }
-            String showSurPlusTime = PubMethod.GetShowTimeBySpan(ts);
-            labelSurplusTime.Content = showSurPlusTime;
+            labelSurplusTime.Content = PubMethod.GetShowTimeBySpan(ts);
 
             TimeSpan tsLive = (DateTime.Now - PubMethod.ConvertToDateTime(this.realBeginTime));
             this.labelLiveTime.Content = "直播时长：" + PubMethod.GetShowTimeBySpan(tsLive);
