@@ -35,13 +35,13 @@ namespace EduClientEx
             textbox_xm.PreviewMouseDown += MouseButtonEvent;
             textbox_xm_ma.PreviewMouseDown += MouseButtonEvent;
             textbox_defined_url.PreviewMouseDown += MouseButtonEvent;
-            textbox_yk.LostFocus += MouseLeaveEvent;
-            textbox_hy.LostFocus += MouseLeaveEvent;
-            textbox_dy.LostFocus += MouseLeaveEvent;
-            textbox_dy_ma.LostFocus += MouseLeaveEvent;
-            textbox_xm.LostFocus += MouseLeaveEvent;
-            textbox_xm_ma.LostFocus += MouseLeaveEvent;
-            textbox_defined_url.LostFocus += MouseLeaveEvent;
+            textbox_yk.LostFocus += LostFocusEvent;
+            textbox_hy.LostFocus += LostFocusEvent;
+            textbox_dy.LostFocus += LostFocusEvent;
+            textbox_dy_ma.LostFocus += LostFocusEvent;
+            textbox_xm.LostFocus += LostFocusEvent;
+            textbox_xm_ma.LostFocus += LostFocusEvent;
+            textbox_defined_url.LostFocus += LostFocusEvent;
         }
 
         string liveId1;
@@ -152,7 +152,7 @@ namespace EduClientEx
             }
         }
 
-        private void MouseLeaveEvent(object sender, RoutedEventArgs e)
+        private void LostFocusEvent(object sender, RoutedEventArgs e)
         {
             TextBox tb = (TextBox)sender;
             if (tb.Equals(textbox_yk) && tb.Text.Equals(""))
