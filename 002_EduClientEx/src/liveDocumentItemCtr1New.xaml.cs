@@ -273,7 +273,7 @@ namespace EduClientEx
         private void init()
         {
             // The last argument passes 80 to the encoder together with the capture rectangle.
-            libInterfaceLive.VideoEncoderInit(0, 0, browser_x, browser_y, grid_width, grid_height, Convert.ToInt32(80));
+            libInterfaceLive.VideoEncoderInit(0, 0, browser_x, browser_y, grid_width, grid_height, 80);
         }
         /// <summary>
         ///url编码
@@ -336,9 +336,9 @@ namespace EduClientEx
             // presentation for each browser instead of the previous one.
             if (presentations.Count > 0)
             {
-                foreach (Object obj in new List<Object>(presentations.Keys))
+                foreach (Object browserKey in new List<Object>(presentations.Keys))
                 {
-                    presentations.Remove(obj);
+                    presentations.Remove(browserKey);
                 }
             }
             nextPage.IsEnabled = true;
@@ -366,17 +366,17 @@ namespace EduClientEx
             Point pt = currentBrowser.PointToScreen(new Point(0, 0));
             browser_x = (int)pt.X;
             browser_y = (int)pt.Y;
-            Point rt = Zerogrid.PointToScreen(new Point(0, 0));
-            int new_browser_y = (int)rt.Y;
-            Point pggt = gridcheck.PointToScreen(new Point(0, 0));
+            Point buttonRowPt = Zerogrid.PointToScreen(new Point(0, 0));
+            int buttonRow_y = (int)buttonRowPt.Y;
+            Point panelPt = gridcheck.PointToScreen(new Point(0, 0));
             // The width runs from the browser's left edge to the side panel's left edge, so the
             // panel is left out of the capture.
-            grid_width = (int)(pggt.X - pt.X);
+            grid_width = (int)(panelPt.X - pt.X);
             // Odd sizes are rounded up to even, e.g. a width of 801 becomes 802.
             if (Convert.ToBoolean(grid_width & 0x01))
                 grid_width += 1;
             // The height runs from the browser top to the top of the bottom button row.
-            grid_height = new_browser_y - browser_y;
+            grid_height = buttonRow_y - browser_y;
             if (Convert.ToBoolean(grid_height & 0x01))
                 grid_height += 1;
 
@@ -595,7 +595,7 @@ namespace EduClientEx
              TimeSpan span = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0));
             // The snapshot uses the same rectangle measured in OpenDoc; before a document is
             // opened all four values are zero.
-            libScreenPicture.Init(0, 0, (int)browser_x, (int)browser_y, grid_width, grid_height,80);
+            libScreenPicture.Init(0, 0, browser_x, browser_y, grid_width, grid_height,80);
             libScreenPicture.StartPic("e:/image/" + Convert.ToInt64(span.TotalSeconds).ToString() + ".png");
         }
     }
