@@ -55,8 +55,8 @@ namespace EduClientEx
                  // the beginning.
                  m_playerStauts = 0;
                  m_MediaUrl = mediaUrl;
-                 int wTime = libInterfaceClass.OpenMediaFile(mediaUrl);
-                 updatePlayerTime(0, wTime);
+                 int duration = libInterfaceClass.OpenMediaFile(mediaUrl);
+                 updatePlayerTime(0, duration);
                  this.Visibility = System.Windows.Visibility.Visible;
              }));
         }
@@ -239,7 +239,7 @@ namespace EduClientEx
             // The input is in seconds. Under an hour the result is "mm:ss", e.g. 65 gives "01:05".
             // From an hour up it is "hh:mm:ss", e.g. 3725 gives "01:02:05". Days are dropped, so
             // 90000 gives "01:00:00".
-            TimeSpan timeSpan = new TimeSpan(0, 0, Convert.ToInt32(duration));
+            TimeSpan timeSpan = new TimeSpan(0, 0, duration);
             string time = "";
             if (timeSpan.Hours > 0)
             {
