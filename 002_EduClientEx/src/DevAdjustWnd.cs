@@ -62,7 +62,7 @@ namespace EduClientEx
         private void InitializeTheme()
         {
             // Each instance merges the dictionary into the application resources again.
-            Application.Current.Resources.MergedDictionaries.Add(Application.LoadComponent(new Uri(string.Format("../style/DevAdjustWnd.xaml"), UriKind.Relative)) as ResourceDictionary);
+            Application.Current.Resources.MergedDictionaries.Add(Application.LoadComponent(new Uri("../style/DevAdjustWnd.xaml", UriKind.Relative)) as ResourceDictionary);
         }
 
         /// <summary>
