@@ -605,11 +605,11 @@ namespace EduClientEx
 
         public enum enuPixFmt
         {
-            enuPixFmtYuv420p = (int)0,
-            enuPixFmtYv12 = (int)1,
-            enuPixFmtRgb24 = (int)2,
-            enuPixFmtYuy2 = (int)3,
-            enuPixFmtRgb32 = (int)4,	//从DX设备上获取的RGB数据颜色正确,从非DX设备获取的RGB颜色反转
+            enuPixFmtYuv420p = 0,
+            enuPixFmtYv12 = 1,
+            enuPixFmtRgb24 = 2,
+            enuPixFmtYuy2 = 3,
+            enuPixFmtRgb32 = 4,	//从DX设备上获取的RGB数据颜色正确,从非DX设备获取的RGB颜色反转
         }
 
         //回调函数定义
