@@ -97,13 +97,14 @@ public class GraphBoardTests : IDisposable
         win.SetShapeDrawStyle(enumShapeType.enumShapePoliyLine, 0, 0, 255, 2);
         Mouse("OnMouseDown", 40, 30);
         Mouse("OnMouseMove", 120, 90);
-        Pump(500, () => { lock (paths) return paths.Count > 0; });
+        // A report may come before the move; the one after it ends at the moved-to point.
+        Pump(500, () => { lock (paths) return paths.Exists(p => p.listPoints.Count > 1); });
         Mouse("OnMouseUp", 120, 90);
         lock (paths)
         {
-            Assert.NotEmpty(paths);
-            Assert.Equal(enumShapeType.enumShapePoliyLine, paths[0].type);
-            Near(0.3, 0.3, paths[0].listPoints[paths[0].listPoints.Count - 1]);
+            var path = paths.Find(p => p.listPoints.Count > 1);
+            Assert.Equal(enumShapeType.enumShapePoliyLine, path.type);
+            Near(0.3, 0.3, path.listPoints[path.listPoints.Count - 1]);
         }
 
         // Text typed in the box becomes a shape when the next click closes the box.
