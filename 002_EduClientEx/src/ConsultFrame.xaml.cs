@@ -125,7 +125,7 @@ namespace EduClientEx
 
                 // Rendering and capture both use mono, 8000 Hz, 16-bit audio. A failure only logs
                 // and shows a 3-second warning, and startup carries on.
-                if (libInterfaceClass.InitAudioRender("", (int)windowInteropHelper.Handle, 1, nSampleRate, nBit) != 0)
+                if (libInterfaceClass.InitAudioRender("", (int)windowInteropHelper.Handle, nChannels, nSampleRate, nBit) != 0)
                 {
                     libInterfaceClass.WriteLog(
                         libInterfaceClass.enuLogLevel.enuLogLevelError, "音频外放初始化失败");
@@ -133,7 +133,7 @@ namespace EduClientEx
                         MsgboxIcon.IconWarning, 3);
                 }
 
-                if (libInterfaceClass.InitAECAudioCaptor("", 1, nSampleRate, nBit) != 0)
+                if (libInterfaceClass.InitAECAudioCaptor("", nChannels, nSampleRate, nBit) != 0)
                 {
                     libInterfaceClass.WriteLog(
                         libInterfaceClass.enuLogLevel.enuLogLevelError, "音频采集初始化失败");
@@ -1181,7 +1181,7 @@ namespace EduClientEx
             this.consultRoom.playDocGraphBoard.CurShapeIndexTeacher = 0;
             // This sentinel is reset together with the teacher counter each time a document starts
             // playing, so drawing indexes never carry over from a previous document.
-            this.consultRoom.playDocGraphBoard.CurShapeIndexStudent = 0x05F5E100;
+            this.consultRoom.playDocGraphBoard.CurShapeIndexStudent = 100000000;
             this.consultRoom.StartPlayDoc(infoDocPlay);
         }
 
@@ -1380,10 +1380,10 @@ namespace EduClientEx
             //插入媒体
             if (respMsg.insertState != 0)
             {
-                // Any nonzero insertState other than 2 is mapped to media type 1. So 2 gives 2,
-                // and 1 or 3 gives 1.
+                // Any nonzero insertState other than 2 is mapped to MP3. So 2 gives MP4, and 1 or
+                // 3 gives MP3.
                 this.consultRoom.StartInsertMedia(
-                    (libInterfaceClass.enumInsertMediaType)(respMsg.insertState == 2 ? 2 : 1));
+                    respMsg.insertState == 2 ? libInterfaceClass.enumInsertMediaType.MP4 : libInterfaceClass.enumInsertMediaType.MP3);
             }
 
             return;
@@ -1484,10 +1484,10 @@ namespace EduClientEx
             //插入媒体
             if (respMsg.insertState != 0)
             {
-                // The insertState mapping is the same as for one-to-one rooms: 2 stays 2, and any
-                // other nonzero value becomes 1.
+                // The insertState mapping is the same as for one-to-one rooms: 2 gives MP4, and
+                // any other nonzero value gives MP3.
                 this.consultRoom.StartInsertMedia(
-                    (libInterfaceClass.enumInsertMediaType)(respMsg.insertState == 2 ? 2 : 1));
+                    respMsg.insertState == 2 ? libInterfaceClass.enumInsertMediaType.MP4 : libInterfaceClass.enumInsertMediaType.MP3);
             }
 
             /*****接入消息服务器*******/
