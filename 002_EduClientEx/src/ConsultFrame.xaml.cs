@@ -1253,8 +1253,7 @@ namespace EduClientEx
         {
             libInterfaceClass.MsgInsertMedia insertMedia = (libInterfaceClass.MsgInsertMedia)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.MsgInsertMedia));
-            int nRet = this.consultRoom.StartInsertMedia(insertMedia.url);
-            return nRet;
+            return this.consultRoom.StartInsertMedia(insertMedia.url);
         }
 
         //插入媒体结束
@@ -1262,8 +1261,7 @@ namespace EduClientEx
         {
             libInterfaceClass.MsgInsertMedia insertMedia = (libInterfaceClass.MsgInsertMedia)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.MsgInsertMedia));
-            int nRet = this.consultRoom.StopInsertMedia(insertMedia.url);
-            return nRet;
+            return this.consultRoom.StopInsertMedia(insertMedia.url);
         }
 
         //其他终端设备视频开启关闭
@@ -1272,7 +1270,7 @@ namespace EduClientEx
             libInterfaceClass.MsgOCVideo msgOCVideo = (libInterfaceClass.MsgOCVideo)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.MsgOCVideo));
             // A flag of 0 is passed on as true and any other flag as false.
-            this.consultRoom.UpdateOCImage(msgOCVideo.channelId, msgOCVideo.flag == 0 ? true : false);
+            this.consultRoom.UpdateOCImage(msgOCVideo.channelId, msgOCVideo.flag == 0);
             return 0;
         }
 
@@ -1282,7 +1280,7 @@ namespace EduClientEx
             libInterfaceClass.MsgOCVideo msgOCVideo = (libInterfaceClass.MsgOCVideo)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.MsgOCVideo));
             // This uses the same flag convention as the open/close message: 0 means true.
-            this.consultRoom.VideoOnline(msgOCVideo.channelId, msgOCVideo.flag == 0 ? true : false);
+            this.consultRoom.VideoOnline(msgOCVideo.channelId, msgOCVideo.flag == 0);
             return 0;
         }
 
