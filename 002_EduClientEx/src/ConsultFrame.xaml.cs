@@ -40,7 +40,7 @@ namespace EduClientEx
         /// </summary>
         private libInterfaceClass.CallbackInterfaceClassMsg delegateInterfaceClassMsg = null;
         private TimerBaseOnServer m_timer;
-        private List<Button> lists = new List<Button>();
+        private List<Button> tabButtons = new List<Button>();
 
         public ConsultFrame()
         {
@@ -68,10 +68,10 @@ namespace EduClientEx
                 this.btnRecordClass.Visibility = Visibility.Collapsed;
                 this.recordClassCtrl.Visibility = Visibility.Hidden;
             }
-            this.lists.Add(this.btnAdjustDev);
-            this.lists.Add(this.btnLive);
-            this.lists.Add(this.btnRecordClass);
-            this.lists.Add(this.btnReturnCourseTable);
+            this.tabButtons.Add(this.btnAdjustDev);
+            this.tabButtons.Add(this.btnLive);
+            this.tabButtons.Add(this.btnRecordClass);
+            this.tabButtons.Add(this.btnReturnCourseTable);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -90,36 +90,36 @@ namespace EduClientEx
 
             try
             {
-                libInterfaceClass.stuUserInfo userInfomation = new libInterfaceClass.stuUserInfo();
-                userInfomation.szIp = ConfigData.StreamerIp;
-                userInfomation.szUserId = UserInfo.userId;
-                userInfomation.szUserName = UserInfo.name;
-                userInfomation.szHeadUrl = UserInfo.headUrl;
-                userInfomation.szPwd = UserInfo.pwd;
+                libInterfaceClass.stuUserInfo userInfo = new libInterfaceClass.stuUserInfo();
+                userInfo.szIp = ConfigData.StreamerIp;
+                userInfo.szUserId = UserInfo.userId;
+                userInfo.szUserName = UserInfo.name;
+                userInfo.szHeadUrl = UserInfo.headUrl;
+                userInfo.szPwd = UserInfo.pwd;
                 // The library receives 0 for a teacher and 1 for everyone else. The stream-flow
                 // registration below branches on the same two values.
-                userInfomation.userType = (UserInfo.userType == enuClientType.Teacher) ? 0 : 1;
+                userInfo.userType = (UserInfo.userType == enuClientType.Teacher) ? 0 : 1;
 
                 // The user info is marshalled into unmanaged memory because Init takes it as a raw
                 // pointer.
-                IntPtr p = System.Runtime.InteropServices.Marshal.AllocHGlobal(
-                    System.Runtime.InteropServices.Marshal.SizeOf(userInfomation));
-                System.Runtime.InteropServices.Marshal.StructureToPtr(userInfomation, p, true);
+                IntPtr pUserInfo = System.Runtime.InteropServices.Marshal.AllocHGlobal(
+                    System.Runtime.InteropServices.Marshal.SizeOf(userInfo));
+                System.Runtime.InteropServices.Marshal.StructureToPtr(userInfo, pUserInfo, true);
 
                 // The classroom library must be initialised before the stream-flow callbacks and
                 // the audio devices below are set up.
-                libInterfaceClass.Init(delegateInterfaceClassMsg, p, 0);
+                libInterfaceClass.Init(delegateInterfaceClassMsg, pUserInfo, 0);
                 libInterfaceClass.RecordClassInit();
 
                 // Only the panel that matches the user's role is bound to stream-flow statistics.
-                if (userInfomation.userType == 0)
+                if (userInfo.userType == 0)
                 {
-                    this.consultRoom.teacherPanel.netinfo.SetUserid(userInfomation.szUserId);
+                    this.consultRoom.teacherPanel.netinfo.SetUserid(userInfo.szUserId);
                     libInterfaceClass.SetCallbackStreamFlowEx(this.consultRoom.teacherPanel.netinfo._delegateStreamFlow);
                 }
-                else if (userInfomation.userType == 1)
+                else if (userInfo.userType == 1)
                 {
-                    this.consultRoom.studentPanel.netinfo.SetUserid(userInfomation.szUserId);
+                    this.consultRoom.studentPanel.netinfo.SetUserid(userInfo.szUserId);
                     libInterfaceClass.SetCallbackStreamFlowEx(this.consultRoom.studentPanel.netinfo._delegateStreamFlow);
                 }
 
@@ -176,12 +176,12 @@ namespace EduClientEx
             return;
         }
 
-        private void btnChangebackgound(Object sender)
+        private void HighlightTabButton(Object sender)
         {
-            Button b_temp = (Button)sender;
-            foreach (Button b in lists)
+            Button clicked = (Button)sender;
+            foreach (Button b in tabButtons)
             {
-                if (b.Equals(b_temp))
+                if (b.Equals(clicked))
                 {
                     b.SetValue(StyleProperty,
                         System.Windows.Application.Current.Resources["ButtonDownStyle_Font"]);
@@ -319,7 +319,7 @@ namespace EduClientEx
                 }
             }
             // The highlighted tab changes only after every guard has passed.
-            btnChangebackgound(sender);
+            HighlightTabButton(sender);
             this.SwitchCtrl(enuCtrlType.enuCtrlTypeCourseSchedule);
         }
 
@@ -493,7 +493,7 @@ namespace EduClientEx
             // The preview is started before the view switches, so the live control is ready when
             // it becomes visible; a failed preview leaves it uninitialised for the Start button.
             this.liveCtrl.isInit = this.liveCtrl.StartPreview();
-            btnChangebackgound(sender);
+            HighlightTabButton(sender);
             this.SwitchCtrl(enuCtrlType.enuCtrlTypeLive);
         }
 
@@ -549,7 +549,7 @@ namespace EduClientEx
 
             //销毁直播
             libInterfaceLive.StopLive();
-            btnChangebackgound(sender);
+            HighlightTabButton(sender);
             this.SwitchCtrl(enuCtrlType.enuCtrlTypeRecordClass);
             return;
         }
@@ -800,9 +800,9 @@ namespace EduClientEx
 
                 // The downloaded files are written into the room's dicHeadFiles through the ref
                 // argument.
-                CCmdLoadHead ctd = new CCmdLoadHead(users, ref this.consultRoom.dicHeadFiles);
+                CCmdLoadHead loadHeadCmd = new CCmdLoadHead(users, ref this.consultRoom.dicHeadFiles);
                 List<ICmd> cmds = new List<ICmd>();
-                cmds.Add(ctd);
+                cmds.Add(loadHeadCmd);
 
                 if (1 == ld.Start(cmds, true))
                 {
@@ -1030,11 +1030,11 @@ namespace EduClientEx
         //课程延时
         private void MsgDelayClass(IntPtr pData)
         {
-            libInterfaceClass.MsgDelayTime dlytm =
+            libInterfaceClass.MsgDelayTime delayMsg =
                 (libInterfaceClass.MsgDelayTime)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.MsgDelayTime));
             // The delay is forwarded as received, keyed by its course id.
-            this.consultRoom.OnDelayCourseTime(dlytm.courseId,dlytm.delayTime);
+            this.consultRoom.OnDelayCourseTime(delayMsg.courseId,delayMsg.delayTime);
         }
 
         //人员上下线
@@ -1196,10 +1196,10 @@ namespace EduClientEx
         //文档翻页
         private void OnMsgDocPageTurn(libInterfaceClass.enuInterfaceClassResult result, IntPtr pData)
         {
-            libInterfaceClass.MsgPageTurn pt = (libInterfaceClass.MsgPageTurn)System.Runtime.InteropServices.Marshal.PtrToStructure(
+            libInterfaceClass.MsgPageTurn pageTurn = (libInterfaceClass.MsgPageTurn)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.MsgPageTurn));
 
-            this.consultRoom.TurnPageDoc(pt);
+            this.consultRoom.TurnPageDoc(pageTurn);
 
             return;
         }
@@ -1497,13 +1497,13 @@ namespace EduClientEx
         private void MsgAnswerStartResp(libInterfaceClass.enuInterfaceClassResult result, IntPtr pData)
         {
             libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, "收到选择解答对象回复");
-            libInterfaceClass.AnswerResp answerReq = (libInterfaceClass.AnswerResp)System.Runtime.InteropServices.Marshal.PtrToStructure(
+            libInterfaceClass.AnswerResp answerResp = (libInterfaceClass.AnswerResp)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.AnswerResp));
-            if (answerReq.result == 0)
+            if (answerResp.result == 0)
             {
                 libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, "准备打开对方流媒体");
                 this.consultRoom.UpdateStudentAnswerState(
-                    answerReq.userId, libInterfaceClass.enumAnswerState.enuAnswerStart, 0,0);
+                    answerResp.userId, libInterfaceClass.enumAnswerState.enuAnswerStart, 0,0);
             }
             else
             {
@@ -1526,31 +1526,31 @@ namespace EduClientEx
         private void MsgAnswerStopResp(libInterfaceClass.enuInterfaceClassResult result, IntPtr pData)
         {
             libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, "收到停止解答的回复");
-            libInterfaceClass.AnswerResp answerReq = (libInterfaceClass.AnswerResp)System.Runtime.InteropServices.Marshal.PtrToStructure(
+            libInterfaceClass.AnswerResp answerResp = (libInterfaceClass.AnswerResp)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.AnswerResp));
             this.consultRoom.UpdateStudentAnswerState(
-                answerReq.userId, libInterfaceClass.enumAnswerState.enuAnswerStop, 0,0);
+                answerResp.userId, libInterfaceClass.enumAnswerState.enuAnswerStop, 0,0);
             return;
         }
 
         //回复申请解答
         private void MsgAnswerApplyResp(libInterfaceClass.enuInterfaceClassResult result, IntPtr pData)
         {
-            libInterfaceClass.AnswerResp answerReq = (libInterfaceClass.AnswerResp)System.Runtime.InteropServices.Marshal.PtrToStructure(
+            libInterfaceClass.AnswerResp answerResp = (libInterfaceClass.AnswerResp)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.AnswerResp));
             this.consultRoom.UpdateStudentAnswerState(
-                answerReq.userId, libInterfaceClass.enumAnswerState.enuAnswerApply,
-                answerReq.answerOptTime,0);
+                answerResp.userId, libInterfaceClass.enumAnswerState.enuAnswerApply,
+                answerResp.answerOptTime,0);
             return;
         }
 
         //回复取消回复解答
         private void MsgAnswerUnApplyResp(libInterfaceClass.enuInterfaceClassResult result, IntPtr pData)
         {
-            libInterfaceClass.AnswerResp answerReq = (libInterfaceClass.AnswerResp)System.Runtime.InteropServices.Marshal.PtrToStructure(
+            libInterfaceClass.AnswerResp answerResp = (libInterfaceClass.AnswerResp)System.Runtime.InteropServices.Marshal.PtrToStructure(
                 pData, typeof(libInterfaceClass.AnswerResp));
             this.consultRoom.UpdateStudentAnswerState(
-                answerReq.userId, libInterfaceClass.enumAnswerState.enuAnswerUnApply, 0,0);
+                answerResp.userId, libInterfaceClass.enumAnswerState.enuAnswerUnApply, 0,0);
             return;
         }
     } 
