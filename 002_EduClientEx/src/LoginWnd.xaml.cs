@@ -153,7 +153,7 @@ namespace EduClientEx
             {
                 MsgBodyPackAndParse.PackMsgGetRoomCourseReq(req, ref url);
 
-                int ret = HttpProtocol.GetResponse(url, ref response, 10000);
+                int ret = HttpProtocol.GetResponse(url, ref response, HttpProtocol.Timeout);
 
                 string szErrMsg = "";
                 switch ( ret )
@@ -226,7 +226,7 @@ namespace EduClientEx
             course.CurIndex = 1;
             course.TotalNum = RoomInfo.courseInfo.TotalNum-1; //需求要，一期的课下标从0开始，但web从2开始
             course.Record = "";
-            course.IsTeacher = RoomInfo.UserRole == enuClientType.Teacher ? true : false;
+            course.IsTeacher = RoomInfo.UserRole == enuClientType.Teacher;
             course.courseType = enuCourseType.courseSmallClass; //包班课类型为课外培训、审核课，都按小班课处理
             //course.courseRealType 正常上课若定义为小班课，课程不能拖动，不符合需求，故按课程的实际值上报
             if ( RoomInfo.courseInfo.CourseType == 1 || RoomInfo.courseInfo.CourseType == 30 )
@@ -272,8 +272,7 @@ namespace EduClientEx
             if ( loading.Start(listCmd) == 1 )
                 loading.ShowDialog();
 
-            ImageSource BannerSrc = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/loginbanner.png", UriKind.Absolute));
-            this.imgLoginBanner.Source = BannerSrc;
+            this.imgLoginBanner.Source = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/loginbanner.png", UriKind.Absolute));
             labelVersion.Content += ConfigData.Version;
 
             labelVersion.HorizontalContentAlignment = HorizontalAlignment.Right;
@@ -411,7 +410,7 @@ namespace EduClientEx
             {
                 string url = "";
                 MsgBodyPackAndParse.PackLoginReqUrl(req, ref url);
-                int ret = HttpProtocol.GetResponse(url, ref response, 10000);
+                int ret = HttpProtocol.GetResponse(url, ref response, HttpProtocol.Timeout);
 
                 string szErrMsg = "";
                 switch ( ret )
