@@ -43,7 +43,7 @@ namespace EduClientEx
         /// row = begin hour + 1. Runs every timer tick as well as after navigation, so the lock
         /// keeps a tick from interleaving with a call from elsewhere.
         /// </summary>
-        public void ShowCurse()
+        public void ShowCourse()
         {
             lock (lockshow)
             {
@@ -101,9 +101,9 @@ namespace EduClientEx
         private void Init()
         {
             // Time fields are dropped so that m_FirstWeekDay falls on midnight and the day offsets
-            // in ShowCurse count from the start of Monday.
-            DateTime beginTime = DateTime.Now;
-            DateTime nowtime = new DateTime(beginTime.Year, beginTime.Month, beginTime.Day, 0, 0, 0);
+            // in ShowCourse count from the start of Monday.
+            DateTime now = DateTime.Now;
+            DateTime nowtime = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
 
             //当前是今年第几周
             m_WeekIndex = gc.GetWeekOfYear(nowtime, CalendarWeekRule.FirstDay, DayOfWeek.Monday); //今年的第几周 
@@ -116,8 +116,7 @@ namespace EduClientEx
             // DayOfWeek counts Sunday as 0; remapping gives Monday 0 to Sunday 6, so Sunday goes
             // back 6 days to the Monday before it.
             iDayOfWeek = iDayOfWeek == 0 ? 6 : iDayOfWeek - 1;
-            int iDays = -1 * iDayOfWeek;
-            m_FirstWeekDay = nowtime.AddDays(iDays);
+            m_FirstWeekDay = nowtime.AddDays(-iDayOfWeek);
 
             //当前年
             m_YearIndex = nowtime.Year;
@@ -128,11 +127,11 @@ namespace EduClientEx
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // Labels are set before courses are drawn; the first ShowCurse uses whatever
+            // Labels are set before courses are drawn; the first ShowCourse uses whatever
             // CourseList already holds, as GetCourseList is not called here.
             this.ShowTimeText();
 
-            this.ShowCurse();
+            this.ShowCourse();
 
             //启动更新计时器
             m_timerRefreshCourse.Interval = new TimeSpan(0, 0, 1);
@@ -227,7 +226,7 @@ namespace EduClientEx
 
             this.ShowTimeText();
             GetCourseList();
-            this.ShowCurse();
+            this.ShowCourse();
         }
 
         /// <summary>
@@ -247,7 +246,7 @@ namespace EduClientEx
 
             this.ShowTimeText();
             GetCourseList();
-            this.ShowCurse();
+            this.ShowCourse();
         }
 
         /// <summary>
@@ -263,7 +262,7 @@ namespace EduClientEx
 
             this.ShowTimeText();
             GetCourseList();
-            this.ShowCurse();
+            this.ShowCourse();
         }
 
         /// <summary>
@@ -273,13 +272,13 @@ namespace EduClientEx
         {
             // A whole week from the current Monday, so the grid columns stay aligned to Monday
             // through Sunday.
-            m_FirstWeekDay = m_FirstWeekDay.AddDays(7); ;
+            m_FirstWeekDay = m_FirstWeekDay.AddDays(7);
             m_WeekIndex = gc.GetWeekOfYear(m_FirstWeekDay, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
             m_YearIndex = m_FirstWeekDay.Year;
 
             this.ShowTimeText();
             GetCourseList();
-            this.ShowCurse();
+            this.ShowCourse();
         }
 
         /// <summary>
@@ -290,7 +289,7 @@ namespace EduClientEx
             this.Init();
             this.ShowTimeText();
             GetCourseList();
-            this.ShowCurse();
+            this.ShowCourse();
         }
 
         #endregion
@@ -370,7 +369,7 @@ namespace EduClientEx
                 // result instead of being built here.
                 GetCourseList();
             }
-            ShowCurse();
+            ShowCourse();
         }
 
         //更新课表
@@ -448,7 +447,7 @@ namespace EduClientEx
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            ShowCurse();
+            ShowCourse();
         }
         public void Close()
         {

@@ -34,7 +34,7 @@ namespace EduClientEx
             courseinfo.CourseId = UserInfo.RoomId;
             courseinfo.CourseName = "一对一演示教学";
             // The lesson starts 5 minutes after svrTime and lasts 30 minutes, so it always falls
-            // in the current week and in ShowCurse spans one row.
+            // in the current week and in ShowCourse spans one row.
             courseinfo.BeginTime = svrTime + new TimeSpan(0,5,0);
             courseinfo.EndTime = svrTime + new TimeSpan(0,35,0);
             courseinfo.Status = 2;
