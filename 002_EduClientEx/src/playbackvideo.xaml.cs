@@ -14,7 +14,7 @@ namespace EduClientEx
         /// below the 32-pixel title row.
         /// </summary>
         private wfPlayWndCtrl.PlayBackWnd playbackctl = new wfPlayWndCtrl.PlayBackWnd();
-        public PlaybackVideo(string couresName, DateTime begintime, DateTime endTime, string teacherName, string recordUrl)
+        public PlaybackVideo(string courseName, DateTime begintime, DateTime endTime, string teacherName, string recordUrl)
         {
             InitializeComponent();
             // The host must be added to the grid before Loaded fires, because Window_Loaded starts
@@ -28,7 +28,7 @@ namespace EduClientEx
             // Builds a title such as "Name（授课老师：T  课程时间：2024-01-02 08:00:00至09:00:00）". Only the
             // date of begintime is shown, so a lesson that crosses midnight shows only its start
             // date.
-            string videoTitle = couresName;
+            string videoTitle = courseName;
             videoTitle += "（授课老师：" + teacherName;
             videoTitle += "  课程时间：";
             videoTitle += begintime.ToString("yyyy-MM-dd") + " ";
