@@ -71,7 +71,7 @@ namespace EduClientEx
         private void InitializeTheme()
         {
             // Each new window adds the dictionary to the application resources again.
-            Application.Current.Resources.MergedDictionaries.Add(Application.LoadComponent(new Uri(string.Format("../style/CommWnd.xaml"), UriKind.Relative)) as ResourceDictionary);
+            Application.Current.Resources.MergedDictionaries.Add(Application.LoadComponent(new Uri("../style/CommWnd.xaml", UriKind.Relative)) as ResourceDictionary);
         }
 
         /// <summary>
