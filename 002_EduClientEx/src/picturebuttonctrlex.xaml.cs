@@ -58,8 +58,7 @@ namespace EduClientEx
         {
             // The event is re-raised with this control as its source, so handlers see the picture
             // button rather than the inner Button.
-            RoutedEventArgs newEventArgs = new RoutedEventArgs(PictureButtonCtrlEx.ClickEvent, this);
-            RaiseEvent(newEventArgs);
+            RaiseEvent(new RoutedEventArgs(PictureButtonCtrlEx.ClickEvent, this));
         }
 
         private void picButton_MouseEnter(object sender, MouseEventArgs e)
