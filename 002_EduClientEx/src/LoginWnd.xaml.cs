@@ -365,15 +365,15 @@ namespace EduClientEx
 
                 //用当前日期置成周一的7点0分0秒
                 DateTime dtStart = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day, 7, 0, 0);
-                int days = (int)gcalendar.GetDayOfWeek(dtStart);
-                if ( days == 0 )
-                    days = 7;
-                TimeSpan tsdays = new TimeSpan(days - 1, 0, 0, 0);
+                int dayOfWeek = (int)gcalendar.GetDayOfWeek(dtStart);
+                if ( dayOfWeek == 0 )
+                    dayOfWeek = 7;
+                TimeSpan tsdays = new TimeSpan(dayOfWeek - 1, 0, 0, 0);
                 dtStart = dtStart - tsdays;
 
                 //用当前日期置成周日的23点59分59秒
                 DateTime dtEnd = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day, 23, 59, 59);
-                tsdays = new TimeSpan(7 - days, 0, 0, 0);
+                tsdays = new TimeSpan(7 - dayOfWeek, 0, 0, 0);
                 dtEnd = dtEnd + tsdays;
                 CmdGetCourseList cmd = new CmdGetCourseList(szUserId, type, dtStart, dtEnd);
 
