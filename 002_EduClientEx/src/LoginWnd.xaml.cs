@@ -153,7 +153,7 @@ namespace EduClientEx
             {
                 MsgBodyPackAndParse.PackMsgGetRoomCourseReq(req, ref url);
 
-                int ret = HttpProtocol.GetResponse(url, ref response, 10000);
+                int ret = HttpProtocol.GetResponse(url, ref response, HttpProtocol.Timeout);
 
                 string szErrMsg = "";
                 switch ( ret )
@@ -226,7 +226,7 @@ namespace EduClientEx
             course.CurIndex = 1;
             course.TotalNum = RoomInfo.courseInfo.TotalNum-1; //需求要，一期的课下标从0开始，但web从2开始
             course.Record = "";
-            course.IsTeacher = RoomInfo.UserRole == enuClientType.Teacher ? true : false;
+            course.IsTeacher = RoomInfo.UserRole == enuClientType.Teacher;
             course.courseType = enuCourseType.courseSmallClass; //包班课类型为课外培训、审核课，都按小班课处理
             //course.courseRealType 正常上课若定义为小班课，课程不能拖动，不符合需求，故按课程的实际值上报
             if ( RoomInfo.courseInfo.CourseType == 1 || RoomInfo.courseInfo.CourseType == 30 )
@@ -272,8 +272,7 @@ namespace EduClientEx
             if ( loading.Start(listCmd) == 1 )
                 loading.ShowDialog();
 
-            ImageSource BannerSrc = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/loginbanner.png", UriKind.Absolute));
-            this.imgLoginBanner.Source = BannerSrc;
+            this.imgLoginBanner.Source = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/loginbanner.png", UriKind.Absolute));
             labelVersion.Content += ConfigData.Version;
 
             labelVersion.HorizontalContentAlignment = HorizontalAlignment.Right;
@@ -366,15 +365,15 @@ namespace EduClientEx
 
                 //用当前日期置成周一的7点0分0秒
                 DateTime dtStart = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day, 7, 0, 0);
-                int days = (int)gcalendar.GetDayOfWeek(dtStart);
-                if ( days == 0 )
-                    days = 7;
-                TimeSpan tsdays = new TimeSpan(days - 1, 0, 0, 0);
+                int dayOfWeek = (int)gcalendar.GetDayOfWeek(dtStart);
+                if ( dayOfWeek == 0 )
+                    dayOfWeek = 7;
+                TimeSpan tsdays = new TimeSpan(dayOfWeek - 1, 0, 0, 0);
                 dtStart = dtStart - tsdays;
 
                 //用当前日期置成周日的23点59分59秒
                 DateTime dtEnd = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day, 23, 59, 59);
-                tsdays = new TimeSpan(7 - days, 0, 0, 0);
+                tsdays = new TimeSpan(7 - dayOfWeek, 0, 0, 0);
                 dtEnd = dtEnd + tsdays;
                 CmdGetCourseList cmd = new CmdGetCourseList(szUserId, type, dtStart, dtEnd);
 
@@ -411,7 +410,7 @@ namespace EduClientEx
             {
                 string url = "";
                 MsgBodyPackAndParse.PackLoginReqUrl(req, ref url);
-                int ret = HttpProtocol.GetResponse(url, ref response, 10000);
+                int ret = HttpProtocol.GetResponse(url, ref response, HttpProtocol.Timeout);
 
                 string szErrMsg = "";
                 switch ( ret )
