@@ -25,7 +25,7 @@ namespace EduClientEx
         {
             if (messageMode != null)
             {
-                messageMode.RealseResource();
+                messageMode.ReleaseResource();
                 messageMode = null;
             }
             MessageModeActiveMq mq = new MessageModeActiveMq();

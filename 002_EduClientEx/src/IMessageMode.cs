@@ -13,7 +13,7 @@ namespace EduClientEx
         event DelegateRecvMsg EventRecvMsg;
         int InitConsumer();
         int InitProducer();
-        int SendToMsg(MessageInfo _msg);
-        void RealseResource();
+        int SendToMsg(MessageInfo msg);
+        void ReleaseResource();
     }
 }

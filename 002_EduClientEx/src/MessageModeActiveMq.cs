@@ -12,13 +12,13 @@ namespace EduClientEx
     /// </summary>
     public class MessageModeActiveMq : IMessageMode
     {
-        private IConnectionFactory Product_factory;
-        private IConnectionFactory Consumer_factory;
+        private IConnectionFactory producerFactory;
+        private IConnectionFactory consumerFactory;
         private IConnection connection;
         private ISession session;
         private IMessageConsumer consumer;
         public event DelegateRecvMsg EventRecvMsg;
-        private string split = "$$$";
+        private string separator = "$$$";
         private string messageId;
 
         public string clientId { get; set; }
@@ -36,8 +36,8 @@ namespace EduClientEx
                 // call after a failure tries again.
                 if (consumer == null)
                 {
-                    Consumer_factory = new ConnectionFactory(brokerUri);
-                    connection = Consumer_factory.CreateConnection();
+                    consumerFactory = new ConnectionFactory(brokerUri);
+                    connection = consumerFactory.CreateConnection();
                     connection.ClientId = clientId;
                     connection.Start();
                     session = connection.CreateSession();
@@ -63,7 +63,7 @@ namespace EduClientEx
             {
                 if (!string.IsNullOrEmpty(brokerUri))
                 {
-                    Product_factory = new ConnectionFactory(brokerUri);
+                    producerFactory = new ConnectionFactory(brokerUri);
                     return 0;
                 }
                 else
@@ -78,15 +78,15 @@ namespace EduClientEx
             }
         }
 
-        public int SendToMsg(MessageInfo _msg)
+        public int SendToMsg(MessageInfo msg)
         {
 
-            if (Product_factory != null)
+            if (producerFactory != null)
             {
                 try
                 {
                     // Each send opens and closes its own connection and session.
-                    using (IConnection connection = Product_factory.CreateConnection())
+                    using (IConnection connection = producerFactory.CreateConnection())
                     {
                         using (ISession session = connection.CreateSession())
                         {
@@ -95,8 +95,7 @@ namespace EduClientEx
                             ITextMessage message = producer.CreateTextMessage();
                             // Text after the first "$$$" is kept but is cut at any later "$$$"
                             // when received.
-                            string strJson = UserName + split + _msg.msg;//在消息上加入用户名                 
-                            message.Text = strJson;
+                            message.Text = UserName + separator + msg.msg;//在消息上加入用户名                 
                             // The ID of the last sent message is kept so the listener can skip its
                             // own echo; the lock holds the echo back until the ID is kept.
                             lock (this)
@@ -123,7 +122,7 @@ namespace EduClientEx
             }
         }
 
-        public void RealseResource()
+        public void ReleaseResource()
         {
             consumer.Close();
             session.Close();
@@ -132,8 +131,8 @@ namespace EduClientEx
 
         private void consumer_Listener(IMessage message)
         {
-            ITextMessage receiveStr = message as ITextMessage;
-            if (receiveStr == null || receiveStr.Text == null)
+            ITextMessage textMessage = message as ITextMessage;
+            if (textMessage == null || textMessage.Text == null)
             {
                 return;
             }
@@ -142,19 +141,19 @@ namespace EduClientEx
             lock (this) { }
             // Messages are delivered only after a send has set messageId and when the message is
             // not the one just sent.
-            if (!receiveStr.NMSMessageId.Equals(messageId) && messageId != "")
+            if (!textMessage.NMSMessageId.Equals(messageId) && messageId != "")
             {
                 // Empty pieces are removed, so a message with no name or no text has fewer than
                 // two parts and is dropped.
-                string[] strBuf = receiveStr.Text.Split(new string[] { split }, StringSplitOptions.RemoveEmptyEntries);
-                if (strBuf.Length < 2)
+                string[] parts = textMessage.Text.Split(new string[] { separator }, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length < 2)
                 {
                     return;
                 }
                 info.toname = "";
-                info.msg = strBuf[1];
+                info.msg = parts[1];
                 info.time = DateTime.Now.ToString("T");
-                info.myname = strBuf[0];
+                info.myname = parts[0];
                 EventRecvMsg(ref info);
             }
         }
