@@ -222,7 +222,7 @@ namespace EduClientEx
         #endregion
 
         #region 直播助手上传本地课件文件
-        public static bool PackWebClientUploadFileReq(MsgUploadFile.Req req, ref string outUrl)
+        public static bool PackWebClientUploadFileReq(MsgUploadFile.Req req, ref string outResp)
         {
             //MIME - Type: application/x-www-form-urlencoded
             string raw = "http://";
@@ -236,7 +236,7 @@ namespace EduClientEx
 
                 myWebClient.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
                 byte[] responseArray = myWebClient.UploadFile(new Uri(raw), "POST", req.fileName);
-                outUrl = System.Text.Encoding.GetEncoding("gb2312").GetString(responseArray);
+                outResp = System.Text.Encoding.GetEncoding("gb2312").GetString(responseArray);
             }
             return true; 
         }
@@ -400,7 +400,7 @@ namespace EduClientEx
             resp = JsonHelper.DeserializeJsonToObject<RecordClassForLearningEvidence.Resp>(msgBody);
             return true;
         }
-        public static bool RecordClassStopForLearningEvidenceResp(RecordClassForLearningEvidence.Req req, ref string outUrl)
+        public static bool RecordClassStopForLearningEvidenceReq(RecordClassForLearningEvidence.Req req, ref string outUrl)
         {
             string raw = "http://" + ConfigData.WebAddr + "/index.php?m=App&c=Study&a=record";
             Dictionary<string, object> dic = new Dictionary<string, object>();
