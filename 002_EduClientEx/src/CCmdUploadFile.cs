@@ -31,27 +31,24 @@ namespace EduClientEx
             FileInfo fileInfo = new FileInfo(fileName);
             if (fileInfo.Length > max_file_size)
             {
-                String strErr = "上传文件最大允许10MB";
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "上传文件最大允许10MB");
                 return -1;
             }
 
             //截取出文件名称
-            int nFileNameLenth = fileName.Length - fileName.LastIndexOf('\\') - 1;
+            int fileNameLength = fileName.Length - fileName.LastIndexOf('\\') - 1;
             // The length counts the name after the last backslash, extension included; for example
             // "a\\lesson.pdf" gives 10.
-            if (nFileNameLenth > 30)
+            if (fileNameLength > 30)
             {
-                String strErr = "上传文件名字太长:" + nFileNameLenth;
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "上传文件名字太长:" + fileNameLength);
                 return -1;
             }
 
             //上传课件
             if (upload() != 0)
             {
-                String strErr = "上传课件失败, 文件名称:" + fileName;
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "上传课件失败, 文件名称:" + fileName);
                 return -1;
             }
 
@@ -95,7 +92,7 @@ namespace EduClientEx
                     //因为base64编码的名字会有“+”，在Url转发的时候会把‘+’当作空格，所以加一个UrlEncode,变成%2B，服务接收到时会url解码
                     szBuf = szBuf.Replace("+", "%2B");
 
-                    if (HttpProtocol.GetResponse(szBuf, ref szfileInfoResp, 10000) != 0)
+                    if (HttpProtocol.GetResponse(szBuf, ref szfileInfoResp, HttpProtocol.Timeout) != 0)
                     {
                         return -1;
                     }
@@ -115,15 +112,15 @@ namespace EduClientEx
             // other value leaves docType unset.
             if (resp.fileType == 1)
             {
-                docInfo.docType = "pdf";
+                docInfo.docType = DocumentManager.DocType.PDF;
             }
             else if(resp.fileType == 2)
             {
-                docInfo.docType = "word";
+                docInfo.docType = DocumentManager.DocType.WORD;
             }
             else if(resp.fileType == 3)
             {
-                docInfo.docType = "ppt";
+                docInfo.docType = DocumentManager.DocType.PPT;
             }
             else if(resp.fileType == 4)
             {

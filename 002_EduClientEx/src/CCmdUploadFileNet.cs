@@ -29,25 +29,22 @@ namespace EduClientEx
             FileInfo fileInfo = new FileInfo(fileName);
             if (fileInfo.Length > max_file_size)
             {
-                String strErr = "上传文件最大允许10MB";
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "上传文件最大允许10MB");
                 return -1;
             }
 
             //截取出文件名称
-            int nFileNameLenth = fileName.Length - fileName.LastIndexOf('\\') - 1;
-            if (nFileNameLenth > 30)
+            int fileNameLength = fileName.Length - fileName.LastIndexOf('\\') - 1;
+            if (fileNameLength > 30)
             {
-                String strErr = "上传文件名字太长:" + nFileNameLenth;
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "上传文件名字太长:" + fileNameLength);
                 return -1;
             }
 
             //上传课件
             if (upload() != 0)
             {
-                String strErr = "上传课件失败, 文件名称:" + fileName;
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, strErr);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "上传课件失败, 文件名称:" + fileName);
                 return -1;
             }
 
@@ -100,12 +97,11 @@ namespace EduClientEx
                 {
                     return -1;
                 }
-                string boundary = "";
+                string body = "";
                 string szResp = "";
-                MsgBodyPackAndParse.PackWebClientUploadFileNetReq(req, ref szBuf, ref boundary);
+                MsgBodyPackAndParse.PackWebClientUploadFileNetReq(req, ref szBuf, ref body);
                 // The 600000 ms timeout equals 10 minutes.
-                int nRet = HttpProtocol.GetPostResponse(szBuf, boundary, ref szResp, 600000);//10min
-                if (nRet != 0)
+                if (HttpProtocol.GetPostResponse(szBuf, body, ref szResp, 600000) != 0)//10min
                 {
                     return -1;
                 }
@@ -126,15 +122,15 @@ namespace EduClientEx
                 docInfo.docName = DocumentManager.getFileNameWithExt(fileName);
                 if (req.DocExt == 1)
                 {
-                    docInfo.docType = "pdf";
+                    docInfo.docType = DocumentManager.DocType.PDF;
                 }
                 else if (req.DocExt == 2)
                 {
-                    docInfo.docType = "word";
+                    docInfo.docType = DocumentManager.DocType.WORD;
                 }
                 else if (req.DocExt == 3)
                 {
-                    docInfo.docType = "ppt";
+                    docInfo.docType = DocumentManager.DocType.PPT;
                 }else if(req.DocExt == 4)
                 {
                     docInfo.docType = "excel";
