@@ -34,8 +34,7 @@ namespace EduClientEx
                 }
                 MsgBodyPackAndParse.PackMsgGetMediaFileInfoReq(req, ref szBuf);
 
-                int ret = HttpProtocol.GetResponse(szBuf, ref szResp, 10000);
-                if (ret != 0)
+                if (HttpProtocol.GetResponse(szBuf, ref szResp, HttpProtocol.Timeout) != 0)
                 {
                     return -1;
                 }
@@ -70,8 +69,7 @@ namespace EduClientEx
             }
             catch (Exception e)
             {
-                string sLog = "获取课件列表异常: " + e.Message;
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, sLog);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "获取课件列表异常: " + e.Message);
                 return -1;
             }
 
