@@ -85,9 +85,8 @@ namespace EduClientEx
             }
             catch (Exception e)
             {
-                string sLog = "解析课程表数据异常: ";
                 base.ErrorMsg = e.Message;
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, sLog + base.ErrorMsg);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "解析课程表数据异常: " + base.ErrorMsg);
 
                 // A parse exception is logged and reported as a failure, with ErrorMsg set.
                 return -1;
@@ -153,74 +152,74 @@ namespace EduClientEx
                 // Student records come one per student per course, so they are grouped by
                 // CourseId, and a repeated StudentID within a course is dropped.
                 Dictionary<string, List<GetCourseListMsg.CStudentInfo>> dictCourseStudent = new Dictionary<string, List<GetCourseListMsg.CStudentInfo>>();
-                foreach (GetCourseListMsg.CStudentInfo item2 in resp.data.Student)
+                foreach (GetCourseListMsg.CStudentInfo studentRecord in resp.data.Student)
                 {
-                    if (dictCourseStudent.ContainsKey(item2.CourseId))
+                    if (dictCourseStudent.ContainsKey(studentRecord.CourseId))
                     {
-                        if (dictCourseStudent[item2.CourseId].Find((GetCourseListMsg.CStudentInfo studentinfo)=> {
-                            return studentinfo.StudentID == item2.StudentID;
+                        if (dictCourseStudent[studentRecord.CourseId].Find((GetCourseListMsg.CStudentInfo studentinfo)=> {
+                            return studentinfo.StudentID == studentRecord.StudentID;
                         }
                         ) == null)
                         {
-                            dictCourseStudent[item2.CourseId].Add(item2);
+                            dictCourseStudent[studentRecord.CourseId].Add(studentRecord);
                         }
                     }
                     else
                     {
                         List<GetCourseListMsg.CStudentInfo> listStudents = new List<GetCourseListMsg.CStudentInfo>();
-                        listStudents.Add(item2);
-                        dictCourseStudent.Add(item2.CourseId, listStudents);
+                        listStudents.Add(studentRecord);
+                        dictCourseStudent.Add(studentRecord.CourseId, listStudents);
                     }
                 }
-                foreach (List<GetCourseListMsg.CStudentInfo> value in dictCourseStudent.Values)
+                foreach (List<GetCourseListMsg.CStudentInfo> courseStudents in dictCourseStudent.Values)
                 {
-                    CourseInfo courseInfo2 = new CourseInfo();
-                    courseInfo2.ListStudentInfo = new List<stUserInfo>();
+                    CourseInfo teacherCourse = new CourseInfo();
+                    teacherCourse.ListStudentInfo = new List<stUserInfo>();
                     // Course fields are overwritten by each student record of the group, so the
                     // last record's values are the ones kept.
-                    foreach (GetCourseListMsg.CStudentInfo item3 in value)
+                    foreach (GetCourseListMsg.CStudentInfo record in courseStudents)
                     {
-                        courseInfo2.BeginTime = PubMethod.ConvertToDateTime((int)item3.BeginTime);
-                        courseInfo2.EndTime = PubMethod.ConvertToDateTime((int)item3.EndTime);
-                        courseInfo2.EndTime += new TimeSpan(0, 0, item3.ExtraTime);
-                        courseInfo2.CourseId = item3.CourseId;
-                        courseInfo2.CourseName = item3.CourseName;
-                        courseInfo2.CurIndex = item3.CurIndex;
-                        courseInfo2.Status = item3.Status;
-                        courseInfo2.TotalNum = item3.TotalNum;
-                        courseInfo2.Record = item3.Record;
-                        courseInfo2.IsTeacher = (cltType == enuClientType.Teacher);
-                        courseInfo2.RealStartTime = item3.RealStartTime;
-                        courseInfo2.ViewNum = item3.ViewNum;
-                        courseInfo2.IsLive = item3.IsLive;
-                        courseInfo2.courseType = enuCourseType.courseSmallClass;
-                        courseInfo2.DelayLength = ((item3.DelayLength > 1800 || item3.DelayLength < 0) ? 1800 : item3.DelayLength);
-                        if (item3.CourseType == 1 || item3.CourseType == 30)
+                        teacherCourse.BeginTime = PubMethod.ConvertToDateTime((int)record.BeginTime);
+                        teacherCourse.EndTime = PubMethod.ConvertToDateTime((int)record.EndTime);
+                        teacherCourse.EndTime += new TimeSpan(0, 0, record.ExtraTime);
+                        teacherCourse.CourseId = record.CourseId;
+                        teacherCourse.CourseName = record.CourseName;
+                        teacherCourse.CurIndex = record.CurIndex;
+                        teacherCourse.Status = record.Status;
+                        teacherCourse.TotalNum = record.TotalNum;
+                        teacherCourse.Record = record.Record;
+                        teacherCourse.IsTeacher = (cltType == enuClientType.Teacher);
+                        teacherCourse.RealStartTime = record.RealStartTime;
+                        teacherCourse.ViewNum = record.ViewNum;
+                        teacherCourse.IsLive = record.IsLive;
+                        teacherCourse.courseType = enuCourseType.courseSmallClass;
+                        teacherCourse.DelayLength = ((record.DelayLength > 1800 || record.DelayLength < 0) ? 1800 : record.DelayLength);
+                        if (record.CourseType == 1 || record.CourseType == 30)
                         {
-                            courseInfo2.courseRealType = enuCourseType.courseOne2One;
+                            teacherCourse.courseRealType = enuCourseType.courseOne2One;
                         }
-                        else if (item3.CourseType == 8 || item3.CourseType == 31)
+                        else if (record.CourseType == 8 || record.CourseType == 31)
                         {
-                            courseInfo2.courseRealType = enuCourseType.courseSmallClass;
+                            teacherCourse.courseRealType = enuCourseType.courseSmallClass;
                         }
-                        else if (item3.CourseType == 36)
+                        else if (record.CourseType == 36)
                         {
-                            courseInfo2.courseRealType = enuCourseType.courseTuoguanban;
+                            teacherCourse.courseRealType = enuCourseType.courseTuoguanban;
                         }
-                        else if (item3.CourseType == 81)
+                        else if (record.CourseType == 81)
                         {
-                            courseInfo2.courseRealType = enuCourseType.courseShuangShi;
+                            teacherCourse.courseRealType = enuCourseType.courseShuangShi;
                         }
                         else
                         {
-                            courseInfo2.courseRealType = enuCourseType.courseSmallClass;
+                            teacherCourse.courseRealType = enuCourseType.courseSmallClass;
                         }
-                        stUserInfo item = default;
-                        item.userId = item3.StudentID.ToString();
-                        item.userName = item3.StudentName;
-                        courseInfo2.ListStudentInfo.Add(item);
+                        stUserInfo student = default;
+                        student.userId = record.StudentID.ToString();
+                        student.userName = record.StudentName;
+                        teacherCourse.ListStudentInfo.Add(student);
                     }
-                    CourseList.InputCourse(courseInfo2);
+                    CourseList.InputCourse(teacherCourse);
                 }
             }
             // This is reached only after the list has been filled.

@@ -44,9 +44,8 @@ namespace EduClientEx
             }
             catch (Exception e)
             {
-                string sLog = "解析教室状态数据异常: ";
                 base.ErrorMsg = e.Message;
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, sLog + base.ErrorMsg);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "解析教室状态数据异常: " + base.ErrorMsg);
             }
 
             // Always returns 0, even on failure; RoomStatus is then left unchanged.
