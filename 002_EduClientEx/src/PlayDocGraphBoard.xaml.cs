@@ -160,18 +160,18 @@ namespace EduClientEx
                 //绘制参数
                 sp.countPoints = shapeInfo.listPoints.Count;
                 sp.lineWidth = shapeInfo.size;
-                List<libInterfaceClass.ShapePointF> slpf = new List<libInterfaceClass.ShapePointF>();
+                List<libInterfaceClass.ShapePointF> points = new List<libInterfaceClass.ShapePointF>();
                 for (int i = 0; i < shapeInfo.listPoints.Count; i++)
                 {
-                    libInterfaceClass.ShapePointF sf = new libInterfaceClass.ShapePointF();
-                    sf.fX = shapeInfo.listPoints[i].X;
-                    sf.fY = shapeInfo.listPoints[i].Y;
-                    slpf.Add(sf);
+                    libInterfaceClass.ShapePointF point = new libInterfaceClass.ShapePointF();
+                    point.fX = shapeInfo.listPoints[i].X;
+                    point.fY = shapeInfo.listPoints[i].Y;
+                    points.Add(point);
                 }
                 // Both this point buffer and the struct block below are freed after the send call,
                 // so the native side must not hold either pointer once DocShapeDraw or
                 // DocShapeMove returns.
-                sp.pListPoints = PubMethod.MarshalStructArrayToPtr(slpf);
+                sp.pListPoints = PubMethod.MarshalStructArrayToPtr(points);
                 param = Marshal.AllocHGlobal(Marshal.SizeOf(sp));
                 Marshal.StructureToPtr(sp, param, false);
             }
@@ -206,33 +206,31 @@ namespace EduClientEx
                 case enumShapeType.enumShapeRectangle:
                 case enumShapeType.enumShapeArrow:
                     //绘制参数
-                    libInterfaceClass.ShapeParam sp1 = new libInterfaceClass.ShapeParam();
-                    sp1.fBeginX = shapeInfo.ptBegin.X;
-                    sp1.fBeginY = shapeInfo.ptBegin.Y;
-                    sp1.fEndX = shapeInfo.ptEnd.X;
-                    sp1.fEndY = shapeInfo.ptEnd.Y;
-                    sp1.lineWidth = shapeInfo.size;
-                    param = Marshal.AllocHGlobal(Marshal.SizeOf(sp1));
+                    libInterfaceClass.ShapeParam lineParam = new libInterfaceClass.ShapeParam();
+                    lineParam.fBeginX = shapeInfo.ptBegin.X;
+                    lineParam.fBeginY = shapeInfo.ptBegin.Y;
+                    lineParam.fEndX = shapeInfo.ptEnd.X;
+                    lineParam.fEndY = shapeInfo.ptEnd.Y;
+                    lineParam.lineWidth = shapeInfo.size;
+                    param = Marshal.AllocHGlobal(Marshal.SizeOf(lineParam));
                     // Passing true to fDeleteOld releases old contents of uninitialised memory
                     // just returned by AllocHGlobal; the text branch below does the same.
-                    Marshal.StructureToPtr(sp1, param, true);
+                    Marshal.StructureToPtr(lineParam, param, true);
 
-                    string msg = String.Format("画图, 起点[{0},{1}], 终点[{2},{3}]", sp1.fBeginX, sp1.fBeginY, sp1.fEndX, sp1.fEndY);
-                    libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, msg);
+                    libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, String.Format("画图, 起点[{0},{1}], 终点[{2},{3}]", lineParam.fBeginX, lineParam.fBeginY, lineParam.fEndX, lineParam.fEndY));
                     break;
                 case enumShapeType.enumShapeText:
                     //绘制参数
-                    libInterfaceClass.ShapeTextParam st1 = new libInterfaceClass.ShapeTextParam();
-                    st1.fBeginX = shapeInfo.ptBegin.X;
-                    st1.fBeginY = shapeInfo.ptBegin.Y;
-                    st1.fEndX = shapeInfo.ptEnd.X;
-                    st1.fEndY = shapeInfo.ptEnd.Y;
-                    st1.fontSize = shapeInfo.size;
-                    st1.text = shapeInfo.textValue;
-                    param = Marshal.AllocHGlobal(Marshal.SizeOf(st1));
-                    Marshal.StructureToPtr(st1, param, true);
-                    string msg2 = String.Format("写文本, 起点[{0},{1}], 终点[{2},{3}]", st1.fBeginX, st1.fBeginY, st1.fEndX, st1.fEndY);
-                    libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, msg2);
+                    libInterfaceClass.ShapeTextParam textParam = new libInterfaceClass.ShapeTextParam();
+                    textParam.fBeginX = shapeInfo.ptBegin.X;
+                    textParam.fBeginY = shapeInfo.ptBegin.Y;
+                    textParam.fEndX = shapeInfo.ptEnd.X;
+                    textParam.fEndY = shapeInfo.ptEnd.Y;
+                    textParam.fontSize = shapeInfo.size;
+                    textParam.text = shapeInfo.textValue;
+                    param = Marshal.AllocHGlobal(Marshal.SizeOf(textParam));
+                    Marshal.StructureToPtr(textParam, param, true);
+                    libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelDebug, String.Format("写文本, 起点[{0},{1}], 终点[{2},{3}]", textParam.fBeginX, textParam.fBeginY, textParam.fEndX, textParam.fEndY));
                     break;
                 default:
                     break;
@@ -298,10 +296,10 @@ namespace EduClientEx
                 {
                     try
                     {
-                        Process[] prosses = Process.GetProcessesByName("POWERPNT");
-                        foreach (Process pro in prosses)
+                        Process[] processes = Process.GetProcessesByName("POWERPNT");
+                        foreach (Process process in processes)
                         {
-                            FWindowHelper.TerminateProcess(pro.Handle, 1);
+                            FWindowHelper.TerminateProcess(process.Handle, 1);
                             Thread.Sleep(10);
                         }
                         // Waits, with no limit, until every POWERPNT process has gone. Any
@@ -392,8 +390,7 @@ namespace EduClientEx
             // drawn on the wrong page.
             if (curPlayDocId != shape.docId || curPageIndex != shape.pageIndex)
             {
-                string buf = "画图失败,当前播放文档页不符, docID:" + curPlayDocId + ":" + shape.docId + ", page:" + curPageIndex.ToString() + ":" + shape.pageIndex.ToString();
-                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, buf);
+                libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "画图失败,当前播放文档页不符, docID:" + curPlayDocId + ":" + shape.docId + ", page:" + curPageIndex.ToString() + ":" + shape.pageIndex.ToString());
                 return -1;
             }
             if (UserInfo.userType == enuClientType.Teacher)
@@ -406,33 +403,33 @@ namespace EduClientEx
                 }
             }
             
-            Color colorBegin = PlayDocGraphBar.GetColorValueByType(shape.shapeColor);
+            Color color = PlayDocGraphBar.GetColorValueByType(shape.shapeColor);
             int retDrawShape = 0;
             switch (shape.shapeType)
             {
                 // Shape type codes here: 0 is text, 1–3 use ShapeParam with two points, 8 is a
                 // polyline with a point list. Any other code returns -1.
-                case 0:
+                case (int)enumShapeType.enumShapeText:
                     libInterfaceClass.ShapeTextParam shapeText = (libInterfaceClass.ShapeTextParam)Marshal.PtrToStructure(shape.pShapeInfo, typeof(libInterfaceClass.ShapeTextParam));
                     // The text branch does not keep the board's return value, so it always gives
                     // 0.
-                    this.graphBoardView.GraphBoardWindow.DrawText(shape.shapeId, shapeText.fontSize, System.Drawing.Color.FromArgb((int)colorBegin.R, (int)colorBegin.G, (int)colorBegin.B), new System.Drawing.PointF(shapeText.fBeginX, shapeText.fBeginY), new System.Drawing.PointF(shapeText.fEndX, shapeText.fEndY), shapeText.text, bRedraw);
+                    this.graphBoardView.GraphBoardWindow.DrawText(shape.shapeId, shapeText.fontSize, System.Drawing.Color.FromArgb(color.R, color.G, color.B), new System.Drawing.PointF(shapeText.fBeginX, shapeText.fBeginY), new System.Drawing.PointF(shapeText.fEndX, shapeText.fEndY), shapeText.text, bRedraw);
                     break;
-                case 1:
-                case 2:
-                case 3:
+                case (int)enumShapeType.enumShapeLine:
+                case (int)enumShapeType.enumShapeRectangle:
+                case (int)enumShapeType.enumShapeArrow:
                     libInterfaceClass.ShapeParam sp = (libInterfaceClass.ShapeParam)Marshal.PtrToStructure(shape.pShapeInfo, typeof(libInterfaceClass.ShapeParam));
-                    retDrawShape = this.graphBoardView.GraphBoardWindow.DrawShape(shape.shapeId, shape.shapeType, sp.lineWidth, System.Drawing.Color.FromArgb((int)colorBegin.R, (int)colorBegin.G, (int)colorBegin.B), new System.Drawing.PointF(sp.fBeginX, sp.fBeginY), new System.Drawing.PointF(sp.fEndX, sp.fEndY), IsDraw, bRedraw);
+                    retDrawShape = this.graphBoardView.GraphBoardWindow.DrawShape(shape.shapeId, shape.shapeType, sp.lineWidth, System.Drawing.Color.FromArgb(color.R, color.G, color.B), new System.Drawing.PointF(sp.fBeginX, sp.fBeginY), new System.Drawing.PointF(sp.fEndX, sp.fEndY), IsDraw, bRedraw);
                     break;
-                case 8:
+                case (int)enumShapeType.enumShapePoliyLine:
                     libInterfaceClass.ShapeParamEx ep = (libInterfaceClass.ShapeParamEx)Marshal.PtrToStructure(shape.pShapeInfo, typeof(libInterfaceClass.ShapeParamEx));
-                    List<libInterfaceClass.ShapePointF> sss = PubMethod.MarshalPtrToStructArray<libInterfaceClass.ShapePointF>((IntPtr)ep.pListPoints, ep.countPoints);
-                    List<System.Drawing.PointF> lisPF = new List<System.Drawing.PointF>();
-                    foreach (var item in sss)
+                    List<libInterfaceClass.ShapePointF> shapePoints = PubMethod.MarshalPtrToStructArray<libInterfaceClass.ShapePointF>(ep.pListPoints, ep.countPoints);
+                    List<System.Drawing.PointF> points = new List<System.Drawing.PointF>();
+                    foreach (var item in shapePoints)
                     {
-                        lisPF.Add(new System.Drawing.PointF(item.fX, item.fY));
+                        points.Add(new System.Drawing.PointF(item.fX, item.fY));
                     }
-                    retDrawShape = this.graphBoardView.GraphBoardWindow.DrawShape(shape.shapeId, shape.shapeType, ep.lineWidth, System.Drawing.Color.FromArgb((int)colorBegin.R, (int)colorBegin.G, (int)colorBegin.B), lisPF, IsDraw, bRedraw);
+                    retDrawShape = this.graphBoardView.GraphBoardWindow.DrawShape(shape.shapeId, shape.shapeType, ep.lineWidth, System.Drawing.Color.FromArgb(color.R, color.G, color.B), points, IsDraw, bRedraw);
                     break;
                 default:
                     return -1;
@@ -471,8 +468,7 @@ namespace EduClientEx
                 libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, "移动激光笔失败,当前播放文档页不符");
                 return -1;
             }
-            var msg = string.Format("激光笔位置[{0},{1}]", param.fLocationX, param.fLocationY);
-            libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, msg);
+            libInterfaceClass.WriteLog(libInterfaceClass.enuLogLevel.enuLogLevelError, string.Format("激光笔位置[{0},{1}]", param.fLocationX, param.fLocationY));
             this.graphBoardView.GraphBoardWindow.MoveLaser(new System.Drawing.PointF(param.fLocationX, param.fLocationY));
             return 0;
         }
