@@ -126,9 +126,9 @@ namespace EduClientEx
                 strUri += "/ApiUploads/";
             }
             // The agent id comes from the room for network boot and from the user otherwise.
-            string agent = (GlobalData.gblBootType == enuBootType.Net) ? RoomInfo.AgentID : UserInfo.agentId;
+            string agentId = (GlobalData.gblBootType == enuBootType.Net) ? RoomInfo.AgentID : UserInfo.agentId;
            
-            strUri += agent;
+            strUri += agentId;
             strUri += "/" + info.ID;
             // An extension is appended only when the name contains one. ".mp3" is checked first,
             // so a name that contains both gets ".mp3".
@@ -153,7 +153,7 @@ namespace EduClientEx
             int nIndex = 0;
             ListMedia = null;
             
-            ObservableCollection<MediaInfoItem> listDocs = new ObservableCollection<MediaInfoItem>();
+            ObservableCollection<MediaInfoItem> mediaItems = new ObservableCollection<MediaInfoItem>();
 
             foreach (EduClientEx.model.MediaManager.MediaInfo item in EduClientEx.model.MediaManager.Instance().ListMedia)
             {
@@ -181,12 +181,12 @@ namespace EduClientEx
                 info.CreateTime = item.createtime;
                 info.Index = nIndex;
 
-                listDocs.Add(info);
+                mediaItems.Add(info);
 
                 nIndex++;
             }
 
-            ListMedia = listDocs;
+            ListMedia = mediaItems;
         }
 
         private void Windows_Loaded(object sender, RoutedEventArgs e)
