@@ -24,19 +24,19 @@ namespace EduClientEx
             listSuperTeacher.Add(new InnerUserInfo("20160606000", "1606060", "王老师", enuClientType.Teacher));
 
             // 初始化学员数据
-            string[] array = {
+            string[] surnames = {
                                 "赵", "钱", "孙", "李", "周", "吴", "郑", "王", "冯", "陈", 
                                 "楮", "卫", "蒋", "沈", "韩", "杨", "朱", "秦", "尤", "许",
                              };
 
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < surnames.Length; i++)
             {
                 // Student i gets a three-digit account suffix and a two-digit id suffix, e.g. i =
                 // 0 gives account "20160606001" and id "16060601"; from 100 students on, the id
                 // suffix widens to three digits.
-                string prefix = string.Format("{0:D3}", i+1);
-                string classid = string.Format("{0:D2}", i+1);
-                listSuperStudent.Add(new InnerUserInfo("20160606" + prefix, "160606"+classid, array[i] + "同学", enuClientType.Student));
+                string accountSuffix = string.Format("{0:D3}", i+1);
+                string idSuffix = string.Format("{0:D2}", i+1);
+                listSuperStudent.Add(new InnerUserInfo("20160606" + accountSuffix, "160606"+idSuffix, surnames[i] + "同学", enuClientType.Student));
             }
 
 
@@ -239,7 +239,7 @@ namespace EduClientEx
             {
                 if (course.Value.teacher.UserAccount != userAccount)
                 {
-                    if (course.Value.listStudents.Find(user => { if(user.UserAccount != userAccount) return false; return true; }) == null) 
+                    if (course.Value.listStudents.Find(user => user.UserAccount == userAccount) == null) 
                     {
                         continue;
                     }
@@ -258,17 +258,17 @@ namespace EduClientEx
                 couresinfo.ListStudentInfo = new List<stUserInfo>();
                 // IsTeacher comes from the account's list membership, not from whether it is this
                 // course's teacher.
-                couresinfo.IsTeacher = userType == enuClientType.Teacher ? true : false;
+                couresinfo.IsTeacher = userType == enuClientType.Teacher;
                 // Always reports small class, even when called through a one-to-one table; the
                 // outer wrapper sets courseType separately.
                 couresinfo.courseRealType = enuCourseType.courseSmallClass;
 
                 foreach (var user in course.Value.listStudents)
                 {
-                    stUserInfo datax = default;
-                    datax.userId = user.UserId;
-                    datax.userName = user.UserName;
-                    couresinfo.ListStudentInfo.Add(datax);
+                    stUserInfo student = default;
+                    student.userId = user.UserId;
+                    student.userName = user.UserName;
+                    couresinfo.ListStudentInfo.Add(student);
                 }
 
                 return true;

@@ -52,8 +52,7 @@ namespace EduClientEx
                 stUserInfo stuInfo = default;
                 // The student id is the teacher id plus one; Convert.ToInt64 throws if userId is
                 // not numeric.
-                string stuid = Convert.ToInt64(courseinfo.TeacherId) + 1 + "";
-                stuInfo.userId = stuid;
+                stuInfo.userId = Convert.ToInt64(courseinfo.TeacherId) + 1 + "";
                 stuInfo.userName = "学生";
                 courseinfo.ListStudentInfo.Add(stuInfo);
             }
