@@ -493,13 +493,13 @@ namespace EduClientEx
 
         private void labelRegist_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            PubMethod.OepenWebPage("http://" + ConfigData.WebHost +
+            PubMethod.OpenWebPage("http://" + ConfigData.WebHost +
                 "/index.php?c=Login&a=regoption");
         }
 
         private void labelForgetPassword_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            PubMethod.OepenWebPage("http://" + ConfigData.WebHost +
+            PubMethod.OpenWebPage("http://" + ConfigData.WebHost +
                 "/index.php?c=Login&a=forgetpwd");
         }
 
@@ -523,9 +523,9 @@ namespace EduClientEx
                             {
                                 u.RememberPassword = this.checkBoxRememberPwd.IsChecked.Value;
                                 if ( u.RememberPassword == true )
-                                    u.LoingPassword = this.passwordBox.Password;
+                                    u.LoginPassword = this.passwordBox.Password;
                                 else
-                                    u.LoingPassword = "";
+                                    u.LoginPassword = "";
                                 u.Active = true;
                                 bSave = true;
                             }
@@ -566,7 +566,7 @@ namespace EduClientEx
                                 textBoxUserName.Text = users[i].LoginName;
                                 checkBoxRememberPwd.IsChecked = users[i].RememberPassword;
                                 if ( users[i].RememberPassword )
-                                    passwordBox.Password = users[i].LoingPassword;
+                                    passwordBox.Password = users[i].LoginPassword;
                             }
                         }
                         fs.Close();
@@ -587,7 +587,7 @@ namespace EduClientEx
                 foreach ( User u in list )
                 {
                     writer.Write(u.LoginName ?? "");
-                    writer.Write(ProtectPassword(u.LoingPassword));
+                    writer.Write(ProtectPassword(u.LoginPassword));
                     writer.Write(u.RememberPassword);
                     writer.Write(u.Active);
                 }

@@ -128,7 +128,7 @@ namespace EduClientEx
             return null;
         }
 
-        public static void OepenWebPage(string url)
+        public static void OpenWebPage(string url)
         {
             Process.Start(url);
         }

@@ -8,13 +8,13 @@ namespace EduClientEx
         public User(string loginName, string password, bool remember, bool active)
         {
             LoginName = loginName;
-            LoingPassword = password;
+            LoginPassword = password;
             RememberPassword = remember;
             Active = active;
         }
 
         public string LoginName;
-        public string LoingPassword;
+        public string LoginPassword;
         public bool RememberPassword;
         public bool Active;
     }
