@@ -82,8 +82,7 @@ namespace EduClientEx
                     fileInfoReq.RoomID = GlobalData.gblBootType == enuBootType.Net ? RoomInfo.RoomID : UserInfo.RoomId;
                     fileInfoReq.AgentID = req.agent_id;
                     //把文件名编码一次，防止告诉接入层转发到文件服务器时名字有特殊字符导致无法打开（httpService未转UTF8整数）
-                    Byte[] bytes = System.Text.Encoding.UTF8.GetBytes(resp.oldName);        
-                    fileInfoReq.ZoldName = System.Convert.ToBase64String(bytes); 
+                    fileInfoReq.ZoldName = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(resp.oldName)); 
                     fileInfoReq.DocID = resp.fileId;
                     fileInfoReq.FileType = resp.fileType;
                     fileInfoReq.Size = resp.size;

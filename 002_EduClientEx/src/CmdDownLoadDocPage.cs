@@ -21,7 +21,7 @@ namespace EduClientEx
         public override int ExeCmd()
         {
             //文件都已经下载完成过了！
-            if (File.Exists(pageFile) == true)
+            if (File.Exists(pageFile))
             {
                 return 0;
             }

@@ -150,10 +150,7 @@ namespace EduClientEx
         /// </summary>
         private bool IsTextStyleShape(libGraphicBoardCtrl.enumShapeType type)
         {
-            if (type == libGraphicBoardCtrl.enumShapeType.enumShapeText)
-                return true;
-            else
-                return false;
+            return type == libGraphicBoardCtrl.enumShapeType.enumShapeText;
         }
 
         /// <summary>
