@@ -127,7 +127,7 @@ namespace EduClientEx
             // but leave HandUpDct unchanged.
             switch (state)
             {
-                case 1:
+                case (int)enumAnswerState.enuAnswerStart:
                     if (stu.HandUpDct.Contains(item.Id))
                     {
                         stu.HandUpDct.Remove(item.Id);
@@ -135,7 +135,7 @@ namespace EduClientEx
                     item.StateImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/lined.png", UriKind.RelativeOrAbsolute));
                     item.IsShowTip = false;
                     break;
-                case 2:
+                case (int)enumAnswerState.enuAnswerApply:
                     item.StateImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/handUp.png", UriKind.RelativeOrAbsolute));
                     if (!stu.HandUpDct.Contains(item.Id))
                     {
@@ -149,7 +149,7 @@ namespace EduClientEx
 
                     break;
 
-                case 7:
+                case (int)enumAnswerState.enuAnswerSwitch:
                     item.BtnImgVisibility = System.Windows.Visibility.Visible;
 
                     if (stu.HandUpDct.Contains(item.Id))
@@ -164,29 +164,29 @@ namespace EduClientEx
                     }
                     break;
 
-                case 4:
+                case (int)enumAnswerState.enuAnswerShowLine:
                     //正在解答学生
                     item.BtnImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/btnLine.png", UriKind.RelativeOrAbsolute));
                     item.BtnImgVisibility = System.Windows.Visibility.Visible;
                     item.StateVisibility = System.Windows.Visibility.Hidden;
                     break;
 
-                case 5:
+                case (int)enumAnswerState.enuAnswerShowUnLine:
                     //被解答过的学员
                     item.BtnImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/btnDisLine.png", UriKind.RelativeOrAbsolute));
                     item.BtnImgVisibility = System.Windows.Visibility.Visible;
                     item.StateVisibility = System.Windows.Visibility.Hidden;
                     break;
 
-                case 6:
+                case (int)enumAnswerState.enuAnswerShowState:
                     //需要取消解答的学员
                     item.BtnImgVisibility = System.Windows.Visibility.Hidden;
                     item.StateVisibility = System.Windows.Visibility.Visible;
                     item.StateImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/lined.png", UriKind.RelativeOrAbsolute));
                     break;
 
-                case 0:
-                case 3:
+                case (int)enumAnswerState.enuAnswerStop:
+                case (int)enumAnswerState.enuAnswerUnApply:
                     if (stu.HandUpDct.Contains(item.Id))
                     {
                         stu.HandUpDct.Remove(item.Id);
