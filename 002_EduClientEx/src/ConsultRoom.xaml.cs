@@ -110,11 +110,11 @@ namespace EduClientEx
                 }
                 else
                 {
-                    beginRealTime = PubMethod.ConvertToDateTime((int)(value.RealStartTime));
+                    beginRealTime = PubMethod.ConvertToDateTime((int)value.RealStartTime);
                     // A class that is already running loses the seconds already spent since
                     // RealStartTime. Example: 3000 seconds, started 600 seconds ago, leaves 2400
                     // seconds remaining.
-                    classTimeLength -= PubMethod.ConvertDateTimeInt( ServerTime) - (int)(value.RealStartTime);
+                    classTimeLength -= PubMethod.ConvertDateTimeInt( ServerTime) - (int)value.RealStartTime;
                     // The end is now plus what is left, as in SetBeginRealTime: 2400 seconds from
                     // now, which is the original full-length end.
                     endRealTime = PubMethod.ConvertToDateTime(PubMethod.ConvertDateTimeInt(ServerTime) + classTimeLength);
@@ -742,8 +742,7 @@ namespace EduClientEx
         }
 
         /// <summary>
-        /// Each slot maps to a remote channel id. The student channels use literal 3, 4 and 5, and
-        /// the teacher channels use the enumMemberPannelType values.
+        /// Each slot maps to a remote channel id, one of the enumMemberPannelType values.
         /// </summary>
         private void OnOCVideo(PlayVideoCtrl ctrl, bool flag)
         {
@@ -755,17 +754,17 @@ namespace EduClientEx
             if (ctrl == leftHeadPlayCtrl)
             {
                 libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开学生头像视频" : "关闭学生头像视频");
-                libInterfaceClass.OCVideo(3, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentHead, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
             else if (ctrl == leftBoardPlayCtrl)
             {
                 libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开学生白板视频" : "关闭学生白板视频");
-                libInterfaceClass.OCVideo(4, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentBorad, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
             else if (ctrl == leftWidePlayCtrl)
             {
                 libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开学生广角视频" : "关闭学生广角视频");
-                libInterfaceClass.OCVideo(5, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentWide, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
             else if (ctrl == rightHeadPlayCtrl)
             {
@@ -868,8 +867,8 @@ namespace EduClientEx
                 System.Windows.Point pSpliter1 = gridSplitter1.PointToScreen(new System.Windows.Point(0, 0));
                 System.Windows.Point pSpliter2 = gridSplitter2.PointToScreen(new System.Windows.Point(0, 0));
 
-                int x = (int)(pCenter.X);
-                int y = (int)(pCenter.Y);
+                int x = (int)pCenter.X;
+                int y = (int)pCenter.Y;
 
                 int width = (int)(pSpliter1.X - pCenter.X);
                 int height = (int)(pSpliter2.Y - pCenter.Y);
@@ -883,7 +882,7 @@ namespace EduClientEx
                 DateTime date2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
                 TimeSpan span = date1 - date2;
 
-                libScreenPicture.Init((int)(0), (int)(0), x, y, width, height, 80);
+                libScreenPicture.Init(0, 0, x, y, width, height, 80);
                 libScreenPicture.StartPic(desktopFolder + @"/" + Convert.ToInt64(span.TotalSeconds).ToString() + ".png");
 
                 PopupWindow popupWindow = new PopupWindow();
@@ -1229,8 +1228,8 @@ namespace EduClientEx
                 System.Windows.Point pSpliter1 = gridSplitter1.PointToScreen(new System.Windows.Point(0, 0));
                 System.Windows.Point pSpliter2 = gridSplitter2.PointToScreen(new System.Windows.Point(0, 0));
 
-                int x = (int)(pCenter.X);
-                int y = (int)(pCenter.Y);
+                int x = (int)pCenter.X;
+                int y = (int)pCenter.Y;
 
                 int width = (int)(pSpliter1.X - pCenter.X);
                 int height = (int)(pSpliter2.Y - pCenter.Y);
@@ -1241,7 +1240,7 @@ namespace EduClientEx
                 DateTime date2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
                 TimeSpan span = date1 - date2;
 
-                libScreenPicture.Init((int)(0), (int)(0), x, y, width, height, 80);
+                libScreenPicture.Init(0, 0, x, y, width, height, 80);
                 libScreenPicture.StartPic(desktopFolder + @"/" + Convert.ToInt64(span.TotalSeconds).ToString() + ".png");
 
                 PopupWindow popupWindow = new PopupWindow();
@@ -1324,7 +1323,7 @@ namespace EduClientEx
                     user.userId = listStudentInfo[i].userId;
                     user.userName = listStudentInfo[i].userName;
                     user.headUrl = listStudentInfo[i].headUrl;
-                    user.answerState = (int)(list[listStudentInfo[i].userId]);
+                    user.answerState = (int)list[listStudentInfo[i].userId];
                     user.role = listStudentInfo[i].role;
                     user.answerOptTime = 0;
 
@@ -1518,9 +1517,9 @@ namespace EduClientEx
                 {
                     playDocGraphBoard.EnableGraphBar(false);
                 }
-                UpdateOCImage(0, true);
-                UpdateOCImage(1, true);
-                UpdateOCImage(2, true);
+                UpdateOCImage((int)enumMemberPannelType.PannelTeacherHead, true);
+                UpdateOCImage((int)enumMemberPannelType.PannelTeacherBorad, true);
+                UpdateOCImage((int)enumMemberPannelType.PannelTeacherWide, true);
             }
 
             for (int i = 0; i < listStudentInfo.Count; ++i)
@@ -2411,7 +2410,7 @@ namespace EduClientEx
 
             libInterfaceClass.stuCourseInfo m_info = new libInterfaceClass.stuCourseInfo();
             m_info.szRoomId = strRoomId;
-            m_info.nRoomType = (int)(conRoomInfo.courseType);
+            m_info.nRoomType = (int)conRoomInfo.courseType;
             m_info.bTuoGuanBanRecord = (conRoomInfo.courseRealType == enuCourseType.courseTuoguanban ? 1 : 0);
             m_info.IsLive = conRoomInfo.IsLive;
             m_info.viewNum = conRoomInfo.ViewNum;
@@ -2429,8 +2428,8 @@ namespace EduClientEx
                 System.Windows.Point pSpliter1 = gridSplitter1.PointToScreen(new System.Windows.Point(0, 0));
                 System.Windows.Point pSpliter2 = gridSplitter2.PointToScreen(new System.Windows.Point(0, 0));
 
-                m_info.cropX = (int)(pCenter.X);
-                m_info.cropY = (int)(pCenter.Y);
+                m_info.cropX = (int)pCenter.X;
+                m_info.cropY = (int)pCenter.Y;
 
                 m_info.cropWidth = (int)(pSpliter1.X - pCenter.X);
                 m_info.cropHeight = (int)(pSpliter2.Y - pCenter.Y);
@@ -2708,7 +2707,7 @@ namespace EduClientEx
                     playDocGraphBoard.CurShapeIndexStudent = docInfo.shapeIndexStudent;
                     // A playState of 1 means a document was playing when this client joined. It is
                     // restarted locally at the saved page.
-                    if (docInfo.playState == 1)
+                    if (docInfo.playState == (int)libInterfaceClass.enumDocPlayState.enuDocPlayStarted)
                     {
                         if (docInfo.docId.Length != 0)
                         {
