@@ -744,7 +744,7 @@ namespace EduClientEx
         /// <summary>
         /// Each slot maps to a remote channel id, one of the enumMemberPannelType values.
         /// </summary>
-        private void OnOCVideo(PlayVideoCtrl ctrl, bool flag)
+        private void OnOCVideo(PlayVideoCtrl ctrl, bool bOpen)
         {
             if (UserInfo.userType != enuClientType.Teacher)
             {
@@ -753,33 +753,33 @@ namespace EduClientEx
 
             if (ctrl == leftHeadPlayCtrl)
             {
-                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开学生头像视频" : "关闭学生头像视频");
-                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentHead, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, bOpen ? "打开学生头像视频" : "关闭学生头像视频");
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentHead, bOpen ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
             else if (ctrl == leftBoardPlayCtrl)
             {
-                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开学生白板视频" : "关闭学生白板视频");
-                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentBorad, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, bOpen ? "打开学生白板视频" : "关闭学生白板视频");
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentBorad, bOpen ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
             else if (ctrl == leftWidePlayCtrl)
             {
-                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开学生广角视频" : "关闭学生广角视频");
-                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentWide, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, bOpen ? "打开学生广角视频" : "关闭学生广角视频");
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelStudentWide, bOpen ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
             else if (ctrl == rightHeadPlayCtrl)
             {
-                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开老师头像视频" : "关闭老师头像视频");
-                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelTeacherHead, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, bOpen ? "打开老师头像视频" : "关闭老师头像视频");
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelTeacherHead, bOpen ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
             else if (ctrl == rightBoardPlayCtrl)
             {
-                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开老师白板视频" : "关闭老师白板视频");
-                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelTeacherBorad, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, bOpen ? "打开老师白板视频" : "关闭老师白板视频");
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelTeacherBorad, bOpen ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
             else if (ctrl == rightWidePlayCtrl)
             {
-                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, flag ? "打开老师广角视频" : "关闭老师广角视频");
-                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelTeacherWide, flag ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
+                libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, bOpen ? "打开老师广角视频" : "关闭老师广角视频");
+                libInterfaceClass.OCVideo((int)enumMemberPannelType.PannelTeacherWide, bOpen ? (int)enumSwitchType.VideoON : (int)enumSwitchType.VideoOFF);
             }
         }
         #endregion
@@ -878,9 +878,9 @@ namespace EduClientEx
                 // The file is named with seconds since the Unix epoch in UTC, for example
                 // 1700000000.png, so repeated snapshots get different names unless taken within
                 // the same second.
-                DateTime date1 = DateTime.UtcNow;
-                DateTime date2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                TimeSpan span = date1 - date2;
+                DateTime now = DateTime.UtcNow;
+                DateTime unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+                TimeSpan span = now - unixEpoch;
 
                 libScreenPicture.Init(0, 0, x, y, width, height, 80);
                 libScreenPicture.StartPic(desktopFolder + @"/" + Convert.ToInt64(span.TotalSeconds).ToString() + ".png");
@@ -970,58 +970,58 @@ namespace EduClientEx
         {
             // The media type is inferred only from ".mp4" appearing anywhere in the url.
             // Everything else is treated as MP3 (audio only).
-            libInterfaceClass.enumInsertMediaType propType = url.Contains(".mp4")
+            libInterfaceClass.enumInsertMediaType mediaType = url.Contains(".mp4")
                 ? enumInsertMediaType.MP4
                 : enumInsertMediaType.MP3;
 
             // Local UI is switched before the SDK call, so the center shows the player even if the
             // start then fails.
-            InsertMediaStartTchr(propType);
-            return libInterfaceClass.StartInsertMediaCloud(url, propType);
+            InsertMediaStartTchr(mediaType);
+            return libInterfaceClass.StartInsertMediaCloud(url, mediaType);
         }
 
         private void OnEventInsertMediaCloudStop(string url)
         {
-            libInterfaceClass.enumInsertMediaType propType = url.Contains(".mp4")
+            libInterfaceClass.enumInsertMediaType mediaType = url.Contains(".mp4")
                 ? enumInsertMediaType.MP4
                 : enumInsertMediaType.MP3;
 
-            InsertMediaStopTchr(propType);
-            libInterfaceClass.StopInsertMediaCloud(url, propType);
+            InsertMediaStopTchr(mediaType);
+            libInterfaceClass.StopInsertMediaCloud(url, mediaType);
         }
 
         private int OnEventInsertMediaLocalStart(string url)
         {
-            libInterfaceClass.enumInsertMediaType propType = url.Contains(".mp4")
+            libInterfaceClass.enumInsertMediaType mediaType = url.Contains(".mp4")
                 ? enumInsertMediaType.MP4
                 : enumInsertMediaType.MP3;
 
-            InsertMediaStartTchr(propType);
-            return libInterfaceClass.StartInsertMediaLocal(url, propType);
+            InsertMediaStartTchr(mediaType);
+            return libInterfaceClass.StartInsertMediaLocal(url, mediaType);
         }
 
         private void OnEventInsertMediaLocalStop(string url)
         {
-            libInterfaceClass.enumInsertMediaType propType = url.Contains(".mp4")
+            libInterfaceClass.enumInsertMediaType mediaType = url.Contains(".mp4")
                 ? enumInsertMediaType.MP4
                 : enumInsertMediaType.MP3;
 
-            InsertMediaStopTchr(propType);
-            libInterfaceClass.StopInsertMediaLocal(url, propType);
+            InsertMediaStopTchr(mediaType);
+            libInterfaceClass.StopInsertMediaLocal(url, mediaType);
         }
 
         /// <summary>
         /// MP3 only updates the teacher panel state. MP4 also takes over the center seat, so the
         /// video or document there is parked first.
         /// </summary>
-        private void InsertMediaStartTchr(libInterfaceClass.enumInsertMediaType t)
+        private void InsertMediaStartTchr(libInterfaceClass.enumInsertMediaType mediaType)
         {
             teacherPanel.Dispatcher.Invoke(new Action(() =>
             {
                 teacherPanel.insertMediaPlayStart();
-                teacherPanel.CurInsertMediaType = t;
+                teacherPanel.CurInsertMediaType = mediaType;
             }));
-            if (t == enumInsertMediaType.MP4)
+            if (mediaType == enumInsertMediaType.MP4)
             {
                 this.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1055,7 +1055,7 @@ namespace EduClientEx
         /// This is the reverse of InsertMediaStartTchr. Panel state is reset for any type, and the
         /// center is restored only for MP4.
         /// </summary>
-        private void InsertMediaStopTchr(libInterfaceClass.enumInsertMediaType t)
+        private void InsertMediaStopTchr(libInterfaceClass.enumInsertMediaType mediaType)
         {
             this.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1063,7 +1063,7 @@ namespace EduClientEx
                     teacherPanel.CurInsertMediaType = enumInsertMediaType.None;
                 }));
 
-            if (t == enumInsertMediaType.MP4)
+            if (mediaType == enumInsertMediaType.MP4)
             {
                 this.Dispatcher.Invoke(new Action(() =>
                     {
@@ -1093,9 +1093,9 @@ namespace EduClientEx
         /// This is the student-side counterpart of InsertMediaStartTchr. There is no teacher panel
         /// state to update.
         /// </summary>
-        private void InsertMediaStartStu(libInterfaceClass.enumInsertMediaType t)
+        private void InsertMediaStartStu(libInterfaceClass.enumInsertMediaType mediaType)
         {
-            if (t == enumInsertMediaType.MP4)
+            if (mediaType == enumInsertMediaType.MP4)
             {
                 this.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1117,9 +1117,9 @@ namespace EduClientEx
             }
         }
 
-        private void InsertMediaStopStu(libInterfaceClass.enumInsertMediaType t)
+        private void InsertMediaStopStu(libInterfaceClass.enumInsertMediaType mediaType)
         {
-            if (t == enumInsertMediaType.MP4)
+            if (mediaType == enumInsertMediaType.MP4)
             {
                 this.Dispatcher.Invoke(new Action(() =>
                     {
@@ -1153,11 +1153,11 @@ namespace EduClientEx
             return 0;
         }
 
-        public int StartInsertMedia(libInterfaceClass.enumInsertMediaType t)
+        public int StartInsertMedia(libInterfaceClass.enumInsertMediaType mediaType)
         {
             if (UserInfo.userType == enuClientType.Student)
             {
-                InsertMediaStartStu(t);
+                InsertMediaStartStu(mediaType);
             }
             return 0;
         }
@@ -1179,16 +1179,16 @@ namespace EduClientEx
             return 0;
         }
 
-        public int StopInsertMedia(libInterfaceClass.enumInsertMediaType t)
+        public int StopInsertMedia(libInterfaceClass.enumInsertMediaType mediaType)
         {
 
             if (UserInfo.userType == enuClientType.Teacher)
             {
-                InsertMediaStopTchr(t);
+                InsertMediaStopTchr(mediaType);
             }
             else if (UserInfo.userType == enuClientType.Student)
             {
-                InsertMediaStopStu(t);
+                InsertMediaStopStu(mediaType);
             }
             return 0;
         }
@@ -1236,9 +1236,9 @@ namespace EduClientEx
 
                 string desktopFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory);
 
-                DateTime date1 = DateTime.UtcNow;
-                DateTime date2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                TimeSpan span = date1 - date2;
+                DateTime now = DateTime.UtcNow;
+                DateTime unixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+                TimeSpan span = now - unixEpoch;
 
                 libScreenPicture.Init(0, 0, x, y, width, height, 80);
                 libScreenPicture.StartPic(desktopFolder + @"/" + Convert.ToInt64(span.TotalSeconds).ToString() + ".png");
@@ -1311,19 +1311,19 @@ namespace EduClientEx
             libInterfaceClass.NotifyMainVideo(conRoomInfo.CourseId, UserInfo.userId, 0);
         }
 
-        private void OnListStudentCtrlChange(Dictionary<string, libInterfaceClass.enumAnswerState> list)
+        private void OnListStudentCtrlChange(Dictionary<string, libInterfaceClass.enumAnswerState> answerStates)
         {
             // Only users present in the list have their answer state replaced. Their answerOptTime
             // is reset to 0, which loses any hand-raise ordering.
             for (int i = 0; i < listStudentInfo.Count; ++i)
             {
-                if (list.ContainsKey(listStudentInfo[i].userId))
+                if (answerStates.ContainsKey(listStudentInfo[i].userId))
                 {
                     stUserInfo user = new stUserInfo();
                     user.userId = listStudentInfo[i].userId;
                     user.userName = listStudentInfo[i].userName;
                     user.headUrl = listStudentInfo[i].headUrl;
-                    user.answerState = (int)list[listStudentInfo[i].userId];
+                    user.answerState = (int)answerStates[listStudentInfo[i].userId];
                     user.role = listStudentInfo[i].role;
                     user.answerOptTime = 0;
 
@@ -1579,29 +1579,29 @@ namespace EduClientEx
             listUnAnswer.Sort(FuncOrderByName);
             listTeacher.Sort(FuncOrderByName);
 
-            List<stUserInfo> listTemp = new List<stUserInfo>();
+            List<stUserInfo> listOrdered = new List<stUserInfo>();
 
             if (listOpting.Count > 0)
             {
-                listTemp.AddRange(listOpting);
+                listOrdered.AddRange(listOpting);
             }
 
             if (listAnswer.Count > 0)
             {
-                listTemp.AddRange(listAnswer);
+                listOrdered.AddRange(listAnswer);
             }
 
             if (listUnAnswer.Count > 0)
             {
-                listTemp.AddRange(listUnAnswer);
+                listOrdered.AddRange(listUnAnswer);
             }
 
             if (listTeacher.Count > 0)
             {
-                listTemp.AddRange(listTeacher);
+                listOrdered.AddRange(listTeacher);
             }
 
-            listStudentInfo = listTemp;
+            listStudentInfo = listOrdered;
         }
 
         private int FuncOrderByName(stUserInfo left, stUserInfo right)
@@ -1984,38 +1984,38 @@ namespace EduClientEx
             }
         }
 
-        public void UpdateOCImage(int channelid, bool flag)
+        public void UpdateOCImage(int channelid, bool bOpen)
         {
             this.Dispatcher.Invoke(new Action(() =>
             {
                 if (channelid == (int)libInterfaceClass.enumMemberPannelType.PannelTeacherHead)
                 {
-                    rightHeadPlayCtrl.UpdateOCImage(flag);
+                    rightHeadPlayCtrl.UpdateOCImage(bOpen);
                 }
                 else if (channelid == (int)libInterfaceClass.enumMemberPannelType.PannelTeacherBorad)
                 {
-                    rightBoardPlayCtrl.UpdateOCImage(flag);
+                    rightBoardPlayCtrl.UpdateOCImage(bOpen);
                 }
                 else if (channelid == (int)libInterfaceClass.enumMemberPannelType.PannelTeacherWide)
                 {
                     // Wide-angle channels are ignored unless the room shows three feeds per side.
                     if (conRoomInfo.ViewNum == 3)
                     {
-                        rightWidePlayCtrl.UpdateOCImage(flag);
+                        rightWidePlayCtrl.UpdateOCImage(bOpen);
                     }
                 }
             }));
         }
 
 
-        public void VideoOnline(int channelid, bool flag)
+        public void VideoOnline(int channelid, bool bOnline)
         {
 
             this.Dispatcher.Invoke(new Action(() =>
             {
                 if (channelid == (int)libInterfaceClass.enumMemberPannelType.PannelTeacherHead)
                 {
-                    if (flag == true)
+                    if (bOnline == true)
                     {
                         rightHeadPlayCtrl.playHost.Visibility = Visibility.Visible;
                     }
@@ -2026,7 +2026,7 @@ namespace EduClientEx
                 }
                 else if (channelid == (int)libInterfaceClass.enumMemberPannelType.PannelTeacherBorad)
                 {
-                    if (flag == true)
+                    if (bOnline == true)
                     {
                         rightBoardPlayCtrl.playHost.Visibility = Visibility.Visible;
                     }
@@ -2039,7 +2039,7 @@ namespace EduClientEx
                 {
                     if (conRoomInfo.ViewNum == 3)
                     {
-                        if (flag == true)
+                        if (bOnline == true)
                         {
                             rightWidePlayCtrl.playHost.Visibility = Visibility.Visible;
                         }
@@ -2053,13 +2053,13 @@ namespace EduClientEx
                 {
                     // A failed voice channel shows the microphone warning next to the teacher's
                     // name.
-                    teaMuteWarning.Visibility = flag == true ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
+                    teaMuteWarning.Visibility = bOnline == true ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
                     if (teaMuteWarning.Visibility == System.Windows.Visibility.Visible)
                         this.teaMuteWarning.ToolTip = "麦克风异常，请检测设备";
                 }
                 else if (channelid == (int)libInterfaceClass.enumMemberPannelType.PannelStudentHead)
                 {
-                    if (flag == true)
+                    if (bOnline == true)
                     {
                         leftHeadPlayCtrl.playHost.Visibility = Visibility.Visible;
                     }
@@ -2070,7 +2070,7 @@ namespace EduClientEx
                 }
                 else if (channelid == (int)libInterfaceClass.enumMemberPannelType.PannelStudentBorad)
                 {
-                    if (flag == true)
+                    if (bOnline == true)
                     {
                         leftBoardPlayCtrl.playHost.Visibility = Visibility.Visible;
                     }
@@ -2083,7 +2083,7 @@ namespace EduClientEx
                 {
                     if (conRoomInfo.ViewNum == 3)
                     {
-                        if (flag == true)
+                        if (bOnline == true)
                         {
                             leftWidePlayCtrl.playHost.Visibility = Visibility.Visible;
                         }
@@ -2101,7 +2101,6 @@ namespace EduClientEx
         public string GetCurStudentName()
         {
             // This falls back to a generic label when the current student is not in the list.
-            string name = "学生";
             foreach (var e in ListStudentInfo)
             {
                 if (CurStudentId == e.userId)
@@ -2109,7 +2108,7 @@ namespace EduClientEx
                     return e.userName;
                 }
             }
-            return name;
+            return "学生";
         }
 
         public void UpdateStudentList()
@@ -2158,16 +2157,16 @@ namespace EduClientEx
             // 讨论中如果学生已经离开了
             if ((UserInfo.userType == enuClientType.Teacher) && (CurStudentId != ""))
             {
-                bool flag = true;
+                bool studentLeft = true;
                 foreach (var item in studentList)
                 {
                     if (item.Id == CurStudentId)
                     {
-                        flag = false;
+                        studentLeft = false;
                         break;
                     }
                 }
-                if (flag)
+                if (studentLeft)
                 {
                     // Toggling visibility forces the left feeds to redraw after the departed
                     // student's stream stops.
@@ -2408,18 +2407,18 @@ namespace EduClientEx
                     }
                 }));
 
-            libInterfaceClass.stuCourseInfo m_info = new libInterfaceClass.stuCourseInfo();
-            m_info.szRoomId = strRoomId;
-            m_info.nRoomType = (int)conRoomInfo.courseType;
-            m_info.bTuoGuanBanRecord = (conRoomInfo.courseRealType == enuCourseType.courseTuoguanban ? 1 : 0);
-            m_info.IsLive = conRoomInfo.IsLive;
-            m_info.viewNum = conRoomInfo.ViewNum;
+            libInterfaceClass.stuCourseInfo courseInfo = new libInterfaceClass.stuCourseInfo();
+            courseInfo.szRoomId = strRoomId;
+            courseInfo.nRoomType = (int)conRoomInfo.courseType;
+            courseInfo.bTuoGuanBanRecord = (conRoomInfo.courseRealType == enuCourseType.courseTuoguanban ? 1 : 0);
+            courseInfo.IsLive = conRoomInfo.IsLive;
+            courseInfo.viewNum = conRoomInfo.ViewNum;
 
-            m_info.encoderWidth = 0;
-            m_info.encoderHeight = 0;
+            courseInfo.encoderWidth = 0;
+            courseInfo.encoderHeight = 0;
             // The screen share runs at 256000 bits per second. Encoder width and height of 0 are
             // passed to the SDK as given.
-            m_info.screenBitrate = 256000;
+            courseInfo.screenBitrate = 256000;
             // 采集区域
 
             this.Dispatcher.Invoke(new Action(() =>
@@ -2428,21 +2427,21 @@ namespace EduClientEx
                 System.Windows.Point pSpliter1 = gridSplitter1.PointToScreen(new System.Windows.Point(0, 0));
                 System.Windows.Point pSpliter2 = gridSplitter2.PointToScreen(new System.Windows.Point(0, 0));
 
-                m_info.cropX = (int)pCenter.X;
-                m_info.cropY = (int)pCenter.Y;
+                courseInfo.cropX = (int)pCenter.X;
+                courseInfo.cropY = (int)pCenter.Y;
 
-                m_info.cropWidth = (int)(pSpliter1.X - pCenter.X);
-                m_info.cropHeight = (int)(pSpliter2.Y - pCenter.Y);
+                courseInfo.cropWidth = (int)(pSpliter1.X - pCenter.X);
+                courseInfo.cropHeight = (int)(pSpliter2.Y - pCenter.Y);
             }));
 
             // The unmanaged copy of the course info lives for the OpenMedia call and is freed
             // after it.
-            IntPtr pTemp = Marshal.AllocHGlobal(Marshal.SizeOf(m_info));
-            Marshal.StructureToPtr(m_info, pTemp, true);
+            IntPtr pCourseInfo = Marshal.AllocHGlobal(Marshal.SizeOf(courseInfo));
+            Marshal.StructureToPtr(courseInfo, pCourseInfo, true);
 
             // The window handle order must match what OpenMedia expects: right board, head, wide,
             // then left board, head, wide, then the insert window.
-            if (libInterfaceClass.OpenMedia(pTemp, ConfigData.StreamType,
+            if (libInterfaceClass.OpenMedia(pCourseInfo, ConfigData.StreamType,
                 GetRightBoardHWnd(),
                 GetRightHeadHWnd(),
                 GetRightWideHWnd(),
@@ -2451,11 +2450,11 @@ namespace EduClientEx
                 GetLeftWideHWnd(),
                 GetInsertMediaHWnd()) != 0)
             {
-                Marshal.FreeHGlobal(pTemp);
+                Marshal.FreeHGlobal(pCourseInfo);
                 return false;
             }
 
-            Marshal.FreeHGlobal(pTemp);
+            Marshal.FreeHGlobal(pCourseInfo);
             return true;
         }
 
