@@ -17,7 +17,7 @@ namespace EduClientEx
     {
         public delegate void DelegateMoveToCent(PlayVideoCtrl ctrl);
         public delegate void DelegateFullScreen(PlayVideoCtrl ctrl, ref bool bFull);
-        public delegate void DelegateOCVideo(PlayVideoCtrl ctrl, bool flag);
+        public delegate void DelegateOCVideo(PlayVideoCtrl ctrl, bool bOpen);
 
         bool bFullScreen;
         bool bMainPlay;
@@ -79,11 +79,11 @@ namespace EduClientEx
             }
         }
         //mic oc
-        private void OnLeftBtnOC(bool flag)
+        private void OnLeftBtnOC(bool bOpen)
         {
             if(EvtOCVideo != null)
             {
-                EvtOCVideo(this, flag);
+                EvtOCVideo(this, bOpen);
             }
         }
         public void Reset()
@@ -99,11 +99,11 @@ namespace EduClientEx
         /// </summary>
         public void ReturnToLastPos()
         {
-            Grid tmp = CurGrid;
-            tmp.Children.Clear();
+            Grid previousGrid = CurGrid;
+            previousGrid.Children.Clear();
             CurGrid = LastGrid;
             CurGrid.Children.Add(this);
-            LastGrid = tmp;
+            LastGrid = previousGrid;
         }
         /// <summary>
         /// OriginalGrid must have been set, because it also sets CurGrid; otherwise CurGrid is null
@@ -128,9 +128,9 @@ namespace EduClientEx
             return m_hWnd;
         }
 
-        public void UpdateOCImage(bool flag)
+        public void UpdateOCImage(bool bOpen)
         {
-            this.playCtrl.UpdateOCImage(flag);
+            this.playCtrl.UpdateOCImage(bOpen);
         }
     }
 }
