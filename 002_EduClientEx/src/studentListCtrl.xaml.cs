@@ -19,7 +19,7 @@ namespace EduClientEx
     {
         public delegate void DelegateDbClick(string userId);
         public delegate void DelegateUnLink(string userId);
-        public delegate void DelegateOnListChange(Dictionary<string, enumAnswerState> list);
+        public delegate void DelegateOnListChange(Dictionary<string, enumAnswerState> answerStates);
 
         public Dictionary<string, bool> linkDictionary = new Dictionary<string, bool>();
         private bool isEnterPicBnt = false;
@@ -118,7 +118,7 @@ namespace EduClientEx
         /// <summary>
         /// 改变学员状态
         /// </summary>
-        public static void UpdateItemState(StudentInfo item, int state, studentListCtrl stu)
+        public static void UpdateItemState(StudentInfo item, int state, studentListCtrl listCtrl)
         {
             // State codes: 1 lined, 2 hand up, 4 answering, 5 answered, 6 to be unlinked, 0 and 3
             // cleared. States 1, 0 and 3 remove the id from HandUpDct, and state 2 adds it only if
@@ -128,18 +128,18 @@ namespace EduClientEx
             switch (state)
             {
                 case (int)enumAnswerState.enuAnswerStart:
-                    if (stu.HandUpDct.Contains(item.Id))
+                    if (listCtrl.HandUpDct.Contains(item.Id))
                     {
-                        stu.HandUpDct.Remove(item.Id);
+                        listCtrl.HandUpDct.Remove(item.Id);
                     }
                     item.StateImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/lined.png", UriKind.RelativeOrAbsolute));
                     item.IsShowTip = false;
                     break;
                 case (int)enumAnswerState.enuAnswerApply:
                     item.StateImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/handUp.png", UriKind.RelativeOrAbsolute));
-                    if (!stu.HandUpDct.Contains(item.Id))
+                    if (!listCtrl.HandUpDct.Contains(item.Id))
                     {
-                        stu.HandUpDct.Add(item.Id);
+                        listCtrl.HandUpDct.Add(item.Id);
                     }
 
                     if (UserInfo.userType == default(enuClientType))
@@ -152,7 +152,7 @@ namespace EduClientEx
                 case (int)enumAnswerState.enuAnswerSwitch:
                     item.BtnImgVisibility = System.Windows.Visibility.Visible;
 
-                    if (stu.HandUpDct.Contains(item.Id))
+                    if (listCtrl.HandUpDct.Contains(item.Id))
                     {
                         item.StateVisibility = System.Windows.Visibility.Visible;
 
@@ -187,9 +187,9 @@ namespace EduClientEx
 
                 case (int)enumAnswerState.enuAnswerStop:
                 case (int)enumAnswerState.enuAnswerUnApply:
-                    if (stu.HandUpDct.Contains(item.Id))
+                    if (listCtrl.HandUpDct.Contains(item.Id))
                     {
-                        stu.HandUpDct.Remove(item.Id);
+                        listCtrl.HandUpDct.Remove(item.Id);
                     }
                     item.StateImgSource = null;
                     item.BtnImgSource = null;
@@ -206,8 +206,8 @@ namespace EduClientEx
         /// <summary>
         /// 左右移动模式
         /// </summary>
-        /// <param name="Info"></param>
-        private void ListChangeFun(StudentInfo Info)
+        /// <param name="info"></param>
+        private void ListChangeFun(StudentInfo info)
         {
             // Builds a map from user id to display state for one hover and sends it in one event.
             // Dictionary.Add throws on a repeated id, so the id comparisons before each Add are
@@ -216,11 +216,11 @@ namespace EduClientEx
             // "C".
             if (EvtOnlistChange != null)
             {
-                Dictionary<string, enumAnswerState> Dct = new Dictionary<string, enumAnswerState>();
+                Dictionary<string, enumAnswerState> answerStates = new Dictionary<string, enumAnswerState>();
 
-                if (Info.Role == 2)
+                if (info.Role == 2)
                 {
-                    Dct.Add(Info.Id, enumAnswerState.enuAnswerOnlySee);
+                    answerStates.Add(info.Id, enumAnswerState.enuAnswerOnlySee);
 
                     // For a Role 2 row, a last-hovered student other than the answerer is switched
                     // back. Otherwise the answerer's state is shown, and that key is "" when
@@ -228,11 +228,11 @@ namespace EduClientEx
                     if (curUserId != "" &&
                         curUserId != answerId)
                     {
-                        Dct.Add(curUserId, enumAnswerState.enuAnswerSwitch);
+                        answerStates.Add(curUserId, enumAnswerState.enuAnswerSwitch);
                     }
                     else
                     {
-                        Dct.Add(answerId, enumAnswerState.enuAnswerShowState);
+                        answerStates.Add(answerId, enumAnswerState.enuAnswerShowState);
                     }
                 }
                 else
@@ -242,61 +242,61 @@ namespace EduClientEx
                     {
                         if (curUserId != answerId)
                         {
-                            if (curUserId != Info.Id &&
-                                Info.Id != answerId)
+                            if (curUserId != info.Id &&
+                                info.Id != answerId)
                             {
-                                Dct.Add(answerId, enumAnswerState.enuAnswerShowState);
+                                answerStates.Add(answerId, enumAnswerState.enuAnswerShowState);
 
-                                Dct.Add(curUserId, enumAnswerState.enuAnswerSwitch);
+                                answerStates.Add(curUserId, enumAnswerState.enuAnswerSwitch);
 
-                                Dct.Add(Info.Id, enumAnswerState.enuAnswerShowLine);
+                                answerStates.Add(info.Id, enumAnswerState.enuAnswerShowLine);
                             }
-                            else if (Info.Id == answerId)
+                            else if (info.Id == answerId)
                             {
-                                Dct.Add(answerId, enumAnswerState.enuAnswerShowUnLine);
-                                Dct.Add(curUserId, enumAnswerState.enuAnswerSwitch);
+                                answerStates.Add(answerId, enumAnswerState.enuAnswerShowUnLine);
+                                answerStates.Add(curUserId, enumAnswerState.enuAnswerSwitch);
                             }
-                            else if (Info.Id == curUserId)
+                            else if (info.Id == curUserId)
                             {
-                                Dct.Add(Info.Id, enumAnswerState.enuAnswerShowLine);
+                                answerStates.Add(info.Id, enumAnswerState.enuAnswerShowLine);
                             }
                         }
                         else
                         {
-                            if (Info.Id == AnswerId)
+                            if (info.Id == AnswerId)
                             {
-                                Dct.Add(Info.Id, enumAnswerState.enuAnswerShowUnLine);
+                                answerStates.Add(info.Id, enumAnswerState.enuAnswerShowUnLine);
                             }
-                            else if (Info.Id != answerId)
+                            else if (info.Id != answerId)
                             {
-                                Dct.Add(answerId, enumAnswerState.enuAnswerShowState);
-                                Dct.Add(Info.Id, enumAnswerState.enuAnswerShowLine);
+                                answerStates.Add(answerId, enumAnswerState.enuAnswerShowState);
+                                answerStates.Add(info.Id, enumAnswerState.enuAnswerShowLine);
                             }
                         }
                     }
                     else
                     {
-                        Dct.Add(Info.Id, enumAnswerState.enuAnswerShowLine);
+                        answerStates.Add(info.Id, enumAnswerState.enuAnswerShowLine);
 
-                        if (curUserId != "" && curUserId != Info.Id)
+                        if (curUserId != "" && curUserId != info.Id)
                         {
-                            Dct.Add(curUserId, enumAnswerState.enuAnswerSwitch);
+                            answerStates.Add(curUserId, enumAnswerState.enuAnswerSwitch);
                         }
                     }
 
                     // Only non-Role-2 rows become the last hovered. Hovering a Role 2 row leaves
                     // the previous student marked.
-                    curUserId = Info.Id;
+                    curUserId = info.Id;
                 }
 
-                EvtOnlistChange.Invoke(Dct);
+                EvtOnlistChange.Invoke(answerStates);
             }
         }
 
         private void PictureButtonCtrlEx_Click(object sender, RoutedEventArgs e)
         {
-            PictureButtonCtrlEx obj = sender as PictureButtonCtrlEx;
-            StudentInfo info = (StudentInfo)obj.DataContext;
+            PictureButtonCtrlEx button = sender as PictureButtonCtrlEx;
+            StudentInfo info = (StudentInfo)button.DataContext;
             if (!linkDictionary.ContainsKey(info.Id))
             {
                 // An id missing from linkDictionary means not linked. An answer is requested only
@@ -319,7 +319,7 @@ namespace EduClientEx
                     EvtUnLink(info.Id);
                 }
             }
-            obj.Visibility = Visibility.Hidden;
+            button.Visibility = Visibility.Hidden;
 
         }
 
@@ -327,22 +327,22 @@ namespace EduClientEx
         {
             if (EvtOnlistChange != null)
             {
-                Dictionary<string, enumAnswerState> Dct = new Dictionary<string, enumAnswerState>();
+                Dictionary<string, enumAnswerState> answerStates = new Dictionary<string, enumAnswerState>();
 
                 // On leaving the list, the last hovered student (unless answering) is switched
                 // back and the answerer's state is restored. With neither set, an empty map is
                 // sent. curUserId is kept, so the next hover still compares against it.
                 if (curUserId != "" && curUserId != answerId)
                 {
-                    Dct.Add(curUserId, enumAnswerState.enuAnswerSwitch);
+                    answerStates.Add(curUserId, enumAnswerState.enuAnswerSwitch);
                 }
 
                 if (answerId != "")
                 {
-                    Dct.Add(answerId, enumAnswerState.enuAnswerShowState);
+                    answerStates.Add(answerId, enumAnswerState.enuAnswerShowState);
                 }
 
-                EvtOnlistChange.Invoke(Dct);
+                EvtOnlistChange.Invoke(answerStates);
             }
         }
 
@@ -354,8 +354,8 @@ namespace EduClientEx
                 return;
             }
 
-            Grid item = sender as Grid;
-            StudentInfo info = (StudentInfo)item.DataContext;
+            Grid row = sender as Grid;
+            StudentInfo info = (StudentInfo)row.DataContext;
             
             CurInfo = info;
 
@@ -374,7 +374,7 @@ namespace EduClientEx
                 return;
             }
 
-            PictureButtonCtrlEx obj = sender as PictureButtonCtrlEx;
+            PictureButtonCtrlEx button = sender as PictureButtonCtrlEx;
             isEnterPicBnt = true;
             // Acts on CurInfo, the row last entered by the mouse, not on the button's own
             // DataContext. grid_MouseEnter must have run first, or CurInfo is null here.
@@ -402,7 +402,7 @@ namespace EduClientEx
                 }
             }
             // The button is hidden after every press, whether or not an event was raised.
-            obj.Visibility = Visibility.Hidden;
+            button.Visibility = Visibility.Hidden;
         }
 
         private void PictureButtonCtrlEx_MouseEnter(object sender, MouseEventArgs e)
