@@ -267,12 +267,12 @@ namespace EduClientEx
         {
         }
 
-        public void OnInsertMediaPlayOpt(enumInsertMediaOperation opt, string MediaUrl)
+        public void OnInsertMediaPlayOpt(enumInsertMediaOperation opt, string url)
         {
-            mediaUrl = MediaUrl;
+            mediaUrl = url;
             if(EventMediaPlayOpt != null)
             {
-                EventMediaPlayOpt(opt, DocumentManager.Instance().CurDocId, MediaUrl);
+                EventMediaPlayOpt(opt, DocumentManager.Instance().CurDocId, url);
             }
         }
 
@@ -409,21 +409,21 @@ namespace EduClientEx
             {
                 Loading loading = new Loading();
  
-                List<ICmd> lsc = new List<ICmd>();
+                List<ICmd> cmdList = new List<ICmd>();
                 if (GlobalData.gblBootType == enuBootType.Net)
                 {
                     CCmdUploadFileNet cmduploadfile = new CCmdUploadFileNet(filename);
-                    lsc.Add(cmduploadfile);
+                    cmdList.Add(cmduploadfile);
                 }
                 else
                 {
                     CCmdUploadFile cmduploadfile = new CCmdUploadFile(filename);
-                    lsc.Add(cmduploadfile);
+                    cmdList.Add(cmduploadfile);
                 }
 
                 // The dialog and failure check run only when Start returns 1; any other value
                 // falls through to the success message.
-                if (loading.Start(lsc, true) == 1)
+                if (loading.Start(cmdList, true) == 1)
                 {
                     loading.ShowDialog();
                     if (Loading.Result.failure == loading.ExeResult)
@@ -516,11 +516,11 @@ namespace EduClientEx
             if (!bInsertMediaPressed)
             {
                 Loading loading = new Loading();
-                List<ICmd> lsc = new List<ICmd>();
-                CCmdGetMediaFileInfo cmdCloudPlayMedia = new CCmdGetMediaFileInfo();
-                lsc.Add(cmdCloudPlayMedia);
+                List<ICmd> cmdList = new List<ICmd>();
+                CCmdGetMediaFileInfo cmdGetMediaFileInfo = new CCmdGetMediaFileInfo();
+                cmdList.Add(cmdGetMediaFileInfo);
 
-                if (loading.Start(lsc, true) == 1)
+                if (loading.Start(cmdList, true) == 1)
                 {
                     loading.ShowDialog();
                 }
