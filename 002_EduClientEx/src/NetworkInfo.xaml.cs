@@ -71,13 +71,13 @@ namespace EduClientEx
         AutoResetEvent waiter = new AutoResetEvent(false);
 
 
-        private string ipStr = ConfigData.PingHost;
+        private string pingHost = ConfigData.PingHost;
 
         /// <summary>
         /// The indexes are used by rating: 0 to 4 go from best to worst delay, and 5 is the offline
         /// text.
         /// </summary>
-        private string[] strNet = { "非常好", "很好", "正常", "较差", "非常差", "请检查本地网络环境" };
+        private string[] netStateTexts = { "非常好", "很好", "正常", "较差", "非常差", "请检查本地网络环境" };
         private byte[] buffer = Encoding.ASCII.GetBytes(data);
         /// <summary>
         /// Ping timeout in milliseconds. It is shorter than the 500 ms tick interval.
@@ -110,7 +110,7 @@ namespace EduClientEx
             
             try
             {
-                pingSender.SendAsync(ipStr, timeout, buffer,options,null);
+                pingSender.SendAsync(pingHost, timeout, buffer,options,null);
 
             }
 
@@ -123,8 +123,8 @@ namespace EduClientEx
                 {
                     this.uplinkvalue.Content = "0kb/s";
                     this.downlinkvalue.Content = "0kb/s";
-                    this.netstatevalue.Content = strNet[5];
-                    this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, (byte)0xD6, (byte)0x39, (byte)0x3B));
+                    this.netstatevalue.Content = netStateTexts[5];
+                    this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0xD6, 0x39, 0x3B));
                     this.pktlossvalue.Content = "100%";
                     this.netdelayvalue.Content = "--ms";
                 
@@ -149,8 +149,8 @@ namespace EduClientEx
 
                 this.uplinkvalue.Content = "0kb/s";
                 this.downlinkvalue.Content = "0kb/s";
-                this.netstatevalue.Content = strNet[5];
-                this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, (byte)0xD6, (byte)0x39, (byte)0x3B));
+                this.netstatevalue.Content = netStateTexts[5];
+                this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0xD6, 0x39, 0x3B));
                 this.pktlossvalue.Content = "100%";
                 this.netdelayvalue.Content = "--ms";
                
@@ -170,43 +170,43 @@ namespace EduClientEx
                     // shows as 43 ms, which rates "正常".
                     long time = reply.RoundtripTime / 2;
                     this.netdelayvalue.Content = string.Format("{0}ms", time.ToString());
-                    int num = (int)(reply).Buffer.Length;
-                    double num1 = (double)(buffer.Length - num) / buffer.Length * 100;
-                    this.pktlossvalue.Content = string.Format("{0}%", num1.ToString());
+                    int replyLength = reply.Buffer.Length;
+                    double lossPercent = (double)(buffer.Length - replyLength) / buffer.Length * 100;
+                    this.pktlossvalue.Content = string.Format("{0}%", lossPercent.ToString());
                     
                     // Rating bands by one-way delay: below 30, below 50, below 100, below 200,
                     // then anything higher.
                     if (time < 30)
                     {
 
-                        this.netstatevalue.Content = strNet[0];
-                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, (byte)0x10, (byte)0xB6, (byte)0x18));
+                        this.netstatevalue.Content = netStateTexts[0];
+                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0x10, 0xB6, 0x18));
                        
                     }
                     else if (time < 50)
                     {
-                        this.netstatevalue.Content = strNet[1];
-                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, (byte)0x10, (byte)0xB6, (byte)0x5E));
+                        this.netstatevalue.Content = netStateTexts[1];
+                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0x10, 0xB6, 0x5E));
 
                         
                     }
                     else if (time < 100)
                     {
-                        this.netstatevalue.Content = strNet[2];
-                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, (byte)0x20, (byte)0x95, (byte)0xD8));
+                        this.netstatevalue.Content = netStateTexts[2];
+                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0x20, 0x95, 0xD8));
                         
                     }
                     else if (time < 200)
                     {
-                        this.netstatevalue.Content = strNet[3];
-                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, (byte)0xC4, (byte)0xCA, (byte)0x1F));
+                        this.netstatevalue.Content = netStateTexts[3];
+                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0xC4, 0xCA, 0x1F));
 
                       
                     }
                     else
                     {
-                        this.netstatevalue.Content = strNet[4];
-                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, (byte)0xD6, (byte)0x39, (byte)0x3B));
+                        this.netstatevalue.Content = netStateTexts[4];
+                        this.netstatevalue.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0xD6, 0x39, 0x3B));
 
                        
                     }
@@ -218,24 +218,20 @@ namespace EduClientEx
                     if (listStreamUpFlow.Count > 0)
                     {
                         
-                        String strFlow = "";
                         // The division by 1000 is integer division before the scaling. For
                         // example, 12345 becomes 12 and then 9.6 kb/s.
-                        double sRatio = Convert.ToUInt32(listStreamUpFlow[0]) / 1000 * 0.8;
-                        strFlow = string.Format("{0}kb/s", sRatio.ToString());
+                        double kbps = listStreamUpFlow[0] / 1000 * 0.8;
 
-                        this.uplinkvalue.Content = strFlow;
+                        this.uplinkvalue.Content = string.Format("{0}kb/s", kbps.ToString());
                         listStreamUpFlow.RemoveAt(0);
                     }
 
                     if (listStreamDownFlow.Count > 0)
                     {
                         
-                        String strFlow = "";
-                        double sRatio = Convert.ToUInt32(listStreamDownFlow[0]) / 1000 * 0.8;
-                        strFlow = string.Format("{0}kb/s", sRatio.ToString());
+                        double kbps = listStreamDownFlow[0] / 1000 * 0.8;
 
-                        this.downlinkvalue.Content = strFlow;
+                        this.downlinkvalue.Content = string.Format("{0}kb/s", kbps.ToString());
                         listStreamDownFlow.RemoveAt(0);
                         
                     }
