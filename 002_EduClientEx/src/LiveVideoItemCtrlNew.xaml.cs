@@ -106,8 +106,8 @@ namespace EduClientEx
         {
             // The file name and the path both use today's date, for example userId "7", liveId "3"
             // gives "7_3_20240101_rec.mp4".
-            string yearMonth = UserInfo.userId + "_" + liveId + "_" + System.DateTime.Now.ToString("yyyyMMdd") + "_rec.mp4";
-            return "http://srcplayback.example/live/" + UserInfo.userId + "/" + System.DateTime.Now.ToString("yyyyMMdd") + "/" + liveId + "/" + yearMonth;
+            string fileName = UserInfo.userId + "_" + liveId + "_" + System.DateTime.Now.ToString("yyyyMMdd") + "_rec.mp4";
+            return "http://srcplayback.example/live/" + UserInfo.userId + "/" + System.DateTime.Now.ToString("yyyyMMdd") + "/" + liveId + "/" + fileName;
         }
         //打开或关闭直播 
         private void CheckLive()
