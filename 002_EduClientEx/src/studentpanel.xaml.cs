@@ -233,8 +233,7 @@ namespace EduClientEx
 
             listStudentInfo = listInfo;
 
-            string tempstr = string.Format("重新排序后队列：");
-            libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, tempstr);
+            libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, "重新排序后队列：");
             foreach (stUserInfo user in this.listStudentInfo)
             {
                 libInterfaceClass.WriteLog(enuLogLevel.enuLogLevelDebug, user.userId);
