@@ -329,7 +329,7 @@ namespace EduClientEx
             this.rightHeadPlayCtrl.OrginalPannel = enumCtrlPannelType.RCenterPannel;
 
             // A teacher's board and wide feeds get board-type panels. A student's feeds all reuse
-            // the head panel, which presumably has none of the teacher's controls.
+            // the head panel.
             if (UserInfo.userType == enuClientType.Teacher)
             {
                 this.leftBoardPlayCtrl.OrginalPannel = enumCtrlPannelType.LeftPannel;
@@ -1327,8 +1327,8 @@ namespace EduClientEx
                     user.role = listStudentInfo[i].role;
                     user.answerOptTime = 0;
 
-                    // stUserInfo appears to be a value type in a List, since items are rebuilt and
-                    // written back by index instead of being changed in place.
+                    // stUserInfo is a value type, so items are rebuilt and written back by index
+                    // instead of being changed in place.
                     listStudentInfo[i] = user;
                 }
             }
