@@ -29,7 +29,7 @@ namespace EduClientEx
         /// <summary>
         /// 举手人ID队列
         /// </summary>
-        public List<string> HandUpDct = new List<string>();
+        public List<string> HandUpIds = new List<string>();
 
         private StudentInfo CurInfo;
 
@@ -121,25 +121,25 @@ namespace EduClientEx
         public static void UpdateItemState(StudentInfo item, int state, studentListCtrl listCtrl)
         {
             // State codes: 1 lined, 2 hand up, 4 answering, 5 answered, 6 to be unlinked, 0 and 3
-            // cleared. States 1, 0 and 3 remove the id from HandUpDct, and state 2 adds it only if
+            // cleared. States 1, 0 and 3 remove the id from HandUpIds, and state 2 adds it only if
             // absent. So each id appears at most once, in the order hands went up. State 7 reads
             // that list to decide whether to show the hand image. Other values clear both images
-            // but leave HandUpDct unchanged.
+            // but leave HandUpIds unchanged.
             switch (state)
             {
                 case (int)enumAnswerState.enuAnswerStart:
-                    if (listCtrl.HandUpDct.Contains(item.Id))
+                    if (listCtrl.HandUpIds.Contains(item.Id))
                     {
-                        listCtrl.HandUpDct.Remove(item.Id);
+                        listCtrl.HandUpIds.Remove(item.Id);
                     }
                     item.StateImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/lined.png", UriKind.RelativeOrAbsolute));
                     item.IsShowTip = false;
                     break;
                 case (int)enumAnswerState.enuAnswerApply:
                     item.StateImgSource = new BitmapImage(new Uri(AppDomain.CurrentDomain.BaseDirectory + "imgs/handUp.png", UriKind.RelativeOrAbsolute));
-                    if (!listCtrl.HandUpDct.Contains(item.Id))
+                    if (!listCtrl.HandUpIds.Contains(item.Id))
                     {
-                        listCtrl.HandUpDct.Add(item.Id);
+                        listCtrl.HandUpIds.Add(item.Id);
                     }
 
                     if (UserInfo.userType == default(enuClientType))
@@ -152,7 +152,7 @@ namespace EduClientEx
                 case (int)enumAnswerState.enuAnswerSwitch:
                     item.BtnImgVisibility = System.Windows.Visibility.Visible;
 
-                    if (listCtrl.HandUpDct.Contains(item.Id))
+                    if (listCtrl.HandUpIds.Contains(item.Id))
                     {
                         item.StateVisibility = System.Windows.Visibility.Visible;
 
@@ -187,9 +187,9 @@ namespace EduClientEx
 
                 case (int)enumAnswerState.enuAnswerStop:
                 case (int)enumAnswerState.enuAnswerUnApply:
-                    if (listCtrl.HandUpDct.Contains(item.Id))
+                    if (listCtrl.HandUpIds.Contains(item.Id))
                     {
-                        listCtrl.HandUpDct.Remove(item.Id);
+                        listCtrl.HandUpIds.Remove(item.Id);
                     }
                     item.StateImgSource = null;
                     item.BtnImgSource = null;
