@@ -69,9 +69,9 @@ namespace wfPlayWndCtrl
         /// and false the close images, read from the imgs folder under the application base
         /// directory. Image.FromFile throws if a file is missing. The images replaced are disposed.
         /// </summary>
-        public void update_img(Boolean flag)
+        public void update_img(Boolean bOpen)
         {
-            OCFlag = flag;
+            OCFlag = bOpen;
             Image oldImage = pictureButtonOC.image, oldHoverImage = pictureButtonOC.HoverImage;
             if (OCFlag)
             {

@@ -55,7 +55,7 @@ namespace wfPlayWndCtrl
 			}
 		}
 
-		public void OnPannelBtnClick(enumButtonType btn, bool flag)
+		public void OnPannelBtnClick(enumButtonType btn, bool bOpen)
 		{
 			if (this.pannel != null)
 			{
@@ -82,10 +82,10 @@ namespace wfPlayWndCtrl
 			}
 			else if (btn == enumButtonType.PlayOCButton)
 			{
-				this.UpdateOCImage(flag);
+				this.UpdateOCImage(bOpen);
 				if (this.DlgtLeftBtnOC != null)
 				{
-					this.DlgtLeftBtnOC(flag);
+					this.DlgtLeftBtnOC(bOpen);
 				}
 			}
 		}
@@ -95,7 +95,7 @@ namespace wfPlayWndCtrl
 			return this.Handle;
 		}
 
-		public void UpdateOCImage(bool flag)
+		public void UpdateOCImage(bool bOpen)
 		{
 			// Marshals to the UI thread, so this may be called from any thread once the handle
 			// exists.
@@ -105,10 +105,10 @@ namespace wfPlayWndCtrl
 				{
 					this.pannel.Visible = false;
 				}
-				this.hoverPannelCenterLeft.update_img(flag);
-				this.hoverPannelCenterRight.update_img(flag);
-				this.hoverPannelLeft.update_img(flag);
-				this.hoverPannelRight.update_img(flag);
+				this.hoverPannelCenterLeft.update_img(bOpen);
+				this.hoverPannelCenterRight.update_img(bOpen);
+				this.hoverPannelLeft.update_img(bOpen);
+				this.hoverPannelRight.update_img(bOpen);
 				this.ShowCtrlButton();
 			}));
 		}

@@ -27,12 +27,12 @@ namespace wfPlayWndCtrl
 
     public delegate void DelegateLeftBtnDbClick();
 
-    public delegate void DelegateLeftBtnOC(bool flag);
+    public delegate void DelegateLeftBtnOC(bool bOpen);
 
     /// <summary>
-    /// The flag is used only for PlayOCButton.
+    /// bOpen is used only for PlayOCButton.
     /// </summary>
-    public delegate void DelegatePannelBtnClick(enumButtonType btn, bool flag);
+    public delegate void DelegatePannelBtnClick(enumButtonType btn, bool bOpen);
 
     public delegate void DelegatePannelMouseLeave();
 }
