@@ -28,7 +28,7 @@ namespace EduClientEx
         /// <param name="e"></param>
         private void DevAdjustWnd_Loaded(object sender, RoutedEventArgs e)
         {
-            ControlTemplate templt = (ControlTemplate)Application.Current.Resources["DevAdustWndTmp"];
+            ControlTemplate templt = (ControlTemplate)Application.Current.Resources["DevAdjustWndTmp"];
             Border borderTitle = (Border)templt.FindName("borderTitle", this);
             Button closeBtn = (Button)templt.FindName("btnClose", this);
             closeBtn.Click += new RoutedEventHandler(closeBtn_Click);
@@ -53,7 +53,7 @@ namespace EduClientEx
         /// </summary>
         private void InitializeStyle()
         {
-            this.Style = (System.Windows.Style)Application.Current.Resources["DevAdustWndStyle"];
+            this.Style = (System.Windows.Style)Application.Current.Resources["DevAdjustWndStyle"];
         }
 
         /// <summary>
